@@ -1,0 +1,8 @@
+/// <summary>
+/// Implicit values: ASSET is 0, FONT is 1.
+/// </summary>
+public enum AssetBundleType
+{
+	ASSET,
+	FONT,
+}

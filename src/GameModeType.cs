@@ -1,0 +1,6 @@
+public enum GameModeType
+{
+	SCENARIO,
+	TUTORIAL,
+	EVENT
+}

@@ -1,0 +1,5 @@
+using AldeLia;
+
+public abstract class IGameController : SYTARABehaviour
+{
+}

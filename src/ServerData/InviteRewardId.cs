@@ -1,0 +1,11 @@
+namespace ServerData
+{
+	/// <summary>
+	/// Only id, as text.
+	/// </summary>
+	public class InviteRewardId
+	{
+		public string id;
+		public InviteRewardId(){}
+	}
+}

@@ -1,0 +1,11 @@
+namespace ServerData
+{
+	/// <summary>
+	/// Daily payment count and price.
+	/// </summary>
+	public class PaymentStatsDaily
+	{
+		public string cnt;
+		public string price;
+	}
+}

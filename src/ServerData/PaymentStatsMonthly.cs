@@ -1,0 +1,10 @@
+namespace ServerData
+{
+	/// <summary>
+	/// Monthly payment amount.
+	/// </summary>
+	public class PaymentStatsMonthly
+	{
+		public string price;
+	}
+}

@@ -1,0 +1,11 @@
+namespace ServerData
+{
+	/// <summary>
+	/// Time a treasure reward was claimed.
+	/// </summary>
+	public class TreasureRewardStatus
+	{
+		public string id;
+		public string tm;
+	}
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// UNKNOWN holds 0, the default value of an unset field.
+/// </summary>
+public enum SytaraNativeAction
+{
+	UNKNOWN,
+	INITIALIZE,
+	LOCAL_NOTIFICATION_ADD,
+	LOCAL_NOTIFICATION_CANCEL,
+	LOCAL_NOTIFICATION_ALL_CANCEL,
+	SHOW_ALERT,
+	GET_PUSH_ID,
+	START_DEVICE_LOADING,
+	STOP_DEVICE_LOADING,
+	GET_LAUNCH_URL
+}

@@ -1,0 +1,9 @@
+namespace Trident
+{
+	public enum AuthUserDataMigrationOption
+	{
+		AuthLoadExistingUserData,
+		AuthMigrateCurrentUserData,
+		AuthMigrationUserCancel
+	}
+}

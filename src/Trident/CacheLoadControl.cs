@@ -1,0 +1,10 @@
+namespace Trident
+{
+	public enum CacheLoadControl
+	{
+		AlwaysNetwork,
+		PreferNetwork,
+		PreferCache,
+		AlwaysCache
+	}
+}
