@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using AldeLia;
 
-using Facebook.Unity;
 
 using Random = UnityEngine.Random;
 

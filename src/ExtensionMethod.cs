@@ -6,10 +6,8 @@ using System.Reflection;
 using SimpleJSON;
 using AldeLia;
 using System.Collections.Generic;
-using Fb_.Line;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
-using LineTestJSON;
 using System.Security.Policy;
 
 

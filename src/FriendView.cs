@@ -3,7 +3,6 @@ using UnityEngine;
 using AldeLia;
 using ServerStatic;
 using UnityEngine.UI;
-using SYTARA;
 
 public class FriendView : UIBehaviour {
 

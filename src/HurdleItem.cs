@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using ValueType = UVNS.ValueType;
 using DG.Tweening;
 
 /// <summary>

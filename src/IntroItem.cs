@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using ValueType = UVNS.ValueType;
 
 /// <summary>
 /// Map button that replays the intro, then returns to the map.

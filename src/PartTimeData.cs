@@ -1,6 +1,4 @@
 using UnityEngine;
-using UVNS;
-using UVNS.Protocol;
 using LitJson;
 using System.ComponentModel.Design;
 using LineMessageState = LineMessageManager.LineMessageState;

@@ -1,4 +1,3 @@
-using com.neptune.util;
 using LineSDK;
 using ServerStatic;
 using AldeLia;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using com.neptune.util;
 using ServerStatic;
 
 [Popup(prefab_path = "Common_Asset/Prefab/Popup/PopupShopPackage")]

@@ -1,4 +1,3 @@
-using uFrame;
 
 [Popup(prefab_path = "Common_Asset/Prefab/Popup/PopupWebView")]
 public class PopupWebView : BasePopup 

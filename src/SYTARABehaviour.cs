@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public interface ISTZBehaviour
+public partial interface ISTZBehaviour
 {
     Transform 	transform 		{ get; }
     GameObject 	gameObject 	    { get; }

@@ -1,7 +1,6 @@
 #pragma warning disable 0414
 using UnityEngine;
 using UnityEngine.UI;
-using llibSock;
 using DG.Tweening;
 
 
