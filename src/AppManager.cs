@@ -175,7 +175,7 @@ public class AppManager : SYTARABehaviour {
             if (SceneManager.GetActiveScene().name == "Game" && GameController.Instance != null
                 && !PopupManager.it.ContainsPopup(typeof(PopupPause))
                 && PopupManager.it.displayedPopUpCount == 0
-                && GameState.result == EResult.NONE)
+                && GameState.result == ResultType.IDLE)
             {
                 PopupManager.it.Show(typeof(PopupPause), null, SYTARACommon.Hash("controller", GameController.Instance), PopupType.BasicPopup);
             }
@@ -334,7 +334,7 @@ public class AppManager : SYTARABehaviour {
     /// without error counts as connected.
     /// </summary>
     public IEnumerator CheckInternetConnection(AppManagerCallback inCallback) {
-        WWW www = new WWW("http://google.com");
+        WWW www = new WWW(Config.Instance.connection_check_url);
         yield return www;
 
         if (www.error != null) {

@@ -51,6 +51,9 @@ public class Config : ScriptableObject
 	
 	[SerializeField]
 	public string white_list;
+
+	[SerializeField]
+	public string connection_check_url;
 	
 	[SerializeField]
 	public string clientVersion;
