@@ -549,7 +549,7 @@ namespace LineSDK
 					yield break;
 				}
 
-                authManager.signIn (isGuest ? AuthProvider.AuthProviderGuest : AuthProvider.AuthProviderLine, (inIsSuccess, inError) =>
+                authManager.signIn (isGuest ? AuthProvider.AuthProviderGuest : AuthProvider.AuthProviderLINE, (inIsSuccess, inError) =>
 				{
 					isSuccess = inIsSuccess;
 					error = inError;

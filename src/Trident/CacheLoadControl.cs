@@ -5,6 +5,7 @@ namespace Trident
 		AlwaysNetwork,
 		PreferNetwork,
 		PreferCache,
-		AlwaysCache
+		AlwaysCache,
+		UseProtocol
 	}
 }

@@ -1,0 +1,190 @@
+// Stand-in for the LINE SDK's native layer: the service registry and the notice, cheat-detection, push, analytics and error-report services.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Trident {
+
+public class Service : NativeProxy {
+  internal Service(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
+  }
+
+  public virtual ServiceType type() {
+    return ServiceType.ServiceTypeUnknow;
+  }
+}
+
+public class ServiceManager : NativeProxy {
+  private static readonly object manager = new object();
+  private static readonly Dictionary<ServiceType, object> services = new Dictionary<ServiceType, object>();
+
+  internal ServiceManager(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
+  }
+
+  public static ServiceManager getInstance() {
+    return new ServiceManager(NativeHandles.Of(manager), false);
+  }
+
+  /// <summary>Wraps the SDK's single instance of the service, as the SWIG wrappers do.</summary>
+  public T getService<T>(ServiceType type) where T : Service {
+    object service;
+    if (!services.TryGetValue(type, out service)) {
+      service = new object();
+      services.Add(type, service);
+    }
+    object[] args = new object[] { NativeHandles.Of(service), false };
+    return (T)Activator.CreateInstance(typeof(T), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
+  }
+}
+
+/// <summary>Notices: none are published, and this user is not on the white list.</summary>
+public class LCNoticeService : Service {
+  public delegate void GetNoticeCallbackDelegate(bool isSuccess, NotificationPayload payload, Error error);
+  public delegate void GetBannersCallbackDelegate(bool isSuccess, NotificationBannerInfoList bannerInfoList, Error error);
+
+  private static string noticeLanguage = "en";
+
+  internal LCNoticeService(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
+  }
+
+  public override ServiceType type() {
+    return ServiceType.ServiceLAN;
+  }
+
+  public string moduleVersion() {
+    return "0.0.0-standin";
+  }
+
+  public void getNotice(bool isRequestServer, GetNoticeCallbackDelegate callback) {
+    callback(true, new NotificationPayload(NativeHandles.Of(new NotificationPayload.Native()), true), null);
+  }
+
+  public void getNotice(bool isRequestServer, LCNoticeServiceType[] types, GetNoticeCallbackDelegate callback) {
+    getNotice(isRequestServer, callback);
+  }
+
+  public void getBanners(string bannerViewId, GetBannersCallbackDelegate callback) {
+    callback(true, new NotificationBannerInfoList(NativeHandles.Of(new List<NotificationBannerInfo.Native>()), true), null);
+  }
+
+  public bool isWhiteListUser() {
+    return false;
+  }
+
+  public void markNotificationRead(long noticeId) {
+  }
+
+  public void setNoticeLanguage(string language) {
+    noticeLanguage = language;
+  }
+
+  /// <summary>A board is a web page of the notice server; there is none here to show.</summary>
+  public void showBoard(LCNoticeServiceBoardCategory category, string documentId, string title) {
+    UnityEngine.Debug.Log("[Trident] showBoard " + category + " " + documentId + " (" + noticeLanguage + "): no notice board here");
+  }
+}
+
+/// <summary>Cheat detection: this machine runs no cheat tool.</summary>
+public class LitmusService : Service {
+  public enum LitmusDetectionResult {
+    LitmusNotDetected = 0,
+    LitmusCheat = 1
+  }
+
+  public delegate void DetectCallbackDelegate(LitmusDetectionResult detectionResult);
+
+  internal LitmusService(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
+  }
+
+  public override ServiceType type() {
+    return ServiceType.ServiceLitmus;
+  }
+
+  public string getVersion() {
+    return "0.0.0-standin";
+  }
+
+  public void updatePatternData() {
+  }
+
+  public void detect(DetectCallbackDelegate callback) {
+    callback(LitmusDetectionResult.LitmusNotDetected);
+  }
+}
+
+/// <summary>Push: the device token registers, and the on/off status is kept.</summary>
+public class PushService : Service {
+  public delegate void RegisterDeviceTokenCallbackDelegate(bool isSuccess, Error error);
+  public delegate void GetPushStatusCallbackDelegate(bool isSuccess, PushStatus status, Error error);
+  public delegate void SetPushStatusCallbackDelegate(bool isSuccess, Error error);
+
+  internal PushService(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
+  }
+
+  public override ServiceType type() {
+    return ServiceType.ServicePush;
+  }
+
+  public void registerDeviceToken(RegisterDeviceTokenCallbackDelegate callback) {
+    callback(true, null);
+  }
+
+  public void getPushStatus(GetPushStatusCallbackDelegate callback) {
+    callback(true, TridentNative.pushStatus, null);
+  }
+
+  public void setPushStatus(PushStatus status, SetPushStatusCallbackDelegate callback) {
+    TridentNative.pushStatus = status;
+    callback(true, null);
+  }
+}
+
+/// <summary>Analytics: events are accepted and go nowhere.</summary>
+public class GrowthyService : Service {
+  internal GrowthyService(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
+  }
+
+  public override ServiceType type() {
+    return ServiceType.ServiceGrowthy;
+  }
+
+  public void startService() {
+  }
+
+  public void stopService() {
+  }
+
+  public void trackSequentialEvent(string value, string key) {
+  }
+
+  public void trackCustomizedEvent(string value, string key) {
+  }
+
+  public void flushAllEvents() {
+  }
+
+  public void flushSequentialEvents() {
+  }
+
+  public void flushCustomizedEvents() {
+  }
+
+  public void sendProfile(string profile, bool isUpdate) {
+  }
+}
+
+/// <summary>Error reports: written to the log instead of the report server.</summary>
+public class NeloService : Service {
+  internal NeloService(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
+  }
+
+  public override ServiceType type() {
+    return ServiceType.ServiceNelo;
+  }
+
+  public void sendNeloLog(NeloServiceLogType type, string stability, string errorCode, string errorMessage, string location) {
+    UnityEngine.Debug.Log(string.Format("[Nelo] {0} {1} {2} {3} {4}", type, stability, errorCode, errorMessage, location));
+  }
+}
+
+}
