@@ -64,7 +64,7 @@ public class AnimationController : SYTARABehaviour
 	/// Restarts the clip from time zero on layer 0. A null endFunc or data keeps the previous
 	/// callback and data rather than clearing them; call InitCallBack to drop old callbacks.
 	/// </summary>
-	public void Play(string name, Func1 endFunc, Hashtable data)
+	public void Play(string name, Func1 endFunc = null, Hashtable data = null)
 	{
 		animator.enabled = true;
 		animator.Play(name, 0, 0);
@@ -85,7 +85,7 @@ public class AnimationController : SYTARABehaviour
 			SoundManager.it.PlaySFX(name);
 	}
 
-	public void Play(string name, Func1 endFunc, Func2 triggerFunc, Hashtable data)
+	public void Play(string name, Func1 endFunc, Func2 triggerFunc, Hashtable data = null)
 	{
 		animator.enabled = true;
 		animator.Play(name, 0, 0);

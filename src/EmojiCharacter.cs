@@ -351,7 +351,7 @@ public class EmojiCharacter : UIBehaviour
 	}
 	
 	// 선택 애니메이션
-	public void SetSelectAnimation(string name, AnimationController.Func1 endFunc, Hashtable data)
+	public void SetSelectAnimation(string name, AnimationController.Func1 endFunc = null, Hashtable data = null)
 	{
         select.InitCallBack();
         select.Stop();

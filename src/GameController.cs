@@ -549,7 +549,7 @@ public class GameController : IGameController
 
             // Any result that consumes a turn lands here: a new selection, or one of the match
             // kinds. Every other result only updates the selection visuals.
-            if (result == CheckResult.NEW_SELECT ||
+            if (result == CheckResult.MATCH_BLOCK ||
                 result == CheckResult.MATCH_SHEEP ||
                 result == CheckResult.MATCH_CATTLE ||
                 result == CheckResult.MATCH_BLOCK_OPTION
