@@ -57,7 +57,7 @@ public class AndroidButtonManager : SYTARABehaviour {
             {
                 if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game")
                 {
-                    if (GameState.result != GameState.GameResult.Play)
+                    if (GameState.result != ResultType.IDLE)
                     {
                         return;
                     }

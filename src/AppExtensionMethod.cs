@@ -25,6 +25,14 @@ public static class AppExtensionMethod
 		return string.Format(localeString, opts);
 	}
 
+	// The same lookup, called on an ELocale value or under other names.
+	public static string Locale(this ELocale o, params object[] opts) { return o.ToString().Locale(opts); }
+	public static string msg(this ELocale o, params object[] opts) { return o.ToString().Locale(opts); }
+	public static string msg(this string o, params object[] opts) { return o.Locale(opts); }
+	public static string With(this string o, params object[] args) { return string.Format(o, args); }
+	public static void Log(this string o) { AldeLia.SYTARADebug.Log(o); }
+	public static System.Collections.Hashtable Hash(this object[] o) { return SYTARACommon.Hash(o); }
+
 	/// <summary>
 	/// \p{C} also strips control characters such as newlines and tabs, and surrogates, which
 	/// removes every character outside the BMP.

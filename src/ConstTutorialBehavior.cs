@@ -24,6 +24,7 @@ public enum TutorialOption
 /// </summary>
 public enum TutorialType
 {
+	TYPE_NONE = 0,
 	TYPE_REMOVE_BLOCK = 1,
 	TYPE_TOUCH_POPUP,
 	TYPE_USE_ITEM,

@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using AldeLia;
 
-using Facebook.Unity;
 
 public class DailyRewardSelectItem : UIBehaviour
 {
@@ -31,7 +30,7 @@ public class DailyRewardSelectItem : UIBehaviour
 		sb.AppendFormat("{0}:{1}:{2}", reward_type, reward_sub, reward_count);
 		// Same id shape as DailyRewardItem.changeItem; the extra true argument asks the sprite
 		// lookup for another variant.
-		item.GetComponent<Image>().sprite = ItemInfoHandler.GetItemSpriteWithId(sb.ToString(), true);
+		this.item.GetComponent<Image>().sprite = ItemInfoHandler.GetItemSpriteWithId(sb.ToString(), true);
 
 		panelIndex = data.panelIndex;
 

@@ -23,7 +23,7 @@ public class DataManager : SYTARABehaviour {
 	public static DataManager it {
 		get {			
 			if (_instance == null) {
-				_instance = CreateSingleton<DataManager>("(Singleton)DataManager");
+				_instance = SYTARACommon.CreateSingleton<DataManager>("(Singleton)DataManager");
 			}				
 			return _instance;
 		}
@@ -786,7 +786,7 @@ public class FloatingIconManager : SYTARABehaviour
 		{			
 			if (_instance == null)
 			{
-				_instance = CreateSingleton<FloatingIconManager>("(Singleton)FloatingIconManager");
+				_instance = SYTARACommon.CreateSingleton<FloatingIconManager>("(Singleton)FloatingIconManager");
 			}				
 
 			return _instance;

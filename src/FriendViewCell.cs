@@ -60,7 +60,7 @@ public class FriendViewCell : SYTARATableViewCell
 
     void OnClickSendHeart()
     {
-        ELocale titleType = controller.view.isRequest ? ELocale.HEART_MAIL_REQUEST_MSG : ELocale.HEART_MAIL_SEND_MSG;
+        ELocale titleType = controller.view.isRequest ? ELocale.MSG_CONFIRM_HEART_PLZ : ELocale.MSG_CONFIRM_HEART;
         PopupManager.it.Confirm(
             titleType.ToString().Locale(ELocale.MSG_SIR.ToString().Locale(friend.GetUserName(true))),
             (result) =>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using AldeLia;
 using System.Collections.Generic;
-using ENelo;
+using static ENelo;
 using Trident;
 using LineSDK;
 
@@ -542,7 +542,7 @@ public class GameUserData {
     {
         bool needToSync = false;
 
-        if (use_tag == Growthy.MoneyLog.TAG.NONE && use_emrsn == Growthy.MoneyLog.EMrsn.None)
+        if (use_tag == Growthy.MoneyLog.TAG.None && use_emrsn == Growthy.MoneyLog.EMrsn.None)
         {
             needToSync = true;
         }
@@ -566,7 +566,7 @@ public class GameUserData {
     {
         // A NONE tag paired with a None reason means nothing to log, so neither a log nor a sync
         // happens.
-        if (tag == Growthy.MoneyLog.TAG.NONE && get_emrsn == Growthy.MoneyLog.EMrsn.None)
+        if (tag == Growthy.MoneyLog.TAG.None && get_emrsn == Growthy.MoneyLog.EMrsn.None)
             return;
 
         SendMoneyLog( tag, get_emrsn, GameUserData.EMrsnType.MoneyGet,inDetail);
@@ -579,7 +579,7 @@ public class GameUserData {
 
     public void SendUseMoneyLog(Growthy.MoneyLog.TAG tag, Growthy.MoneyLog.EMrsn use_emrsn, string inDetail,bool needToSync = true)
     {
-        if (tag == Growthy.MoneyLog.TAG.NONE && use_emrsn == Growthy.MoneyLog.EMrsn.None)
+        if (tag == Growthy.MoneyLog.TAG.None && use_emrsn == Growthy.MoneyLog.EMrsn.None)
             return;
 
         SendMoneyLog(tag, use_emrsn, GameUserData.EMrsnType.MoneyUse, inDetail);
@@ -644,7 +644,7 @@ public class GameUserData {
                 freeMoney = (GetCPFreeHeart() + GetFreeHeart());
                 break;
 
-            case Growthy.MoneyLog.TAG.NONE:
+            case Growthy.MoneyLog.TAG.None:
                 break;
         }   
   

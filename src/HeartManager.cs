@@ -1,6 +1,7 @@
 using UnityEngine;
 using ServerData;
 using ServerStatic;
+using AldeLia;
 
 public class HeartManager
 {

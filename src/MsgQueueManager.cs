@@ -86,11 +86,11 @@ public class MsgQueueManager : SYTARABehaviour {
 			{
 				switch ((EMsgType)type)
 				{
-					case EMsgType.SEND_EVENT_HEART:
-					case EMsgType.PROMISE_EVENT_HEART:
-					case EMsgType.INVITE_FRIEND:
-					case EMsgType.BOAST_CLEAR_FRIEND:
-					case EMsgType.BLOCK_MESSAGE:
+					case EMsgType.SendHeart:
+					case EMsgType.RequestHeart:
+					case EMsgType.SendInvite:
+					case EMsgType.SendBoast:
+					case EMsgType.LineMsgBlocked:
 						msg1 = beSent[i];
 						// One name gives the plain honorific form; several give the first name
 						// plus the count of others, e.g. three names give "first + 2".
@@ -103,7 +103,7 @@ public class MsgQueueManager : SYTARABehaviour {
 							msg1 = ELocale.MSG_SIR_ETC.ToString().Locale(ELocale.MSG_SIR.ToString().Locale(msg1), (beSent.Count - 1).ToString());
 						}
 						break;
-					case EMsgType.COMPLETE_PURCHASE:
+					case EMsgType.Purchase:
 						// Purchase entries are "name" or "name,count"; any other shape yields an
 						// empty item text.
 						string[] separate = beSent[i].Split(","[0]);
@@ -120,13 +120,13 @@ public class MsgQueueManager : SYTARABehaviour {
 							msg1 = string.Empty;
 						}
 						break;
-					case EMsgType.SHORTAGE_PERI:
+					case EMsgType.ShortMoney:
 						msg1 = beSent[i];
 						break;
-					case EMsgType.DEFAULT:
+					case EMsgType.Message:
 						msg1 = beSent[i];
 						break;
-					case EMsgType.CASH_CHARGE:
+					case EMsgType.Plain:
 						msg2 = beSent[i];
 						break;
 				}
@@ -135,28 +135,28 @@ public class MsgQueueManager : SYTARABehaviour {
 			// Types not listed here, such as CASH_CHARGE, show msg2 exactly as pushed.
 			switch ((EMsgType)type)
 			{
-				case EMsgType.SEND_EVENT_HEART:
+				case EMsgType.SendHeart:
 					msg2 = ELocale.MSG_SEND_HEART.ToString().Locale(msg1);
 					break;
-				case EMsgType.PROMISE_EVENT_HEART:
+				case EMsgType.RequestHeart:
 					msg2 = ELocale.MSG_REQUEST_HEART.ToString().Locale(msg1);
 					break;
-				case EMsgType.COMPLETE_PURCHASE:
+				case EMsgType.Purchase:
 					msg2 = ELocale.MSG_BUY_COMPLETE.ToString().Locale(msg1);
 					break;
-				case EMsgType.SHORTAGE_PERI:
+				case EMsgType.ShortMoney:
 					msg2 = ELocale.MSG_SHORT_MONEY.ToString().Locale(msg1).ConvertPostPosition();
 					break;
-				case EMsgType.DEFAULT:
+				case EMsgType.Message:
 					msg2 = msg1.ConvertPostPosition();
 					break;
-				case EMsgType.INVITE_FRIEND:
+				case EMsgType.SendInvite:
 					msg2 = ELocale.MSG_INVITE_SEND.ToString().Locale(msg1);
 					break;
-				case EMsgType.BOAST_CLEAR_FRIEND:
+				case EMsgType.SendBoast:
 					msg2 = ELocale.MSG_BOAST_SEND.ToString().Locale(msg1);
 					break;
-				case EMsgType.BLOCK_MESSAGE:
+				case EMsgType.LineMsgBlocked:
 					msg2 = ELocale.MSG_LINE_MSG_BLOCKED.ToString().Locale(msg1);
 					break;
 			}

@@ -19,6 +19,7 @@ public class ObjectInfo
 		HurdleItem,
 		ProfileItem,
 		Cloud,
+		NONE,
 	}
 
 	private bool _show;

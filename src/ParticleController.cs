@@ -75,7 +75,7 @@ public class ParticleController : SYTARABehaviour
 	/// A null callback keeps the previous one. Starting again stops the running coroutine, so only
 	/// the latest play reports completion.
 	/// </summary>
-	public void Play(Callback callback)
+	public void Play(Callback callback = null)
 	{
 		if (callback != null)
 		{

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using EventToMission;
-using EventToUser;
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
@@ -259,7 +257,7 @@ public class PinkyManager : SYTARABehaviour, IPointerDownHandler, IPointerClickH
             {
                 // The gate is selected only when the unlock popup is not already open, so repeated
                 // taps cannot stack it.
-                GameObject obj = PopupManager.it.GetPopup(typeof(PopupEpisodeUnlock));
+                BasePopup obj = PopupManager.it.GetPopup(typeof(PopupEpisodeUnlock));
                 if ( obj == null)
                 {
                     this.hurdleItem.GetComponent<HurdleItem>().selectHurdle();

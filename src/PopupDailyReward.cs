@@ -310,12 +310,11 @@ public class PopupDailyReward : BasePopup
     private void SetDailyRewardItem()
     {
         // type에 따라 item데이터 가져오기 
-        ServerStatic.RouletteReward itemData;
         List<ServerStatic.RouletteReward> temp = new List<ServerStatic.RouletteReward>();
         List<int> keys = new List<int>(Statics.Instance.roulette_reward.Keys);
         for (int i = 0; i < keys.Count; i++)
         {
-            itemData = Statics.Instance.roulette_reward[keys[i]];
+            ServerStatic.RouletteReward itemData = Statics.Instance.roulette_reward[keys[i]];
             if (itemData.event_id == type)
                 temp.Add(itemData);
         }

@@ -950,16 +950,16 @@ public class PopupGameStart : BasePopup {
     void SendPassiveItemLog(uint type) {
         int itemkey = 0;
         if (type == GameState.PASSIVE_SCOREHUNTER) {
-            itemkey = (int)ItemLogHelper.ITEM.SCORE;
+            itemkey = (int)ShopItemInfo.ItemSubType.ScoreHunter;
         }
         else if (type == GameState.PASSIVE_GOLDRUSH) {
-            itemkey = (int)ItemLogHelper.ITEM.COIN;
+            itemkey = (int)ShopItemInfo.ItemSubType.GoldRush;
         }
         else if (type == GameState.PASSIVE_ADDTURN) {
-            itemkey = (int)ItemLogHelper.ITEM.MOVE;
+            itemkey = (int)ShopItemInfo.ItemSubType.AddTurn;
         }
         else if (type == GameState.PASSIVE_EASYMODE) {
-            itemkey = (int)ItemLogHelper.ITEM.URGE;
+            itemkey = (int)ShopItemInfo.ItemSubType.EasyMode;
         }
         ItemLogHelper.BuyItemLog(itemkey, 1);
         ItemLogHelper.UseItemLog(itemkey, 1);

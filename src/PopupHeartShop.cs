@@ -6,6 +6,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
+using AldeLia;
 
 [Popup(prefab_path= "Common_Asset/Prefab/Popup/PopupHeartShop")]
 public class PopupHeartShop : BasePopup

@@ -284,7 +284,7 @@ public class PopupOption : BasePopup
 				"noticeList", list
 				);
 
-			PopupManager.it.Show(typeof(PopupEventNotice), data: data);
+			PopupManager.it.Show(typeof(PopupEventNotice), param: data);
 		}
 		else
 		{

@@ -361,14 +361,14 @@ public class PopupPackage : BasePopup
 						SCG_rsn = MoneyLog.EMrsn.U_BUY_GOLD;
 						
 						CA_tag	= MoneyLog.TAG.SC;
-						CA_rsn 	= this._itemPackage.cash <= 0 ? (MoneyLog.EMrsn.G_BUY_GD) : (MoneyLog.EMrsn.G_FREE_GD);
+						CA_rsn 	= this._itemPackage.cash <= 0 ? (MoneyLog.EMrsn.G_BUY_AT_SHOP) : (MoneyLog.EMrsn.G_FREE_CHARGE);
 						break;
 					case ShopItemInfo.PKGItemType.HEART:
 						SCG_tag = this._itemPackage.cash <= 0 ? (MoneyLog.TAG.SC) : (MoneyLog.TAG.FC);
 						SCG_rsn = MoneyLog.EMrsn.U_BUY_AP;
 						
 						CA_tag	= MoneyLog.TAG.AP;
-						CA_rsn 	= this._itemPackage.cash <= 0 ? (MoneyLog.EMrsn.G_BUY_GD) : (MoneyLog.EMrsn.G_FREE_GD);
+						CA_rsn 	= this._itemPackage.cash <= 0 ? (MoneyLog.EMrsn.G_BUY_AT_SHOP) : (MoneyLog.EMrsn.G_FREE_CHARGE);
 						break;
 					default:
 						break;

@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using ShopItemInfo;
+using static ShopItemInfo;
 
 /// <summary>
 /// Top-bar counter for premium currency, coins or hearts; its type comes from the GameObject name

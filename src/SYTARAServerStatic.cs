@@ -6,6 +6,7 @@ using System.Text;
 using ServerStatic;
 using SimpleJSON;
 using UnityEngine;
+using TimeZone = ServerStatic.TimeZone;
 
 /// <summary>
 /// Holds every server-supplied reference table as a keyed lookup, plus the version of each table. A

@@ -182,7 +182,7 @@ public class SYTARATableViewController : SYTARABehaviour {
   /// vertical, cell 100 high, viewport 400, block 5, CENTER, no border or space: 500 - 200 + 50 =
   /// 350.
   /// </summary>
-  public void ArrangeCell(int targetCellIndex, ERangeAnchor standardAnchor = ERangeAnchor.CENTER, float time = 0f, bool bounce = false) {
+  public void ArrangeCell(int targetCellIndex = 0, ERangeAnchor standardAnchor = ERangeAnchor.CENTER, float time = 0f, bool bounce = false) {
     float contentPos = 0f;
     float range = 0f;
 

@@ -186,7 +186,7 @@ public static class ShopManager
                     PopupManager.it.Alert(ELocale.MSG_UNABLE_TO_BUY.ToString().Locale(), PopupType.SystemPopup);
                 }
             },
-            isNoCount || !ServerModel.Instance.user_data.CanGetBOGO() ? PaymentManager.Campaign.None : PaymentManager.Campaign.BeOurGuest, inItem.id, inItem.product_id);
+            isNoCount || !ServerModel.Instance.user_data.CanGetBOGO() ? PaymentManager.Campaign.NORMAL : PaymentManager.Campaign.bogo, inItem.id, inItem.product_id);
         }, (hash) =>
         {
             "[PAYMENT] Purchase User Cancel".Log();

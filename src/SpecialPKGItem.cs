@@ -5,8 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using LineSkuInfo;
-using ShopItemInfo;
+using static ShopItemInfo;
 
 // 이제 아이템 구매는 구매 팝업에서 이루어 지는 것으로 이전한다.
 // 다만 난이도별 시간제 상품만은 기존로직을 유지한다.

@@ -123,7 +123,7 @@ public class LineFriend
         return string.Format("{0}/{1}", url, size);
     }
 
-    public bool CanSendHeartMessage(bool isRequest)
+    public bool CanSendHeartMessage(bool isRequest = false)
     {
         return isRequest ? IsAvailable(heart_req_tm, isRequest) : IsAvailable(heart_snd_tm, isRequest);
     }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the log records (ADLog, FacebookLog, PlayedLog, SocialLogData).
+/// </summary>
+public interface ILogData
+{
+}
