@@ -1,0 +1,203 @@
+// The start: does Unity's part for the game (registers the scenes, runs frames paced to real time, delivers typed input).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+/// <summary>The scenes of the game, each with the entry components its code names.</summary>
+public static class Scenes
+{
+	public static void Register()
+	{
+		Player.RegisterScene("GameApp", typeof(GameAppScene), typeof(GameApp));
+		Player.RegisterScene("Intro", typeof(IntroScene), typeof(Intro));
+		Player.RegisterScene("TreeMap", typeof(MainMenuController));
+		Player.RegisterScene("EventTreeMap", typeof(EventTreeMapManager));
+		Player.RegisterScene("GameLoading", typeof(GameLoading));
+		Player.RegisterScene("Game", typeof(GameScene), typeof(GameController), typeof(MapGameEngine));
+	}
+}
+
+/// <summary>What the GameApp scene holds besides its entry component: the title's buttons start hidden (TitleUI shows them).</summary>
+public class GameAppScene : MonoBehaviour
+{
+	private void Awake()
+	{
+		foreach (Button button in FindObjectOfType<TitleUI>().GetComponentsInChildren<Button>(true)) button.gameObject.SetActive(false);
+	}
+}
+
+/// <summary>What the Intro scene holds besides its entry component: the five story text boxes of Intro.introTexts.</summary>
+public class IntroScene : MonoBehaviour
+{
+	private void Awake()
+	{
+		Intro intro = FindObjectOfType<Intro>();
+		intro.introTexts = new Text[5];
+		for (int i = 0; i < intro.introTexts.Length; i++)
+		{
+			GameObject box = new GameObject("introText" + (i + 1));
+			box.transform.SetParent(intro.transform, false);
+			intro.introTexts[i] = box.AddComponent<Text>();
+		}
+	}
+}
+
+/// <summary>What the Game scene holds besides its entry components: the turn label starts as a number (GameTopUI.Update parses it).</summary>
+public class GameScene : MonoBehaviour
+{
+	private void Awake()
+	{
+		FindObjectOfType<GameController>().topUI.txtTurnLeft.text = "0";
+	}
+}
+
+public static class Program
+{
+	private const float WaitLimit = 30f;   // simulated seconds a click or tap waits for its object
+
+	private static readonly ConcurrentQueue<string> s_Input = new ConcurrentQueue<string>();
+	private static readonly FieldInfo s_Calls = typeof(UnityEngine.Events.UnityEventBase).GetField("m_Calls", BindingFlags.Instance | BindingFlags.NonPublic);
+
+	public static int Main(string[] args)
+	{
+		bool fast = args.Contains("--fast");
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.In.ReadLine()) != null) s_Input.Enqueue(line);
+			s_Input.Enqueue("quit");
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		Scenes.Register();
+		Player.LoadScene("GameApp");
+		Stopwatch clock = Stopwatch.StartNew();
+		double simulated = 0;
+		string pending = null;   // a command that waits for frames
+		float until = 0f;
+		bool quit = false;
+		while (!Player.QuitRequested && !quit)
+		{
+			string line;
+			if (pending == null && s_Input.TryDequeue(out line))
+			{
+				line = line.Trim();
+				if (line.Length > 0) { Console.WriteLine("> " + line); pending = line; until = Time.unscaledTime + WaitLimit; }
+				if (line.StartsWith("wait ")) { float s; float.TryParse(line.Substring(5), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out s); until = Time.unscaledTime + s; }
+			}
+			if (pending != null)
+			{
+				bool done = Apply(pending, Time.unscaledTime >= until, ref quit);
+				if (done) pending = null;
+			}
+			if (quit) break;
+			Player.Step();
+			simulated += Player.FrameTime;
+			if (!fast)
+			{
+				double ahead = simulated - clock.Elapsed.TotalSeconds;
+				if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(ahead));
+			}
+		}
+		Console.Out.Flush();
+		return 0;
+	}
+
+	/// <summary>Applies one command; false while it still waits for frames.</summary>
+	private static bool Apply(string line, bool timedOut, ref bool quit)
+	{
+		int sp = line.IndexOf(' ');
+		string cmd = sp < 0 ? line : line.Substring(0, sp);
+		string arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+		switch (cmd)
+		{
+			case "click":
+			{
+				Button button = Buttons().FirstOrDefault(b => b.name == arg && Listened(b));
+				if (button != null) { button.onClick.Invoke(); return true; }
+				if (timedOut) Console.WriteLine("no button " + arg);
+				return timedOut;
+			}
+			case "tap":
+			{
+				GameObject go = Tappables().FirstOrDefault(g => g.name == arg) ?? Player.AllObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == arg);
+				if (go != null) { Tap(go); return true; }
+				if (timedOut) Console.WriteLine("nothing to tap named " + arg);
+				return timedOut;
+			}
+			case "list":
+				foreach (Button b in Buttons()) Console.WriteLine("button " + b.name);
+				foreach (GameObject g in Tappables()) if (g.GetComponents<Selectable>().Length == 0) Console.WriteLine("tap " + g.name);
+				return true;
+			case "back":
+				Player.PressKey(KeyCode.Escape);
+				return true;
+			case "pause":
+				Player.SendApplicationFocus(false);
+				Player.SendApplicationPause(true);
+				return true;
+			case "resume":
+				Player.SendApplicationPause(false);
+				Player.SendApplicationFocus(true);
+				return true;
+			case "wait":
+				return timedOut;
+			case "quit":
+				quit = true;
+				return true;
+			default:
+				Console.WriteLine("commands: click <name>, tap <name>, list, back, pause, resume, wait <seconds>, quit");
+				return true;
+		}
+	}
+
+	private static IEnumerable<Button> Buttons()
+	{
+		return Player.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Button>())
+			.Where(b => b.enabled && b.IsInteractable());
+	}
+
+	/// <summary>A button whose onClick has a listener yet (a scene's button would be hidden until its code wires it).</summary>
+	private static bool Listened(Button b)
+	{
+		return s_Calls == null || ((System.Collections.IList)s_Calls.GetValue(b.onClick)).Count > 0;
+	}
+
+	private static IEnumerable<GameObject> Tappables()
+	{
+		return Player.AllObjects.Where(g => g.activeInHierarchy && g.GetComponents<MonoBehaviour>().Any(c => c is IPointerDownHandler || c is IPointerUpHandler || c is IPointerClickHandler));
+	}
+
+	private static void Tap(GameObject go)
+	{
+		Vector3 at = go.transform.position;
+		PointerEventData data = new PointerEventData(EventSystem.current)
+		{
+			position = at, pressPosition = at, button = PointerEventData.InputButton.Left, pointerPress = go, rawPointerPress = go,
+			pointerEnter = go, eligibleForClick = true, clickCount = 1, clickTime = Time.unscaledTime
+		};
+		MonoBehaviour[] parts = go.GetComponents<MonoBehaviour>();
+		Player.PressMouse(at);
+		foreach (IPointerDownHandler h in parts.OfType<IPointerDownHandler>()) Safe(() => h.OnPointerDown(data));
+		Player.Step();
+		Player.ReleaseMouse();
+		foreach (IPointerUpHandler h in parts.OfType<IPointerUpHandler>()) Safe(() => h.OnPointerUp(data));
+		foreach (IPointerClickHandler h in parts.OfType<IPointerClickHandler>()) Safe(() => h.OnPointerClick(data));
+	}
+
+	/// <summary>As the engine does: a handler's exception is logged and the frame goes on.</summary>
+	private static void Safe(Action call)
+	{
+		try { call(); }
+		catch (Exception e) { UnityEngine.Debug.LogException(e); }
+	}
+}
