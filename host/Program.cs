@@ -18,10 +18,10 @@ public static class Scenes
 	{
 		Player.RegisterScene("GameApp", typeof(GameAppScene), typeof(GameApp));
 		Player.RegisterScene("Intro", typeof(IntroScene), typeof(Intro));
-		Player.RegisterScene("TreeMap", typeof(MainMenuController));
-		Player.RegisterScene("EventTreeMap", typeof(EventTreeMapManager));
+		Player.RegisterScene("TreeMap", typeof(TreeMapScene), typeof(TreeMapManager), typeof(MainMenuController), typeof(Indicator));
+		Player.RegisterScene("EventTreeMap", typeof(TreeMapScene), typeof(EventTreeMapManager));
 		Player.RegisterScene("GameLoading", typeof(GameLoading));
-		Player.RegisterScene("Game", typeof(GameScene), typeof(GameController), typeof(MapGameEngine));
+		Player.RegisterScene("Game", typeof(GameScene), typeof(GameController), typeof(MapGameEngine), typeof(Indicator));
 	}
 }
 
@@ -31,6 +31,20 @@ public class GameAppScene : MonoBehaviour
 	private void Awake()
 	{
 		foreach (Button button in FindObjectOfType<TitleUI>().GetComponentsInChildren<Button>(true)) button.gameObject.SetActive(false);
+	}
+}
+
+/// <summary>What the TreeMap and EventTreeMap scenes hold besides their entry components: WorldPause's floating icons and the character's own picture are prefabs with their components.</summary>
+public class TreeMapScene : MonoBehaviour
+{
+	private void Awake()
+	{
+		typeof(PinkyManager).GetField("myProfileObject", BindingFlags.Instance | BindingFlags.NonPublic)
+			.SetValue(FindObjectOfType<PinkyManager>(), Resources.Load<GameObject>("Common_Asset/Prefab/World/MyProfileItem"));
+		WorldPause pause = FindObjectOfType<WorldPause>();
+		pause.specialPKGItem = Resources.Load<GameObject>("Common_Asset/Prefab/World/SpecialPKGItem");
+		pause.starterRewardItem = Resources.Load<GameObject>("Common_Asset/Prefab/World/StarterRewardIcon");
+		pause.eventItem = Resources.Load<GameObject>("Common_Asset/Prefab/World/EventIcon");
 	}
 }
 
@@ -50,12 +64,33 @@ public class IntroScene : MonoBehaviour
 	}
 }
 
-/// <summary>What the Game scene holds besides its entry components: the turn label starts as a number (GameTopUI.Update parses it).</summary>
+/// <summary>What the Game scene holds besides its entry components: the turn label starts as a number (GameTopUI.Update parses it); the mission's success mark has its
+/// Animator; the tutorial starts hidden; the item buttons have their kinds and names.</summary>
 public class GameScene : MonoBehaviour
 {
 	private void Awake()
 	{
-		FindObjectOfType<GameController>().topUI.txtTurnLeft.text = "0";
+		GameController controller = FindObjectOfType<GameController>();
+		controller.topUI.txtTurnLeft.text = "0";
+		controller.topUI.missionInfo.missionSuccess.AddComponent<Animator>();
+		controller.tutorial.gameObject.SetActive(false);
+		// The item buttons carry their kinds, and the scene's buttons are named as the controller names them.
+		string[] items = { "btnChange", "btnShuffle", "btnPangHammer", "btnGoldHammer" };
+		for (int i = 0; i < items.Length; i++)
+		{
+			GameItemButton item = (GameItemButton)Field(controller, items[i]);
+			Field(item, "type", (GameItemButton.InGameItemType)(i + 1));
+			item.button.name = items[i];
+		}
+		((GameHintButton)Field(controller, "btnHint")).button.name = "btnHint";
+		((GameVisibleButton)Field(controller, "btnHideBlock")).button.name = "btnHideBlock";
+	}
+
+	private static object Field(object o, string name, object value = null)
+	{
+		FieldInfo f = o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		if (value != null) f.SetValue(o, value);
+		return f.GetValue(o);
 	}
 }
 
@@ -122,14 +157,14 @@ public static class Program
 		{
 			case "click":
 			{
-				Button button = Buttons().FirstOrDefault(b => b.name == arg && Listened(b));
+				Button button = Buttons().Where(b => Named(b.gameObject, arg) && Listened(b)).OrderByDescending(Depth).FirstOrDefault();
 				if (button != null) { button.onClick.Invoke(); return true; }
 				if (timedOut) Console.WriteLine("no button " + arg);
 				return timedOut;
 			}
 			case "tap":
 			{
-				GameObject go = Tappables().FirstOrDefault(g => g.name == arg) ?? Player.AllObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == arg);
+				GameObject go = Tappables().FirstOrDefault(g => Named(g, arg)) ?? Player.AllObjects.FirstOrDefault(g => g.activeInHierarchy && Named(g, arg));
 				if (go != null) { Tap(go); return true; }
 				if (timedOut) Console.WriteLine("nothing to tap named " + arg);
 				return timedOut;
@@ -137,6 +172,32 @@ public static class Program
 			case "list":
 				foreach (Button b in Buttons()) Console.WriteLine("button " + b.name);
 				foreach (GameObject g in Tappables()) if (g.GetComponents<Selectable>().Length == 0) Console.WriteLine("tap " + g.name);
+				return true;
+			case "board":
+			{
+				GameEngine engine = UnityEngine.Object.FindObjectOfType<GameEngine>();
+				if (engine != null) foreach (Block b in engine.ExistBlocksData)
+					Console.WriteLine("block " + b.index + " type " + b.type + "/" + b.typeValue + " at " + b.transform.position.x + " " + b.transform.position.y);
+				return true;
+			}
+			case "touch":
+			{
+				string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				Player.PressMouse(new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0f));
+				Player.Step();
+				Player.ReleaseMouse();
+				return true;
+			}
+			case "texts":
+				// The texts shown now (under the object named arg, when given).
+				foreach (Text t in Player.AllObjects.Where(g => g.activeInHierarchy && (arg == "" || Named(g, arg))).SelectMany(g => g.GetComponentsInChildren<Text>()).Distinct())
+					if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("text " + t.name + ": " + t.text.Replace("\n", " | "));
+				return true;
+			case "type":
+				// Types the text into the on-screen keyboard that is open, and finishes it (a word edit, say).
+				if (TouchScreenKeyboard.lastOpened == null || !TouchScreenKeyboard.lastOpened.active || TouchScreenKeyboard.lastOpened.done) { Console.WriteLine("no keyboard open"); return true; }
+				TouchScreenKeyboard.lastOpened.text = arg;
+				TouchScreenKeyboard.lastOpened.done = true;
 				return true;
 			case "back":
 				Player.PressKey(KeyCode.Escape);
@@ -155,15 +216,40 @@ public static class Program
 				quit = true;
 				return true;
 			default:
-				Console.WriteLine("commands: click <name>, tap <name>, list, back, pause, resume, wait <seconds>, quit");
+				Console.WriteLine("commands: click <name>, tap <name>, list, texts [<name>], type <text>, board, touch <x> <y>, back, pause, resume, wait <seconds>, quit");
 				return true;
 		}
+	}
+
+	/// <summary>The object's name, or with "outer/name" also the name of an object it is inside (e.g. Heart/btnShop, PopupAlert/btnOk; a copy's "(Clone)" may be left out).</summary>
+	private static bool Named(GameObject g, string arg)
+	{
+		int slash = arg.LastIndexOf('/');
+		string last = arg.Substring(slash + 1);
+		if (g.name != last && g.name != last + "(Clone)") return false;
+		if (slash < 0) return true;
+		for (Transform t = g.transform.parent; t != null; t = t.parent) if (Named(t.gameObject, arg.Substring(0, slash))) return true;
+		return false;
 	}
 
 	private static IEnumerable<Button> Buttons()
 	{
 		return Player.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Button>())
-			.Where(b => b.enabled && b.IsInteractable());
+			.Where(b => b.enabled && b.IsInteractable() && Opened(b));
+	}
+
+	/// <summary>How far in front a button is: a popup's by the popup's sorting order, above the scene's (the front one is clicked).</summary>
+	public static int Depth(Button b)
+	{
+		BasePopup popup = b.GetComponentInParent<BasePopup>();
+		return popup == null ? int.MinValue : popup.sortingOrder;
+	}
+
+	/// <summary>A popup's buttons take clicks while it is the front one and its canvas group does (open, not closing), as in Unity.</summary>
+	public static bool Opened(Button b)
+	{
+		BasePopup popup = b.GetComponentInParent<BasePopup>();
+		return popup == null || popup._bg == null || (popup == PopupManager.it.frontPopUp && popup._bg.GetComponent<CanvasGroup>().interactable);
 	}
 
 	/// <summary>A button whose onClick has a listener yet (a scene's button would be hidden until its code wires it).</summary>

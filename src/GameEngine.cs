@@ -90,10 +90,12 @@ public class GameEngine : MonoBehaviour
 
     /// <summary>
     /// A tap on a touchable block, within half a cell of its position, becomes
-    /// GameState.currentBlockIndex. Taps are ignored while a popup is open.
+    /// GameState.currentBlockIndex for one frame. Taps are ignored while a popup is open. In a
+    /// tutorial each tap makes the next block of the step's list touchable.
     /// </summary>
     private void Update()
     {
+        GameState.currentBlockIndex = -1;
         if (!Input.GetMouseButtonDown(0) || PopupManager.it.displayedPopUpCount > 0)
         {
             return;
@@ -111,6 +113,11 @@ public class GameEngine : MonoBehaviour
         if (block != null && block.isTouchable)
         {
             GameState.currentBlockIndex = block.index;
+            if (controller.isPlayingTutoStage)
+            {
+                controller.AddNextBlockIndex();
+                controller.CheckNextBlockTouchable();
+            }
         }
     }
 
@@ -194,6 +201,8 @@ public class GameEngine : MonoBehaviour
             if (block.IsRabbit()) GameState.remainRabbitCount++;
         }
         GameState.remainBlockCount = GameState.totalBlockCount;
+        // A tutorial makes its blocks touchable one by one (CheckNextBlockTouchable).
+        if (controller.isPlayingTutoStage) TouchableResetAllBlocks(false);
     }
 
     private void CreateBoard(int index, GameStageData stageData)
@@ -934,11 +943,34 @@ public class GameEngine : MonoBehaviour
     }
 
     /// <summary>
-    /// True when two blocks a shuffle may move (fixed ones too with includeFixed) are of one kind.
+    /// True when a shuffle of the blocks it may move (fixed ones too with includeFixed) can give a
+    /// matchable pair: two of them are of one kind, and one of up to 100 deals, as Co_ItemShuffle
+    /// deals them, joins a pair. The board is left as it was.
     /// </summary>
     public bool IsPossibleMatchBlocks(bool includeFixed)
     {
-        return ExistPair(delegate (Block a, Block b) { return a.IsShuffle(includeFixed) && b.IsShuffle(includeFixed) && Block.IsSameType(a, b); });
+        if (!ExistPair(delegate (Block a, Block b) { return a.IsShuffle(includeFixed) && b.IsShuffle(includeFixed) && Block.IsSameType(a, b); }))
+        {
+            return false;
+        }
+
+        List<Block> blocks = ExistBlocksData.FindAll(delegate (Block b) { return b.IsShuffle(includeFixed); });
+        List<Block> dealt = new List<Block>(blocks);
+        bool possible = false;
+        for (int tries = 0; tries < 100 && !possible; tries++)
+        {
+            for (int i = dealt.Count - 1; i > 0; i--)
+            {
+                int j = Random.Range(0, i + 1);
+                Block temp = dealt[i];
+                dealt[i] = dealt[j];
+                dealt[j] = temp;
+            }
+            for (int i = 0; i < blocks.Count; i++) blocksData[blocks[i].index] = dealt[i];
+            possible = FindPossibleBlocks(null);
+        }
+        for (int i = 0; i < blocks.Count; i++) blocksData[blocks[i].index] = blocks[i];
+        return possible;
     }
 
     public bool isExistSameTypeBlocks()

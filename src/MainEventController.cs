@@ -396,7 +396,7 @@ public class MainEventController : SYTARABehaviour {
 				jc.Add ("time_event", eventData.event_static_id.ToString());
 				jc.Add ("item_ids", subString[i0]);
 				string[] ids = new string[1]{GameUserData.it.userID.ToString()};
-				batchCalls.Add (Server.Instance.lineMessage_send (null, ids, 56, jc).PublishToJsonClass ());
+				batchCalls.Add (Server.Instance.lineMessage_send (null, ids, 56, jc, true).PublishToJsonClass ());
 			}
 			if(batchCalls.Count > 0)
 			{
@@ -472,7 +472,7 @@ public class MainEventController : SYTARABehaviour {
 				jc.Add ("time_event", eventData.event_static_id.ToString());
 				jc.Add ("item_ids", subString[i0]);
 				string[] ids = new string[1]{GameUserData.it.userID.ToString()};
-				batchCalls.Add (Server.Instance.lineMessage_send (null, ids, 65, jc).PublishToJsonClass ());
+				batchCalls.Add (Server.Instance.lineMessage_send (null, ids, 65, jc, true).PublishToJsonClass ());
 			}
 			if(batchCalls.Count > 0)
 			{

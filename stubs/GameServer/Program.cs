@@ -34,7 +34,8 @@ class User
 	public Dictionary<string, Bag> stages = new(), episodes = new(), items = new(), flags = new(), friend_attr = new(), attend = new();
 	public Bag profile = new();
 	public List<Bag> messages = new();
-	public List<string> friends = new(), invite_rewards = new();
+	public List<string> friends = new(), invite_rewards = new(), reward_events = new();
+	public List<string> paid = new();   // product ids the store reported paid, until line_payment_consume
 }
 
 class State
@@ -63,7 +64,7 @@ static class Program
 {
 	public const long EVENT_STAGE_START = 100000;   // EventTreeMapManager.EVENT_STAGE_START_NUM
 	const long DAY_MS = 86400000, JP_OFFSET_MS = 9 * 3600000;
-	const int ATTEND_MSG_TYPE = 10, SPECIAL_ATTEND_MSG_TYPE = 11;   // message ids the statics' "message" table must hold
+	const int ATTEND_MSG_TYPE = 52, SPECIAL_ATTEND_MSG_TYPE = 52, INVITE_MSG_TYPE = 59;   // message ids the statics' "message" table must hold (EMessageType in POP_MessageBox.cs)
 	const string DEFAULT_URL = "http://127.0.0.1:18080/";
 
 	static State st = new State();
@@ -150,7 +151,16 @@ static class Program
 		byte[] body;
 		string type = "text/plain";
 		int status = 200;
-		if (req.HttpMethod == "POST" && !path.StartsWith("/cdn/"))
+		if (req.HttpMethod == "POST" && path == "/store/paid")
+		{
+			// The store's notice of a paid order (sent by the billing stand-in): {"platform_id", "product_id"}.
+			var n = JsonNode.Parse(new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd());
+			var u = st.users.Values.FirstOrDefault(x => x.platform_id != "" && x.platform_id == Str(n?["platform_id"]));
+			if (u != null) { u.paid.Add(Str(n["product_id"])); Save(); }
+			Console.WriteLine($"store paid {Str(n?["product_id"])} user={u?.id}");
+			body = Encoding.UTF8.GetBytes(u != null ? "OK" : "NO USER");
+		}
+		else if (req.HttpMethod == "POST" && !path.StartsWith("/cdn/"))
 		{
 			string text = new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd();
 			body = Encoding.UTF8.GetBytes(Api(text));
@@ -255,6 +265,7 @@ static class Program
 				d["user_data"] = UserData(u);
 				d["stage_info"] = StageInfo(u);
 				d["line_item_set"] = ItemSet(u, u.items.Keys);
+				d["reward_event_set"] = RewardEvents(u);
 				d["statics"] = StaticsFor(a.J("v_s"));
 				return;
 			}
@@ -269,9 +280,10 @@ static class Program
 			}
 			case "line_init_guestMigrate":
 			{
-				// The guest's data (found by its user key) goes over to the platform id, replacing what that id had.
+				// The guest's data (found by its user key, or else the last guest session: a guest's init sends no user key, and a guest's platform id starts with G) goes over to the platform id, replacing what that id had.
 				string pid = a.S("platform_id"), ukey = a.S("user_key");
-				var guest = st.users.Values.FirstOrDefault(x => x.user_key == ukey && ukey != "") ?? throw new ApiError("500", "E_CANNOT_FIND_GUEST_USER");
+				var guest = st.users.Values.FirstOrDefault(x => x.user_key == ukey && ukey != "")
+					?? st.users.Values.Where(x => x.platform_id.StartsWith("G")).OrderByDescending(x => x.sess_tm).FirstOrDefault() ?? throw new ApiError("500", "E_CANNOT_FIND_GUEST_USER");
 				foreach (var old in st.users.Values.Where(x => x.platform_id == pid && x != guest).ToList()) st.users.Remove(old.id);
 				guest.platform_id = pid;
 				d["success"] = true;
@@ -385,7 +397,13 @@ static class Program
 				Buy(u, Row("item_package", r => Str(r["id"]) == S(a.L("package_id"))), Math.Max(1, a.L("count")), d);
 				break;
 			case "line_payment_consume":
-				// The store purchase itself is not seen here; the consume is acknowledged.
+				// The orders the store reported paid are consumed: a cash shop product (payment category 1) adds its cash.
+				foreach (var pid in u.paid)
+				{
+					var pay = Row("payment", r => Str(r["product_id"]) == pid);
+					if (pay != null && N(pay["category"]) == 1) u.cash += N(pay["count"]) + N(pay["count_bonus"]) + N(pay["dc_count"]);
+				}
+				u.paid.Clear();
 				d["success"] = true;
 				d["line_user_attr"] = Attr(u);
 				break;
@@ -448,7 +466,7 @@ static class Program
 			}
 			case "line_userFlag_update":
 			{
-				var flag = new Bag { ["value"] = a.S("value"), ["updated"] = S(Now) };
+				var flag = new Bag { ["value"] = a.S("value"), ["updated"] = S(Now / 1000) };   // seconds: SpecialPKGInfo.GetRemainTime adds 3 days in seconds to it
 				u.flags[a.S("key")] = flag;
 				d["line_user_flag"] = Flag(a.S("key"), flag);
 				break;
@@ -487,11 +505,13 @@ static class Program
 				foreach (var t in targets)
 				{
 					var m = Send(t, u.id, a.S("m_type"), extra);
+					if (m.TryGetValue("time_event", out var ev) && !t.reward_events.Contains(ev)) t.reward_events.Add(ev);
 					// A stand-in friend answers a heart request with a heart at once.
 					if (m["m_type"] == "2" && t.device_id == "") Send(u, t.id, "1", null);
 				}
 				d["success"] = true;
 				d["message_stat"] = MsgStat(u);
+				d["reward_event_set"] = RewardEvents(u);
 				break;
 			}
 			case "line_message_accept":
@@ -504,6 +524,7 @@ static class Program
 					string items = m.GetValueOrDefault("item_ids", "");
 					if (items == "" && m["m_type"] == "1") items = "5:0:1";   // a friend's heart
 					if (m["m_type"] != "2") Grant(u, items, 1, changed);
+					else if (st.users.TryGetValue(m["sender"], out var asker)) Send(asker, u.id, "1", null);
 					u.messages.Remove(m);
 				}
 				d["line_user_attr"] = Attr(u);
@@ -569,7 +590,7 @@ static class Program
 				u.invite_rewards.Add(id);
 				var changed = new HashSet<string>();
 				var row = Rows("invite_reward").FirstOrDefault(r => Str(r["id"]) == id);
-				if (row != null) Send(u, "0", "3", new JsonObject { ["item_ids"] = Str(row["item_ids"]) });
+				if (row != null) Send(u, "0", S(INVITE_MSG_TYPE), new JsonObject { ["item_ids"] = Str(row["item_ids"]) });
 				d["invite_reward_id_list"] = new JsonArray(u.invite_rewards.Select(x => (JsonNode)new JsonObject { ["id"] = x }).ToArray());
 				d["message_stat"] = MsgStat(u);
 				d["success"] = true;
@@ -604,6 +625,7 @@ static class Program
 					else Grant(u, items, 1, changed);
 				}
 				Attendance(u, special ? a.L("event_id") : 0, d);
+				d["line_attend"] = new JsonObject { ["last"] = rec["last"], ["times"] = rec["times"], ["start"] = rec["start"] };
 				d["line_user_attr"] = Attr(u);
 				d["line_item_set"] = ItemSet(u, changed);
 				d["message_stat"] = MsgStat(u);
@@ -642,7 +664,7 @@ static class Program
 			if (p["stages"] is JsonObject stages)
 				foreach (var kv in stages) u.stages[kv.Key] = new Bag { ["score"] = Str(kv.Value), ["play_time"] = "1", ["star_cnt"] = "3" };
 			if (p["flags"] is JsonObject flags)
-				foreach (var kv in flags) u.flags[kv.Key] = new Bag { ["value"] = Str(kv.Value), ["updated"] = S(Now) };
+				foreach (var kv in flags) u.flags[kv.Key] = new Bag { ["value"] = Str(kv.Value), ["updated"] = S(Now / 1000) };
 		}
 	}
 
@@ -814,6 +836,8 @@ static class Program
 		return Obj(b);
 	}
 
+	static JsonObject RewardEvents(User u) => new JsonObject(u.reward_events.Select(id => KeyValuePair.Create(id, (JsonNode)new JsonObject { ["val"] = "1" })));
+
 	static JsonObject MsgStat(User u) => new JsonObject { ["total_cnt"] = S(u.messages.Count), ["unread_cnt"] = S(u.messages.Count(m => !m.ContainsKey("_read"))) };
 
 	static JsonObject FriendScores(User u, string stage)
@@ -868,7 +892,9 @@ static class Program
 		foreach (var kv in LoadStatics())
 		{
 			long have = clientVersions?[kv.Key] != null ? N(clientVersions[kv.Key]) : -1;
-			if (N(kv.Value?["version"]) > have || have < 0) result[kv.Key] = kv.Value.DeepClone();
+			// A table naming this server goes too when it runs on another address than the client's default: the client's copy names the default.
+			bool moved = baseUrl != defaultUrl && kv.Value.ToJsonString().Contains(baseUrl);
+			if (N(kv.Value?["version"]) > have || have < 0 || moved) result[kv.Key] = kv.Value.DeepClone();
 		}
 		return result;
 	}

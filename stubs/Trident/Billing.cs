@@ -50,6 +50,9 @@ public class BillingService : Service {
     }
     orderCount++;
     string result = string.Format("{{\"productId\":\"{0}\",\"orderId\":\"STANDIN.{1}\",\"purchaseTime\":{2}}}", productId, orderCount, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+    // The store tells the game's server (the stand-in's /store/paid) who paid for what; the client's consume then counts it.
+    using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+      http.PostAsync(Config.SERVER_URL + "store/paid", new System.Net.Http.StringContent(string.Format("{{\"platform_id\":\"{0}\",\"product_id\":\"{1}\"}}", TridentNative.ProviderKey, productId))).Wait();
     callback(true, result, returnParam, null);
   }
 }

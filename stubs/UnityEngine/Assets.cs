@@ -232,12 +232,21 @@ namespace UnityEngine
 	/// <summary>JSON into serialized fields (names = keys), as the engine's own serializer reads an asset.</summary>
 	internal static class Json
 	{
-		internal static void Populate(object target, JsonElement e)
+		/// <summary>owner: the prefab object whose component this is; a component field written as an object is a child part of it.</summary>
+		internal static void Populate(object target, JsonElement e, GameObject owner = null)
 		{
 			foreach (JsonProperty p in e.EnumerateObject())
 			{
 				FieldInfo f = Field(target.GetType(), p.Name);
-				if (f != null) f.SetValue(target, Convert(p.Value, f.FieldType));
+				PropertyInfo pi;
+				Type other;
+				if (f != null) f.SetValue(target, Convert(p.Value, f.FieldType, owner, p.Name));
+				// An engine part's state (RectTransform.sizeDelta, ScrollRect.horizontal...) is a property here.
+				else if (target.GetType().Assembly == typeof(Json).Assembly && (pi = target.GetType().GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public)) != null && pi.CanWrite && pi.GetIndexParameters().Length == 0)
+					pi.SetValue(target, Convert(p.Value, pi.PropertyType, owner, p.Name));
+				// A key naming a component class: that part of the same object ("RectTransform": {"sizeDelta": {...}}).
+				else if (owner != null && p.Value.ValueKind == JsonValueKind.Object && (other = Player.FindType(p.Name, typeof(Component))) != null)
+					Populate(owner.GetComponent(other) ?? owner.AddComponent(other), p.Value, owner);
 			}
 		}
 
@@ -251,7 +260,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		private static object Convert(JsonElement e, Type t)
+		private static object Convert(JsonElement e, Type t, GameObject owner, string name)
 		{
 			if (e.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
 			if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
@@ -263,7 +272,7 @@ namespace UnityEngine
 			{
 				Type et = t.GetElementType();
 				List<object> items = new List<object>();
-				foreach (JsonElement x in e.EnumerateArray()) items.Add(Convert(x, et));
+				foreach (JsonElement x in e.EnumerateArray()) items.Add(Convert(x, et, owner, name + items.Count));
 				Array a = Array.CreateInstance(et, items.Count);
 				for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
 				return a;
@@ -271,12 +280,16 @@ namespace UnityEngine
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList l = (IList)Activator.CreateInstance(t);
-				foreach (JsonElement x in e.EnumerateArray()) l.Add(Convert(x, t.GetGenericArguments()[0]));
+				foreach (JsonElement x in e.EnumerateArray()) l.Add(Convert(x, t.GetGenericArguments()[0], owner, name + l.Count));
 				return l;
 			}
-			if (typeof(Object).IsAssignableFrom(t)) return null;
+			if (t == typeof(GameObject) && owner != null && e.ValueKind == JsonValueKind.Object) return Player.PartObject(owner, name, e);
+			if (typeof(Object).IsAssignableFrom(t) && t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && e.ValueKind == JsonValueKind.Object)
+				return Player.Blank(t, name);   // an asset the prefab names ({}: a blank sprite, texture...)
+			if (typeof(Object).IsAssignableFrom(t))
+				return owner != null && e.ValueKind == JsonValueKind.Object && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract ? Player.Part(owner, name, t, e) : null;
 			object o = Player.New(t);
-			if (o != null && e.ValueKind == JsonValueKind.Object) Populate(o, e);
+			if (o != null && e.ValueKind == JsonValueKind.Object) Populate(o, e, owner);
 			return o;
 		}
 	}

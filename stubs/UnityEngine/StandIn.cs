@@ -457,16 +457,22 @@ namespace UnityEngine.StandIn
 		/// <summary>Fills the null serialized fields of a game object's component (or plain class) as a scene or prefab would.</summary>
 		internal static void Fill(object target, GameObject owner, int depth, GameObject scope)
 		{
+			List<object> taken = new List<object>();   // two fields of one component never get the same object (btnChange, btnShuffle...)
 			for (Type t = target.GetType(); t != null && !IsEngine(t) && !IsSystem(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Declared))
 				{
-					if (!Serialized(f) || f.GetValue(target) != null) continue;
-					object v = Make(f.FieldType, f.Name, owner, depth, scope);
-					if (v != null) f.SetValue(target, v);
+					if (!Serialized(f)) continue;
+					object v = f.GetValue(target);
+					if (v == null)
+					{
+						v = Make(f.FieldType, f.Name, owner, depth, scope, taken);
+						if (v != null) f.SetValue(target, v);
+					}
+					if (v is Component) taken.Add(v);
 				}
 		}
 
-		private static object Make(Type ft, string name, GameObject owner, int depth, GameObject scope)
+		private static object Make(Type ft, string name, GameObject owner, int depth, GameObject scope, List<object> taken = null)
 		{
 			if (ft == typeof(string)) return "";
 			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
@@ -477,8 +483,10 @@ namespace UnityEngine.StandIn
 				if (owner == null) return null;
 				if (!IsEngine(ft))
 				{
-					if (scope != null) foreach (Component c in scope.GetComponentsInChildren<Component>(true)) if (ft.IsInstanceOfType(c)) return c;
-					foreach (Object o in FindLive(ft, true)) return o;
+					if (scope != null) foreach (Component c in scope.GetComponentsInChildren<Component>(true)) if (ft.IsInstanceOfType(c) && (taken == null || !taken.Contains(c))) return c;
+					// A prefab (scope) outlives the scene, so it takes only objects that outlive it too (DontDestroyOnLoad).
+					foreach (Object o in FindLive(ft, true)) if ((taken == null || !taken.Contains(o)) && (scope == null || ((Component)o).transform.root.gameObject.m_DontDestroy)) return o;
+					if (SceneEntry(ft)) return null;   // another scene's object: in this scene the reference points at nothing
 				}
 				if (ft.IsAbstract) return null;
 				GameObject child = Child(owner, name);
@@ -494,6 +502,13 @@ namespace UnityEngine.StandIn
 				return o;
 			}
 			return null;
+		}
+
+		/// <summary>A type that a registered scene has as its entry object (its manager): filling never makes a second one.</summary>
+		private static bool SceneEntry(Type t)
+		{
+			foreach (Type[] entries in s_Scenes.Values) foreach (Type e in entries) if (t.IsAssignableFrom(e)) return true;
+			return false;
 		}
 
 		private static GameObject Child(GameObject owner, string name)
@@ -612,12 +627,44 @@ namespace UnityEngine.StandIn
 					Type t = FindType(p.Name, typeof(Component));
 					Component c = t != null ? go.GetComponent(t) ?? go.AddComponent(t) : null;
 					if (c == null) { Debug.LogError("No component class named " + p.Name + " for prefab " + name); continue; }
-					if (p.Value.ValueKind == System.Text.Json.JsonValueKind.Object) Json.Populate(c, p.Value);
+					if (p.Value.ValueKind == System.Text.Json.JsonValueKind.Object) Json.Populate(c, p.Value, go);
 					if (!IsEngine(t)) Fill(c, go, 0, go);
 				}
 				return go;
 			}
 			finally { s_Assets--; }
+		}
+
+		/// <summary>A child that a prefab's JSON writes in place of a GameObject reference ({"<component class>": {fields}, ...}): blank otherwise.</summary>
+		internal static GameObject PartObject(GameObject owner, string name, System.Text.Json.JsonElement components)
+		{
+			System.Text.Json.JsonElement named;   // "$name": its object's name; "$children": [{...}, ...] objects inside it (a page's "pos0"...)
+			GameObject child = Child(owner, components.TryGetProperty("$name", out named) ? named.GetString() : name);
+			foreach (System.Text.Json.JsonProperty p in components.EnumerateObject())
+			{
+				if (p.Name == "$children") foreach (System.Text.Json.JsonElement e in p.Value.EnumerateArray()) PartObject(child, "child", e);
+				if (p.Name.StartsWith("$")) continue;
+				Type t = FindType(p.Name, typeof(Component));
+				Component c = t != null ? child.GetComponent(t) ?? child.AddComponent(t) : null;
+				if (c == null) { Debug.LogError("No component class named " + p.Name + " for " + name); continue; }
+				if (p.Value.ValueKind == System.Text.Json.JsonValueKind.Object) Json.Populate(c, p.Value, child);
+				if (!IsEngine(t)) Fill(c, child, 1, owner.transform.root.gameObject);   // references to the prefab's own parts, found in all of it
+			}
+			return child;
+		}
+
+		/// <summary>A component that a prefab's JSON writes in place of a reference ({fields}, "$class" naming a subclass, "$name" its object's name): a child of the owner with those fields, blank otherwise.</summary>
+		internal static Component Part(GameObject owner, string name, Type t, System.Text.Json.JsonElement fields)
+		{
+			System.Text.Json.JsonElement cls;   // "$class": the component is of that subclass of the field's type
+			if (fields.TryGetProperty("$class", out cls)) t = FindType(cls.GetString(), t) ?? t;
+			if (fields.TryGetProperty("$name", out cls)) name = cls.GetString();   // "$name": the child's object name
+			GameObject child = Child(owner, name);
+			if (fields.TryGetProperty("$active", out cls)) child.SetActive(cls.GetBoolean());   // "$active": false, a part the prefab keeps hidden (a table's template cell)
+			Component c = child.AddComponent(t);
+			if (c != null) Json.Populate(c, fields, child);   // an engine part's state too ("sprite": {} on an Image)
+			if (c != null && !IsEngine(t)) Fill(c, child, 1, owner.transform.root.gameObject);
+			return c;
 		}
 
 		// ---- Instantiate ----

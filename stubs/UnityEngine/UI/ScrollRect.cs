@@ -18,7 +18,13 @@ namespace UnityEngine.UI
 
 		protected ScrollRect() { }
 
-		public RectTransform content { get; set; }
+		private RectTransform m_Content;
+		// A placeholder prefab's scroll view has its content child, as every scroll view in a prefab does.
+		public RectTransform content
+		{
+			get { if (m_Content == null && gameObject.m_Blank) m_Content = (RectTransform)StandIn.Player.BlankChild(gameObject, "Content").transform; return m_Content; }
+			set { m_Content = value; }
+		}
 		public RectTransform viewport { get; set; }
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;

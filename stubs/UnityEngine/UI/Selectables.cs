@@ -24,6 +24,9 @@ namespace UnityEngine.UI
 		{
 			if (m_TargetGraphic == null)
 				m_TargetGraphic = GetComponent<Graphic>();
+			// A placeholder prefab's button has its image, as every button in a prefab does.
+			if (m_TargetGraphic == null && gameObject.m_Blank)
+				m_TargetGraphic = GetComponent<Image>();
 		}
 
 		// Interactable, and no CanvasGroup above (up to one that ignores its parents) forbids interaction.
