@@ -15,7 +15,8 @@ using Xunit;
 /// <summary>The game server stand-in, started once for all tests on a port of its own.</summary>
 public sealed class ServerFixture : IDisposable
 {
-	public const int Port = 18280;
+	// GAME_TEST_PORT lets test runs side by side use their own servers.
+	public static readonly int Port = int.TryParse(Environment.GetEnvironmentVariable("GAME_TEST_PORT"), out int port) ? port : 18280;
 	public static readonly string Url = "http://127.0.0.1:" + Port + "/";
 	private readonly Process _server;
 
