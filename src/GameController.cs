@@ -547,8 +547,8 @@ public class GameController : IGameController
         {
             CheckResult result = engine.CheckBlock();
 
-            // Any result that consumes a turn lands here: a new selection, or one of the match
-            // kinds. Every other result only updates the selection visuals.
+            // Any result that consumes a turn lands here: one of the match kinds. Every other
+            // result only updates the selection visuals.
             if (result == CheckResult.MATCH_BLOCK ||
                 result == CheckResult.MATCH_SHEEP ||
                 result == CheckResult.MATCH_CATTLE ||

@@ -132,7 +132,7 @@ public class MsgQueueManager : SYTARABehaviour {
 				}
 			}
 					       			   
-			// Types not listed here, such as CASH_CHARGE, show msg2 exactly as pushed.
+			// Types not listed here, such as Plain, show msg2 exactly as pushed.
 			switch ((EMsgType)type)
 			{
 				case EMsgType.SendHeart:
