@@ -16,16 +16,6 @@ public class EmojiTests : Game
 		InitUser();
 	}
 
-	private void AddItem(int id, int count, int level = 0)
-	{
-		JSONClass item = new JSONClass();
-		item.Add("count", count.ToString());
-		item.Add("data", level.ToString());
-		JSONClass set = new JSONClass();
-		set.Add(id.ToString(), item);
-		Assert.True(Call(() => Server.Instance.lineItem_add(Done, set)));
-	}
-
 	private static Image[] Images(int count)
 	{
 		return Enumerable.Range(0, count).Select(i => new GameObject().AddComponent<Image>()).ToArray();

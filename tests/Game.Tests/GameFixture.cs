@@ -120,4 +120,26 @@ public abstract class Game
 		}
 		return true;
 	}
+
+	/// <summary>The object's name, or "outer/name" (an object it is inside, "(Clone)" left out), as the host's click takes it.</summary>
+	protected static bool Named(UnityEngine.GameObject g, string path)
+	{
+		int slash = path.LastIndexOf('/');
+		string last = path.Substring(slash + 1);
+		if (g.name != last && g.name != last + "(Clone)") return false;
+		if (slash < 0) return true;
+		for (UnityEngine.Transform t = g.transform.parent; t != null; t = t.parent) if (Named(t.gameObject, path.Substring(0, slash))) return true;
+		return false;
+	}
+
+	/// <summary>Gives the user that many of the item (data = level), through the server.</summary>
+	protected void AddItem(int id, int count, int level = 0)
+	{
+		SimpleJSON.JSONClass item = new SimpleJSON.JSONClass();
+		item.Add("count", count.ToString());
+		item.Add("data", level.ToString());
+		SimpleJSON.JSONClass set = new SimpleJSON.JSONClass();
+		set.Add(id.ToString(), item);
+		Assert.True(Call(() => Server.Instance.lineItem_add(Done, set)));
+	}
 }

@@ -22,17 +22,6 @@ public class ShopTests : Game
 		Assert.True(Until(() => WorldPause.Instance != null && ResourceTopUI.Instance != null, 60));
 	}
 
-	/// <summary>The object's name, or "outer/name" (an object it is inside, "(Clone)" left out), as the host's click takes it.</summary>
-	private static bool Named(GameObject g, string path)
-	{
-		int slash = path.LastIndexOf('/');
-		string last = path.Substring(slash + 1);
-		if (g.name != last && g.name != last + "(Clone)") return false;
-		if (slash < 0) return true;
-		for (Transform t = g.transform.parent; t != null; t = t.parent) if (Named(t.gameObject, path.Substring(0, slash))) return true;
-		return false;
-	}
-
 	private static readonly System.Reflection.FieldInfo Calls = typeof(UnityEngine.Events.UnityEventBase).GetField("m_Calls", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
 	/// <summary>Waits for a live button so named that takes clicks and clicks it.</summary>
@@ -42,16 +31,6 @@ public class ShopTests : Game
 		Assert.True(Until(() => (button = Player.AllObjects.Where(g => g.activeInHierarchy && Named(g, path)).SelectMany(g => g.GetComponents<Button>())
 			.FirstOrDefault(b => b.enabled && b.IsInteractable() && ((System.Collections.IList)Calls.GetValue(b.onClick)).Count > 0)) != null, 30), "no button " + path);
 		button.onClick.Invoke();
-	}
-
-	private void AddItem(int id, int count, int level = 0)
-	{
-		JSONClass item = new JSONClass();
-		item.Add("count", count.ToString());
-		item.Add("data", level.ToString());
-		JSONClass set = new JSONClass();
-		set.Add(id.ToString(), item);
-		Assert.True(Call(() => Server.Instance.lineItem_add(Done, set)));
 	}
 
 	/// <summary>A touch on the object so named, as the host's tap sends it.</summary>

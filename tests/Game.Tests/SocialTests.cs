@@ -10,17 +10,6 @@ public class SocialTests : Game
 {
 	private static readonly System.Reflection.FieldInfo Calls = typeof(UnityEngine.Events.UnityEventBase).GetField("m_Calls", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
-	/// <summary>The object's name, or "outer/name" (an object it is inside, "(Clone)" left out), as the host's click takes it.</summary>
-	private static bool Named(GameObject g, string path)
-	{
-		int slash = path.LastIndexOf('/');
-		string last = path.Substring(slash + 1);
-		if (g.name != last && g.name != last + "(Clone)") return false;
-		if (slash < 0) return true;
-		for (Transform t = g.transform.parent; t != null; t = t.parent) if (Named(t.gameObject, path.Substring(0, slash))) return true;
-		return false;
-	}
-
 	private static readonly System.Reflection.FieldInfo Closed = typeof(BasePopup).GetField("_isClosed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
 	/// <summary>The live buttons so named that take clicks now (not in a popup that is closing).</summary>
