@@ -13,7 +13,7 @@ namespace UnityEngine.StandIn
 	{
 		private sealed class Life
 		{
-			public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy;
+			public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy;
 			public bool Any;
 		}
 
@@ -104,6 +104,10 @@ namespace UnityEngine.StandIn
 			RunInvokes();
 			foreach (Component c in s_Active.ToArray())
 				if (!c.m_Destroyed && c.m_Started && c.m_EnabledState) Call(GetLife(c.GetType()).LateUpdate, c);
+			Gui.BeginFrame();
+			foreach (Component c in s_Active.ToArray())
+				if (!c.m_Destroyed && c.m_Started && c.m_EnabledState) Call(GetLife(c.GetType()).OnGUI, c);
+			Gui.EndFrame();
 			s_EndOfFrame = true;
 			foreach (Coroutine co in s_Coroutines.ToArray())
 				if (!co.m_Done && co.m_Wait is WaitForEndOfFrame && (Time.frameCount > co.m_Frame || !co.m_EndPhase)) Advance(co);
@@ -138,6 +142,7 @@ namespace UnityEngine.StandIn
 			QuitRequested = false;
 			Time.ResetTime();
 			Input.Clear();
+			Gui.Clear();
 			Resources.ClearCache();
 			Caching.CleanCache();
 			PlayerPrefs.Reload();
@@ -182,10 +187,10 @@ namespace UnityEngine.StandIn
 			l = new Life
 			{
 				Awake = FindMethod(t, "Awake", 0), OnEnable = FindMethod(t, "OnEnable", 0), Start = FindMethod(t, "Start", 0),
-				Update = FindMethod(t, "Update", 0), LateUpdate = FindMethod(t, "LateUpdate", 0),
+				Update = FindMethod(t, "Update", 0), LateUpdate = FindMethod(t, "LateUpdate", 0), OnGUI = FindMethod(t, "OnGUI", 0),
 				OnDisable = FindMethod(t, "OnDisable", 0), OnDestroy = FindMethod(t, "OnDestroy", 0)
 			};
-			l.Any = l.Awake != null || l.OnEnable != null || l.Start != null || l.Update != null || l.LateUpdate != null || l.OnDisable != null || l.OnDestroy != null;
+			l.Any = l.Awake != null || l.OnEnable != null || l.Start != null || l.Update != null || l.LateUpdate != null || l.OnGUI != null || l.OnDisable != null || l.OnDestroy != null;
 			s_Life[t] = l;
 			return l;
 		}
