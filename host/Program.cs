@@ -22,6 +22,9 @@ public static class Scenes
 		Player.RegisterScene("EventTreeMap", typeof(TreeMapScene), typeof(EventTreeMapManager));
 		Player.RegisterScene("GameLoading", typeof(GameLoading));
 		Player.RegisterScene("Game", typeof(GameScene), typeof(GameController), typeof(MapGameEngine), typeof(Indicator));
+		// The LINE SDK's test screens, each in a scene of its own (started with --scene).
+		Player.RegisterScene("TridentSDKTester", typeof(TridentSDKTester));
+		Player.RegisterScene("TridentSDKSample", typeof(TridentSDKSample));
 	}
 }
 
@@ -104,6 +107,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		bool fast = args.Contains("--fast");
+		int scene = Array.IndexOf(args, "--scene");
 		Thread reader = new Thread(() =>
 		{
 			string line;
@@ -114,7 +118,7 @@ public static class Program
 		reader.Start();
 
 		Scenes.Register();
-		Player.LoadScene("GameApp");
+		Player.LoadScene(scene >= 0 && scene + 1 < args.Length ? args[scene + 1] : "GameApp");
 		Stopwatch clock = Stopwatch.StartNew();
 		double simulated = 0;
 		string pending = null;   // a command that waits for frames
@@ -159,6 +163,7 @@ public static class Program
 			{
 				Button button = Buttons().Where(b => Named(b.gameObject, arg) && Listened(b)).OrderByDescending(Depth).FirstOrDefault();
 				if (button != null) { button.onClick.Invoke(); return true; }
+				if (Gui.Press(arg)) return true;   // else a button an OnGUI draws with that label
 				if (timedOut) Console.WriteLine("no button " + arg);
 				return timedOut;
 			}
@@ -192,6 +197,7 @@ public static class Program
 				// The texts shown now (under the object named arg, when given).
 				foreach (Text t in Player.AllObjects.Where(g => g.activeInHierarchy && (arg == "" || Named(g, arg))).SelectMany(g => g.GetComponentsInChildren<Text>()).Distinct())
 					if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("text " + t.name + ": " + t.text.Replace("\n", " | "));
+				if (arg == "") foreach (string g in Gui.Texts) Console.WriteLine(g.Replace("\n", " | "));   // and what OnGUI drew in the last frame
 				return true;
 			case "type":
 				// Types the text into the on-screen keyboard that is open, and finishes it (a word edit, say).
