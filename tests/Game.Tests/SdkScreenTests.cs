@@ -1,0 +1,49 @@
+using System.Linq;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// <summary>Issue 18: the LINE SDK's test screens, each started in its scene and pressed by the labels of their IMGUI buttons.</summary>
+public class SdkScreenTests : Game
+{
+	[Fact]
+	public void TesterStepsShowEachResultInItsDialog()
+	{
+		Scenes.Register();
+		Player.LoadScene("TridentSDKTester");
+		Step("1. Init", "Init", " Success? True");
+		Step("2. GetNotice", "GetNotice", "lenth : 0");
+		Step("3. Login Refresh", "Refresh", "Success : False");	// nobody is signed in yet
+		Step("4. Login", "Login", "Success : True");
+		Step("5. GetUserProfile", "GetUserProfile", "Success : True");
+	}
+
+	[Fact]
+	public void SampleInitLoginAndAnUnpaidPurchase()
+	{
+		Scenes.Register();
+		Player.LoadScene("TridentSDKSample");
+		Press("SDK"); Press("Init");
+		Assert.True(Shown("TridentSDK initialize callback: True"));
+		Press("Back"); Press("Auth"); Press("LINE Login");
+		Assert.True(Shown("AuthManager LINE Login callback: True"));
+		Press("Back"); Press("Billing"); Press("InApp Purchase"); Press("OK");
+		Assert.True(Shown("DoPurchase callback: isSuccess: False"));
+	}
+
+	/// <summary>Presses the Tester's step, waits for its dialog (title and text) and closes it.</summary>
+	private static void Step(string button, string title, string text)
+	{
+		Press(button);
+		Assert.True(Until(() => Gui.Texts.SequenceEqual(new[] { "window " + title, "label " + text })), button + ": " + string.Join(" / ", Gui.Texts));
+		Press("OK");
+	}
+
+	/// <summary>Presses the button OnGUI draws with that label, as the host's click does.</summary>
+	private static void Press(string label)
+	{
+		Assert.True(Until(() => Gui.Press(label)), "no button " + label);
+		Player.Step();
+	}
+
+	private static bool Shown(string text) { return Until(() => Gui.Texts.Any(t => t.Contains(text))); }
+}
