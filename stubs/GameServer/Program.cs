@@ -509,6 +509,14 @@ static class Program
 					// A stand-in friend answers a heart request with a heart at once.
 					if (m["m_type"] == "2" && t.device_id == "") Send(u, t.id, "1", null);
 				}
+				// Hearts sent today (LINE time) are counted in the sender's flag sentHeart, "<day>,<count>", which PopupSocial reads (up to the reward's count, as FriendView counts).
+				if (a.S("m_type") == "1")
+				{
+					long today = (Now + JP_OFFSET_MS) / DAY_MS;
+					var sent = u.flags.GetValueOrDefault("sentHeart")?.GetValueOrDefault("value", "").Split(',') ?? new string[0];
+					long count = sent.Length > 1 && N(sent[0]) == today ? N(sent[1]) : 0;
+					u.flags["sentHeart"] = new Bag { ["value"] = $"{today},{Math.Min(count + targets.Count, Sys("heart_send_reward_count", 10))}", ["updated"] = S(Now / 1000) };
+				}
 				d["success"] = true;
 				d["message_stat"] = MsgStat(u);
 				d["reward_event_set"] = RewardEvents(u);

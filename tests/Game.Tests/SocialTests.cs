@@ -169,6 +169,24 @@ public class SocialTests : Game
 	}
 
 	[Fact]
+	public void TodaysSentHeartsAreCountedOnTheServer()
+	{
+		ToMap();
+		EndQueue();
+		Click("btnSocial");
+		Click("PopupAlert/btnOk");   // the warning about friends' information, once
+		Click("FriendViewCell/btnSendHeart");
+		Click("PopupAlert/btnOk");   // the confirmation
+		Assert.True(Until(() => ServerModel.Instance.line_friend_set.Values.Any(f => !string.IsNullOrEmpty(f.heart_snd_tm))));
+		Click("PopupSocial/btnClose");
+		Assert.True(Until(() => Object.FindObjectOfType<FriendView>() == null));
+		// Opened again (as after a restart), the daily gauge comes from the server's sentHeart flag.
+		Click("btnSocial");
+		Assert.True(Until(() => Object.FindObjectsOfType<FriendView>().Any(v => v.gauge._gaugeBarText.text == "1 / 10")));
+		LineMessagesSent();
+	}
+
+	[Fact]
 	public void InviteIsSentCountedAndRewarded()
 	{
 		ToMap();
