@@ -245,7 +245,8 @@ public class EmojiManager : SYTARABehaviour
 
 	/// <summary>
 	/// Refreshes the list and keeps selectEmoji on an owned character: with none equipped, the one
-	/// saved under "SelectEmojiID" is taken; one no longer owned is taken off.
+	/// saved under "SelectEmojiID" is taken; one no longer owned is taken off. ServerModel calls it
+	/// whenever the user's flags are loaded, so the saved choice is back before any screen reads it.
 	/// </summary>
 	public void CheckSelectEmoji()
 	{

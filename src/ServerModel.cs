@@ -46,6 +46,13 @@ public class ServerModel : SYTARAServerModel
 			latestErrorMessage = error.msg;
 		}
 
+		// The user's flags hold the saved emoji selection: it is restored (and the emoji list
+		// built) as soon as they are loaded.
+		if (result && error == null && api == EServerMethod.LINEUSERFLAG)
+		{
+			EmojiManager.it.CheckSelectEmoji();
+		}
+
 		friend_set_by_user_id.Clear();
 		foreach (LineFriend friend in line_friend_set.Values)
 		{

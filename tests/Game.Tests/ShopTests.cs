@@ -162,6 +162,21 @@ public class ShopTests : Game
 	}
 
 	[Fact]
+	public void SavedEmojiIsChosenAgainAtTheNextStart()
+	{
+		InitUser();
+		AddItem(5002, 1);
+		Assert.True(Call(() => Server.Instance.lineUserflag_update(Done, "SelectEmojiID", "5002:0")));	// chosen in an earlier run
+		ToMap();
+		CloseEventPopups();
+		Click("btnEmoji");
+		Assert.Equal(5002, EmojiManager.it.selectEmoji.id);
+		Click("PopupEmoji/btnExit");
+		Assert.True(Until(() => Object.FindObjectOfType<PopupEmoji>() == null));
+		Assert.Equal("5002:0", ServerModel.Instance.line_user_flag.value);
+	}
+
+	[Fact]
 	public void GachaDrawPaidWithCoinsGivesAnEmoji()
 	{
 		ToMap();
@@ -173,6 +188,23 @@ public class ShopTests : Game
 		Assert.True(Until(() => Object.FindObjectOfType<PopupEmojiGachaResult>() != null));
 		Assert.Equal(coins - 300, GameUserData.it.GetCoin());
 		Assert.Equal(1, EmojiManager.it.emojiList.Where(e => e.grade >= 1).Sum(e => e.haveCount));
+	}
+
+	[Fact]
+	public void GachaListShowsTheCharactersOfEachDraw()
+	{
+		ToMap();
+		CloseEventPopups();
+		Click("btnGacha");
+		Click("PopupEmojiGacha/btnList");
+		Assert.True(Until(() => Object.FindObjectOfType<PopupEmojiList>() != null));
+		// The normal draw gives bronze to gold, the premium one silver and gold.
+		EmojiData gold = EmojiManager.it.GetEmoji(5004);
+		string[] texts = Object.FindObjectOfType<PopupEmojiList>().GetComponentsInChildren<EmojiGachaEggItem>().Select(i => i.name + " " + i.GetComponent<Text>().text).ToArray();
+		Assert.Contains("Normal_gold_0 " + gold.name + " " + gold.name_animal, texts);
+		Assert.Contains("Special_gold_0 " + gold.name + " " + gold.name_animal, texts);
+		Assert.Contains(texts, t => t.StartsWith("Normal_bronze_"));
+		Assert.DoesNotContain(texts, t => t.StartsWith("Special_bronze_"));
 	}
 
 	[Fact]
@@ -264,5 +296,31 @@ public class ShopTests : Game
 		Click("btnJa/target");
 		Click("PopupAlert/btnOk");	// the Japanese locale file is loaded and the map loads again
 		Assert.True(Until(() => PopupLanguage.GetUserLanguage() == "ja" && WorldPause.Instance != null, 30));
+	}
+
+	[Fact]
+	public void PushOffIsKeptForItsUserAtTheNextStart()
+	{
+		ToMap();
+		CloseEventPopups();
+		Click("btnPause");
+		Tap("PopupOption/btnPush");
+		string mine = System.Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+		Assert.True(PushShownAtTheNextStart(NewDir()));	// another device and user: on
+		Assert.False(PushShownAtTheNextStart(mine));	// this user: off, as set
+	}
+
+	/// <summary>The program started again with that data folder: the option's push toggle.</summary>
+	private bool PushShownAtTheNextStart(string data)
+	{
+		System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+		Player.Reset();
+		ServerModel.Instance.Dispose();
+		ToMap();
+		CloseEventPopups();
+		Click("btnPause");
+		Toggle push = null;
+		Assert.True(Until(() => (push = Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => Named(t.gameObject, "PopupOption/btnPush"))) != null));
+		return push.isOn;
 	}
 }
