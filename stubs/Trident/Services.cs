@@ -1,6 +1,7 @@
 // Stand-in for the LINE SDK's native layer: the service registry and the notice, cheat-detection, push, analytics and error-report services.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 
 namespace Trident {
@@ -112,7 +113,7 @@ public class LitmusService : Service {
   }
 }
 
-/// <summary>Push: the device token registers, and the on/off status is kept.</summary>
+/// <summary>Push: the device token registers, and the on/off status is kept per user in the data folder.</summary>
 public class PushService : Service {
   public delegate void RegisterDeviceTokenCallbackDelegate(bool isSuccess, Error error);
   public delegate void GetPushStatusCallbackDelegate(bool isSuccess, PushStatus status, Error error);
@@ -130,12 +131,17 @@ public class PushService : Service {
   }
 
   public void getPushStatus(GetPushStatusCallbackDelegate callback) {
-    callback(true, TridentNative.pushStatus, null);
+    int value;
+    callback(true, File.Exists(StatusPath) && int.TryParse(File.ReadAllText(StatusPath), out value) ? (PushStatus)value : PushStatus.PushStatusOn, null);
   }
 
   public void setPushStatus(PushStatus status, SetPushStatusCallbackDelegate callback) {
-    TridentNative.pushStatus = status;
+    File.WriteAllText(StatusPath, ((int)status).ToString());
     callback(true, null);
+  }
+
+  private static string StatusPath {
+    get { return Path.Combine(UnityEngine.Application.persistentDataPath, "TridentPush." + TridentNative.UserKey); }
   }
 }
 

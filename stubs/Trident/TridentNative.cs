@@ -131,7 +131,6 @@ public static class TridentNative {
   internal static TridentConfiguration.Native config;
   internal static TridentLanguage uiLanguage = TridentLanguage.TridentEnglish;
   internal static string applicationUUID = string.Empty;
-  internal static PushStatus pushStatus = PushStatus.PushStatusOn;
 
   // Auth
   internal static AuthProvider provider = AuthProvider.AuthProviderNone;
