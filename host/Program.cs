@@ -143,6 +143,7 @@ public static class Program
 				if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(ahead));
 			}
 		}
+		Application.Quit();   // the end of the program: OnApplicationQuit, unless the game quit already
 		Console.Out.Flush();
 		return 0;
 	}

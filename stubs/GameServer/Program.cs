@@ -17,7 +17,8 @@ using Bag = System.Collections.Generic.Dictionary<string, string>;
 //   the entries are ServerData.Batch JSONs whose keys are the enum names lowercased ("user_id", "key", ...).
 //   Both are read here under the lowercased enum name. Values are text (bools "True"/"False").
 // Reply: {"_stm": <server ms>, "data": {<model key>: ...}}; a failed call has data.error {code, msg}.
-// Other paths: GET /ping answers "OK" (the client's connectivity check), GET /cdn/<file> serves cdn/<file>.
+// Other paths: GET /ping answers "OK" (the client's connectivity check), GET /cdn/<file> serves cdn/<file>,
+// GET /profile/<platform id>/large and /small (the LINE stand-in's pictures) serve the blank cdn/profile.png.
 
 class ApiError : Exception
 {
@@ -172,6 +173,12 @@ static class Program
 			if (full.StartsWith(Path.GetFullPath(cdnDir)) && File.Exists(full)) { body = File.ReadAllBytes(full); type = full.EndsWith(".json") ? "application/json" : "application/octet-stream"; }
 			else { status = 404; body = Encoding.UTF8.GetBytes("not found"); }
 			Console.WriteLine($"GET {path} {status}");
+		}
+		else if (path.StartsWith("/profile/") && (path.EndsWith("/large") || path.EndsWith("/small")))
+		{
+			// A LINE profile picture (<picture url>/large or /small): the blank placeholder, 1x1 as the client's placeholder mask.
+			body = File.ReadAllBytes(Path.Combine(cdnDir, "profile.png"));
+			type = "image/png";
 		}
 		else body = Encoding.UTF8.GetBytes("OK");   // /ping and anything else: the connectivity check
 		ctx.Response.StatusCode = status;

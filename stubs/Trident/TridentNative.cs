@@ -193,7 +193,7 @@ public static class TridentNative {
       me.providerKey = ProviderKey;
       me.providerId = provider;
       me.displayName = (provider == AuthProvider.AuthProviderLINE) ? Environment.UserName : "ME";
-      me.pictureUrl = (provider == AuthProvider.AuthProviderLINE) ? "http://127.0.0.1/profile/" + ProviderKey : string.Empty;
+      me.pictureUrl = (provider == AuthProvider.AuthProviderLINE) ? Config.SERVER_URL + "profile/" + ProviderKey : string.Empty;
       return me;
     }
   }
@@ -284,7 +284,7 @@ public static class TridentNative {
       p.userKey = (string)item["user_key"] ?? string.Empty;
       p.providerKey = (string)item["provider_key"] ?? string.Empty;
       p.displayName = (string)item["display_name"] ?? string.Empty;
-      p.pictureUrl = (string)item["picture_url"] ?? string.Empty;
+      p.pictureUrl = item["picture_url"] != null ? Config.SERVER_URL + (string)item["picture_url"] : string.Empty;
       p.providerId = AuthProvider.AuthProviderLINE;
       into.Add(p);
     }

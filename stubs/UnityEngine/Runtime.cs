@@ -85,6 +85,7 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
+			if (!Player.QuitRequested) Player.SendApplicationQuit();   // once, before the program ends (the host quits by this too)
 			Player.QuitRequested = true;
 			Debug.Log("Application.Quit");
 		}

@@ -75,6 +75,7 @@ namespace UnityEngine.StandIn
 
 		public static void SendApplicationFocus(bool focus) { Send("OnApplicationFocus", focus); }
 		public static void SendApplicationPause(bool pause) { Send("OnApplicationPause", pause); }
+		internal static void SendApplicationQuit() { Send("OnApplicationQuit", false); }
 
 		private static void Send(string message, bool value)
 		{
@@ -454,8 +455,8 @@ namespace UnityEngine.StandIn
 			return SerializableType(f.FieldType);
 		}
 
-		/// <summary>Fills the null serialized fields of a game object's component (or plain class) as a scene or prefab would.</summary>
-		internal static void Fill(object target, GameObject owner, int depth, GameObject scope)
+		/// <summary>Fills the null serialized fields of a game object's component (or plain class) as a scene or prefab would; a field its prefab JSON (written) names stays as written (null: the prefab has none).</summary>
+		internal static void Fill(object target, GameObject owner, int depth, GameObject scope, System.Text.Json.JsonElement written = default)
 		{
 			List<object> taken = new List<object>();   // two fields of one component never get the same object (btnChange, btnShuffle...)
 			for (Type t = target.GetType(); t != null && !IsEngine(t) && !IsSystem(t); t = t.BaseType)
@@ -463,7 +464,7 @@ namespace UnityEngine.StandIn
 				{
 					if (!Serialized(f)) continue;
 					object v = f.GetValue(target);
-					if (v == null)
+					if (v == null && !(written.ValueKind == System.Text.Json.JsonValueKind.Object && written.TryGetProperty(f.Name, out _)))
 					{
 						v = Make(f.FieldType, f.Name, owner, depth, scope, taken);
 						if (v != null) f.SetValue(target, v);
@@ -628,7 +629,7 @@ namespace UnityEngine.StandIn
 					Component c = t != null ? go.GetComponent(t) ?? go.AddComponent(t) : null;
 					if (c == null) { Debug.LogError("No component class named " + p.Name + " for prefab " + name); continue; }
 					if (p.Value.ValueKind == System.Text.Json.JsonValueKind.Object) Json.Populate(c, p.Value, go);
-					if (!IsEngine(t)) Fill(c, go, 0, go);
+					if (!IsEngine(t)) Fill(c, go, 0, go, p.Value);
 				}
 				return go;
 			}
@@ -648,7 +649,7 @@ namespace UnityEngine.StandIn
 				Component c = t != null ? child.GetComponent(t) ?? child.AddComponent(t) : null;
 				if (c == null) { Debug.LogError("No component class named " + p.Name + " for " + name); continue; }
 				if (p.Value.ValueKind == System.Text.Json.JsonValueKind.Object) Json.Populate(c, p.Value, child);
-				if (!IsEngine(t)) Fill(c, child, 1, owner.transform.root.gameObject);   // references to the prefab's own parts, found in all of it
+				if (!IsEngine(t)) Fill(c, child, 1, owner.transform.root.gameObject, p.Value);   // references to the prefab's own parts, found in all of it
 			}
 			return child;
 		}
@@ -663,7 +664,7 @@ namespace UnityEngine.StandIn
 			if (fields.TryGetProperty("$active", out cls)) child.SetActive(cls.GetBoolean());   // "$active": false, a part the prefab keeps hidden (a table's template cell)
 			Component c = child.AddComponent(t);
 			if (c != null) Json.Populate(c, fields, child);   // an engine part's state too ("sprite": {} on an Image)
-			if (c != null && !IsEngine(t)) Fill(c, child, 1, owner.transform.root.gameObject);
+			if (c != null && !IsEngine(t)) Fill(c, child, 1, owner.transform.root.gameObject, fields);
 			return c;
 		}
 

@@ -75,6 +75,16 @@ public class ShopTests : Game
 	}
 
 	[Fact]
+	public void TopBarShowsCashCoinsAndHeartsEachItsOwn()
+	{
+		ToMap(cash: 7);
+		ResourceTopUI top = ResourceTopUI.Instance;
+		// The texts each item shows (full hearts show their count on the timer's side).
+		System.Func<ResourceItem, string> shown = item => string.Join(",", item.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != ""));
+		Assert.True(Until(() => shown(top.peri) == "7" && shown(top.coin) == GameUserData.it.GetCoin().ToString() && shown(top.heart) == GameUserData.it.GetHeart().ToString()));
+	}
+
+	[Fact]
 	public void HeartShopSellsHeartsForCashAndTellsOfAShortage()
 	{
 		ToMap(cash: 7);

@@ -135,7 +135,7 @@ public class SocialTests : Game
 		ToMap();
 		PopupNotice notice = Wait<PopupNotice>();
 		UrlImage image = notice.GetComponentsInChildren<UrlImage>(true).First();
-		Assert.True(Until(() => image.gameObject.activeSelf));   // downloaded from the CDN
+		Assert.True(Until(() => image.gameObject.activeSelf && image._image.sprite != null));   // downloaded from the CDN, shown
 		Click("btnOk");   // the next notice, id 1, which offers "not again today"
 		Assert.True(Until(() => notice.GetComponentsInChildren<Toggle>().Length == 1));
 		notice.GetComponentsInChildren<Toggle>().First().isOn = true;
@@ -166,6 +166,42 @@ public class SocialTests : Game
 		Assert.False(friend.CanSendHeartMessage());
 		Assert.Equal(friend.heart_snd_tm, ServerModel.Instance.line_friend_set[friend.platform_id].heart_snd_tm);
 		LineMessagesSent();
+	}
+
+	[Fact]
+	public void FriendsPicturesShowAsSprites()
+	{
+		ToMap();
+		ServerData.LineFriend aiko = ServerModel.Instance.line_friend_set["Ufriend0001"];
+		UrlImage picture = null;
+		Assert.True(Until(() => (picture = Object.FindObjectsOfType<ProfileItemCell>().FirstOrDefault(c => c.profileID == aiko.user_id)?.thumbnail) != null && picture._image.sprite != null));
+		Assert.Equal(aiko.GetProfileUrl(), picture._image.sprite.name);   // the downloaded picture, masked
+	}
+
+	[Fact]
+	public void QuittingWritesTheFriendCache()
+	{
+		ToMap();
+		EndQueue();
+		Click("btnSocial");
+		Click("PopupAlert/btnOk");   // the warning about friends' information, once
+		Click("FriendViewCell/btnSendHeart");
+		Click("PopupAlert/btnOk");   // a heart sent changes the friend set
+		Assert.True(Until(() => ServerModel.Instance.line_friend_set.Values.Any(f => !string.IsNullOrEmpty(f.heart_snd_tm))));
+		string cache = (string)typeof(FriendCacheManager).GetField("FRIEND_SET_PATH", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		System.IO.File.Delete(cache);
+		try
+		{
+			Application.Quit();   // as the host's quit
+			Assert.True(FriendCacheManager.it.LoadFriendSetFromFile());   // what the next login reads
+		}
+		finally
+		{
+			// A quit ends the program, but the tests go on: the singletons' quit flags are cleared.
+			foreach (System.Type t in new[] { typeof(StageRankingManager), typeof(MainEventController), typeof(AndroidButtonManager) })
+				t.GetField("isShuttingDown", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+			LineMessagesSent();
+		}
 	}
 
 	[Fact]
