@@ -394,7 +394,8 @@ static class Program
 				Buy(u, Row("item_package", r => (string)r["line_item_id"] == a.S("item_id")), 1, d);
 				break;
 			case "line_payment_package":
-				Buy(u, Row("item_package", r => Str(r["id"]) == S(a.L("package_id"))), Math.Max(1, a.L("count")), d);
+				// A boost bought in the start popup (shop type 5, PKGShopCategory.Ready) is spent on that start: paid for, not kept.
+				Buy(u, Row("item_package", r => Str(r["id"]) == S(a.L("package_id"))), Math.Max(1, a.L("count")), d, a.S("shop_type") != "5");
 				break;
 			case "line_payment_consume":
 				// The orders the store reported paid are consumed: a cash shop product (payment category 1) adds its cash.
@@ -716,7 +717,7 @@ static class Program
 		}
 	}
 
-	static void Buy(User u, JsonObject pkg, long count, JsonObject d)
+	static void Buy(User u, JsonObject pkg, long count, JsonObject d, bool keep = true)
 	{
 		if (pkg == null) throw new ApiError("10005", "E_NOT_FOUND_PACKAGE");
 		long cash = N(pkg["cash"]) * count, coin = N(pkg["coin"]) * count;
@@ -726,7 +727,7 @@ static class Program
 		u.coin -= coin;
 		var changed = new HashSet<string>();
 		string items = Str(pkg["exchange_items"]);
-		Grant(u, items != "" ? items : Str(pkg["item_ids"]), count, changed);
+		if (keep) Grant(u, items != "" ? items : Str(pkg["item_ids"]), count, changed);
 		d["line_user_attr"] = Attr(u);
 		d["line_item_set"] = ItemSet(u, changed);
 		d["success"] = true;

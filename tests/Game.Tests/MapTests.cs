@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 10, jobs 4, 6, 7, 13, 32, 33: the world map, opening and starting a stage, hearts, the event map, gates.</summary>
+/// <summary>Issue 10, jobs 4, 6, 7, 13, 32, 33: the world map, opening and starting a stage, hearts, the event map, gates; job 9's bonus hammer on stage 6.</summary>
 public class MapTests : Play
 {
 	private TreeMapManager map { get { return Object.FindObjectOfType<TreeMapManager>(); } }
@@ -129,6 +129,9 @@ public class MapTests : Play
 		Assert.True(Call(() => Server.Instance.lineUserAttr(Done)));
 		Assert.Equal(hearts - 1, GameUserData.it.GetHeart());
 		Assert.Equal(coins - 500, GameUserData.it.GetCoin());
+		// The bought boost is spent on this start: it is not kept to be free at the next one.
+		Assert.True(Call(() => Server.Instance.lineItem(Done, false)));
+		Assert.Equal(0, UserItem.it.GetScoreHunter(UserItem.CAT.TOTAL));
 	}
 
 	[Fact]
@@ -196,6 +199,40 @@ public class MapTests : Play
 		Assert.True(Until(() => map.showHurdleItemList.Any(h => h.objectInfo.lastEpisodeHurdle)));
 		Tap(map.showHurdleItemList.First(h => h.objectInfo.lastEpisodeHurdle).name);
 		Popup<PopupEpisodeUnlock>();
+	}
+
+	/// <summary>From the map, stage 6 started and its two free pairs taken: two blocks are left, each walled in.</summary>
+	private void PlayStage6ToItsWalledBlocks()
+	{
+		Tap("stage_6");
+		Popup<PopupGameStart>();
+		Click("btnStart");
+		Popup<PopupMission>();
+		Assert.True(Until(() => controller.isPlay && PopupManager.it.displayedPopUpCount == 0, 60));
+		Pair(52, 53); Pair(54, 55);
+	}
+
+	[Fact]
+	public void Stage6EndsInTheFreeBonusHammerAndTheSameDayInTheHammerOffer()
+	{
+		StartToMap();
+		CloseArrivalPopup();
+		Assert.True(Call(() => Server.Instance.lineStage_info_set(Done, 6, 1, GameUserData.it.eventLastStage, false)));
+		// No pair is left and no shuffle can help, with turns left: the free hammer breaks the two blocks.
+		PlayStage6ToItsWalledBlocks();
+		Popup<PopupBonusHammer>();
+		Click("btnFree");
+		Assert.True(Until(() => controller.isPlay && GameState.activeItemType == ActiveItemType.BONUSHAMMER && PopupManager.it.displayedPopUpCount == 0));
+		Touch(77);
+		Touch(90);
+		Assert.True(Until(() => GameState.result == ResultType.CLEAR));
+		Assert.Equal(8, GameState.remainTurn);
+		BackToMap(6, "btnNextStage");
+		// The same day the hammer package is offered instead.
+		CloseArrivalPopup();
+		PlayStage6ToItsWalledBlocks();
+		Popup<PopupGameSelectItem>();
+		Assert.Null(Object.FindObjectOfType<PopupBonusHammer>());
 	}
 
 	private EventTreeMapManager eventMap { get { return Object.FindObjectOfType<EventTreeMapManager>(); } }

@@ -109,11 +109,15 @@ public class PlayTests : Play
 		GameState.selectStage = 4;
 		Retry();
 
-		// At zero turns the plus-turn offer comes; bought, it gives 3 more turns.
+		// At zero turns the plus-turn offer comes; bought for its cash price, it gives 3 more turns.
+		Assert.True(Call(() => Server.Instance.lineUserAttr_cash(Done, 5)));
+		long coin = GameUserData.it.GetCoin();
 		Pair(52, 53); Pair(54, 55); Pair(64, 65); Pair(66, 67); Pair(76, 77);
-		Popup<PopupPlusTurn>();
+		Assert.Contains(Popup<PopupPlusTurn>().GetComponentsInChildren<Text>(true), t => t.name == "txtPrice" && t.text == "5");
 		Click("btnContinue");
 		Assert.True(Until(() => controller.isPlay && GameState.remainTurn == 3 && PopupManager.it.displayedPopUpCount == 0));
+		Assert.Equal(0, GameUserData.it.GetCash());
+		Assert.Equal(coin, GameUserData.it.GetCoin());
 
 		// The hammer breaks the last pair without a turn, and one hammer is used up on the server.
 		Click("btnPangHammer");
@@ -127,25 +131,6 @@ public class PlayTests : Play
 		Assert.Equal(ResultType.CLEAR, GameState.result);
 		Assert.True(Call(() => Server.Instance.lineItem(Done, false)));
 		Assert.Equal("1", ServerModel.Instance.line_item_set["11"].count);
-	}
-
-	[Fact]
-	public void BonusHammerWhenNoShuffleCanHelp()
-	{
-		StartToStage1();
-		// Two apples, each walled in: no shuffle joins them, a hammer can break them.
-		engine.ResetBlocks();
-		foreach (int wall in new[] { 53, 64, 66, 77, 79, 90, 92, 103 }) engine.CreateBlock(wall, BlockType.WALL, 0);
-		engine.CreateBlock(65, BlockType.NORMAL, 1);
-		engine.CreateBlock(91, BlockType.NORMAL, 1);
-		engine.CheckPossibleBlock();
-		Popup<PopupBonusHammer>();
-		Click("btnFree");
-		Assert.True(Until(() => controller.isPlay && GameState.activeItemType == ActiveItemType.BONUSHAMMER && PopupManager.it.displayedPopUpCount == 0));
-		Touch(65);
-		Touch(91);
-		Assert.True(Until(() => engine.GetBlock(65) == null && engine.GetBlock(91) == null));
-		Assert.Equal(10, GameState.remainTurn);
 	}
 
 	[Fact]
