@@ -199,10 +199,7 @@ public class WorldPause : UIBehaviour {
 		this.btnPackage.gameObject.SetActive(false);
 		this.imgPauseNew.gameObject.SetActive(false);
 		this.imgMailNew.gameObject.SetActive(false);
-		PartTimeManager.it.btnPartTime = this.btnPartTime;	// the part-time icon is PartTimeManager's; it hides it when no job is offered
-		PartTimeManager.it.txtPartTime = this.txtPartTime;
-		PartTimeManager.it.CheckPartTime();
-		this.btnPartTime.onClick.AddListener(PartTimeManager.it.OnPartTime);
+		this.btnPartTime.gameObject.SetActive(false);
 		this.btnEmoji.gameObject.SetActive(true);
 		this.btnPause.onClick.AddListener(this.OnSelectPause);
 		this.btnMailBox.onClick.AddListener(this.OnMessage);

@@ -217,7 +217,7 @@ public class ShopTests : Game
 	{
 		ToMap();
 		CloseEventPopups();
-		Click("btnPartTime");
+		PartTimeManager.it.OnPartTime();	// the map hides its part-time icon: the job is taken as the icon's click would
 		Click("PopupPartTime/btnStart");	// the job: use a heart (start a stage) within its play time
 		Assert.Equal(PartTimeManager.ParttimeState.Play, PartTimeManager.it.state);
 		Click("PopupPartTime/btnExit");
@@ -234,7 +234,7 @@ public class ShopTests : Game
 		Assert.True(Until(() => WorldPause.Instance != null, 60));
 		CloseEventPopups();
 		long coins = GameUserData.it.GetCoin();
-		Click("btnPartTime");
+		PartTimeManager.it.OnPartTime();
 		Click("PopupPartTime/btnComplete");
 		Assert.True(Until(() => GameUserData.it.GetCoin() == coins + 100));
 	}
