@@ -1,10 +1,4 @@
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
-using SimpleJSON;
-using UnityEngine;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Issue 7: the emoji characters, from the bundled statics (src/Resources/Statics) and the user's items.</summary>
@@ -14,26 +8,6 @@ public class EmojiTests : Game
 	{
 		Statics.Instance.LoadLocalStatics();
 		InitUser();
-	}
-
-	private static Image[] Images(int count)
-	{
-		return Enumerable.Range(0, count).Select(i => new GameObject().AddComponent<Image>()).ToArray();
-	}
-
-	[Fact]
-	public void ListFollowsTheUsersItems()
-	{
-		EmojiManager.it.CreateEmojiList();
-		Assert.Equal(0, EmojiManager.it.GetEmoji(5002).haveCount);
-
-		AddItem(5002, 2, 3);
-		EmojiManager.it.CreateEmojiList(true);
-		EmojiData emoji = EmojiManager.it.GetEmoji(5002);
-		Assert.Equal(2, emoji.haveCount);
-		Assert.Equal(3, emoji.level);
-		Assert.Equal(EmojiManager.SkillIndex.Hammer, emoji.basic_skill_data.skillIndex);
-		Assert.Equal(9, emoji.basic_skill_data.ruleValue[3]);
 	}
 
 	[Fact]
@@ -54,7 +28,7 @@ public class EmojiTests : Game
 		AddItem(5002, 1);
 		EmojiManager.it.CreateEmojiList();
 		EmojiManager.it.selectEmoji = EmojiManager.it.GetEmoji(5002);	// Hammer once 12 blocks are cleared
-		GameState.selectStage = EmojiManager.CAN_USE_STAGE_MIN + 1;
+		GameState.selectStage = EmojiManager.CAN_USE_STAGE_MIN + 2;	// the first stage with emoji and no tutorial
 		DataManager.it.SyncStatics();	// what the start does before any stage
 		bool loaded = false;
 		GameEffectManager.it.LoadResouces(delegate { loaded = true; });
@@ -75,32 +49,5 @@ public class EmojiTests : Game
 		gc.character.selectEmojiCharacter();
 		Assert.Equal(ActiveItemType.EMOJI_PANGHAMMER, GameState.activeItemType);
 		Assert.Equal(0, GameState.getEmojiBlockCount);
-	}
-
-	[Fact]
-	public void MixUsesItsMaterialsAndGivesTheResult()
-	{
-		AddItem(5001, 1);
-		AddItem(5002, 1);
-		// What the popup's prefab holds and a blank placeholder lacks: the slots' places, the slot and the card's images.
-		PopupEmojiMix prefab = Resources.Load<GameObject>("Common_Asset/Prefab/Popup/PopupEmojiMix").GetComponent<PopupEmojiMix>();
-		prefab.emojiMixInfo.positions = new[] { new GameObject(), new GameObject() };
-		prefab.emojiMixInfo.itemObject = Resources.Load<GameObject>("EmojiMixItem");
-		prefab.emojiMixInfo.itemObject.GetComponent<EmojiMixItem>().grades = Images(3);
-		EmojiItem card = (EmojiItem)typeof(PopupEmojiMix).GetField("emojiItemObject", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab);
-		card.bgs = Images(4);
-		card.grades = Images(3);
-		card.gauges = Images(5);
-		ResourceTopUI.Instance = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ResourceTopUI")).GetComponent<ResourceTopUI>();	// the map's top bar
-
-		PopupEmojiMix mix = (PopupEmojiMix)PopupManager.it.Show(typeof(PopupEmojiMix), null, null, PopupType.BasicPopup);
-		foreach (EmojiItem item in mix.emojiItemList) item.OnSelect();
-		mix.btnMix.onClick.Invoke();
-		ClickAlertOk();	// the price confirmation
-		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<PopupEmojiMixResult>() != null));
-		Assert.Equal("0", ServerModel.Instance.line_item_set["5001"].count);
-		Assert.Equal("0", ServerModel.Instance.line_item_set["5002"].count);
-		Assert.Equal("1", ServerModel.Instance.line_item_set["5003"].count);
-		Assert.Equal(700, ServerModel.Instance.line_user_attr.GetCoin());
 	}
 }

@@ -63,6 +63,11 @@ public abstract class Game
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", NewDir());
 		Player.Reset();
 		ServerModel.Instance.Dispose();
+		// The mode (an event or tutorial stage), stage and items a test leaves in GameState do not lead the next test's path.
+		GameState.mode = GameModeType.SCENARIO;
+		GameState.selectStage = -1;
+		GameState.ResetPassiveItem();
+		GameState.Reset(true);
 		typeof(Config).GetField("server_url", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Config.Instance, ServerFixture.Url);
 		Config.Instance.connection_check_url = ServerFixture.Url + "ping";
 	}
