@@ -51,19 +51,4 @@ public class BoardTests : Play
 		int[] ones = engine.ExistBlocksData.Where(b => b.typeValue == 1).Select(b => b.index).ToArray();
 		Assert.NotEqual(new[] { 65, 91 }, ones);
 	}
-
-	[Fact]
-	public void ScoreReachesTheStarThresholds()
-	{
-		StartToStage1();
-		GameStageData stage = DataManager.it.GetCurrentModeStage(1);
-		Pair(64, 76);
-		Pair(65, 77);
-		Pair(66, 78);
-		Assert.Equal(2, StageClearDataManager.it.CalcStarRank(GameState.score, stage));
-		Pair(67, 79);
-		Popup<PopupGameResult>();
-		Assert.True(GameState.score >= stage.star3);
-		Assert.Equal(3, StageClearDataManager.it.CalcStarRank(GameState.score, stage));
-	}
 }

@@ -5,18 +5,21 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Issue 5: LINE login through Sns and the SDK stand-in; GameApp's retry when the SDK fails to start.</summary>
-public class LoginTests : Game
+public class LoginTests : Play
 {
 	[Fact]
-	public void LineLoginFillsTheProfileAndReachesTheServer()
+	public void LineLoginRegistersTheUserAndGoesOnToStage1()
 	{
-		InitUser();
+		Begin();
+		Popup<PopupMission>();	// the intro and the loading screen passed: stage 1
+		Assert.Equal(1, GameState.selectStage);
 		Assert.True(Sns.Instance.isLogin);
 		Assert.False(Sns.Instance.isGuest);
-		Assert.StartsWith("U", Sns.Instance.userInfo.providerKey);
-		Assert.False(string.IsNullOrEmpty(Sns.Instance.userInfo.userId));
-		Assert.Equal(System.Environment.UserName, Sns.Instance.userInfo.nickName);
+		// The server's user is the one the game registered: its LINE id and this device.
+		Assert.False(string.IsNullOrEmpty(ServerModel.Instance.line_user_info.id));
 		Assert.Equal(Sns.Instance.userInfo.providerKey, ServerModel.Instance.line_user_info.platform_id);
+		Assert.Equal(SystemInfo.deviceUniqueIdentifier, ServerModel.Instance.line_user_info.device_id);
+		Assert.Equal("1", ServerModel.Instance.stage_info.current_stage);
 	}
 
 	[Fact]

@@ -3,19 +3,10 @@ using System.IO;
 using AldeLia;
 using Xunit;
 
-/// <summary>Issue 8: AES strings and the encrypted FileMap file.</summary>
+/// <summary>Issue 8: the encrypted FileMap file (its strings through AES).</summary>
 [Collection("Game")]
 public class SecurityTests
 {
-	[Fact]
-	public void AesStringRoundTrip()
-	{
-		AES.Initalize(FileMap.SetSecretKey32("key"));
-		string secret = AES.Encrypt("héllo 1234");
-		Assert.NotEqual("héllo 1234", secret);
-		Assert.Equal("héllo 1234", AES.Decrypt(secret));
-	}
-
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]

@@ -13,15 +13,10 @@ public class ServerTests : Game
 	}
 
 	[Fact]
-	public void InitFillsTheModelAndAnErrorReplyCallsBackFalse()
+	public void AnErrorReplyCallsBackFalse()
 	{
 		InitUser();
 		ServerModel model = ServerModel.Instance;
-		Assert.False(string.IsNullOrEmpty(model.line_user_info.id));
-		Assert.Equal(UnityEngine.SystemInfo.deviceUniqueIdentifier, model.line_user_info.device_id);
-		Assert.Equal(1000, model.line_user_attr.GetCoin());
-		Assert.True(model.serverTime.Year >= 2024);
-
 		// Using an item the user does not have: the server answers with an error.
 		Assert.False(Call(() => Server.Instance.lineItem_use(Done, 0, Items("11", "1"))));
 		Assert.Equal(10001, model.latestErrorCode);

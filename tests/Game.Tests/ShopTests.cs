@@ -201,6 +201,7 @@ public class ShopTests : Game
 		AddItem(5001, 1);
 		AddItem(5002, 1);
 		CloseEventPopups();
+		long coins = GameUserData.it.GetCoin();
 		Click("btnEmoji");
 		Click("PopupEmoji/btnMix");
 		Click("PopupEmojiMix/icon0/button");
@@ -208,7 +209,10 @@ public class ShopTests : Game
 		Click("PopupEmojiMix/btnMix");
 		Click("PopupAlert/btnOk");
 		Assert.True(Until(() => Object.FindObjectOfType<PopupEmojiMixResult>() != null));
+		Assert.Equal("0", ItemCount(5001));
+		Assert.Equal("0", ItemCount(5002));
 		Assert.Equal("1", ItemCount(5003));
+		Assert.Equal(coins - 300, GameUserData.it.GetCoin());
 		Assert.Contains(EmojiManager.it.GetEmoji(5003).name, Object.FindObjectOfType<PopupEmojiMixResult>().GetComponentsInChildren<Text>().Select(t => t.text));
 	}
 
