@@ -36,6 +36,9 @@ class User
 	public List<Bag> messages = new();
 	public List<string> friends = new(), invite_rewards = new(), reward_events = new();
 	public List<string> paid = new();   // product ids the store reported paid, until line_payment_consume
+	public List<string> paid_packages = new();   // item packages the store was paid for, until line_payment_package gives them
+	public long pay_coin, pay_cash, pay_heart;   // the paid part of coin, cash, heart (the rest is free); an item's is its "pay_count"
+	public long bogo_cv;   // the BOGO campaign version whose purchase the user took
 }
 
 class State
@@ -274,8 +277,7 @@ static class Program
 				var e = st.users.Values.FirstOrDefault(x => x.platform_id != "" && x.platform_id == a.S("platform_id"));
 				d["success"] = e != null;
 				if (e != null)
-					d["exist_attr"] = Obj(new Bag { ["id"] = e.id, ["coin"] = S(e.coin), ["cash"] = S(e.cash), ["heart"] = S(e.heart), ["heart_last_changed"] = S(e.heart_last_changed),
-						["level"] = "1", ["exp"] = "0", ["win"] = "0", ["lose"] = "0", ["tie"] = "0", ["play_count"] = "0", ["pay_total"] = "0", ["last_paid"] = "", ["updated"] = S(Now) });
+					d["exist_attr"] = Obj(new Bag { ["id"] = e.id, ["coin"] = S(e.coin), ["cash"] = S(e.cash), ["heart"] = S(e.heart), ["heart_last_changed"] = S(e.heart_last_changed) });
 				return;
 			}
 			case "line_init_guestMigrate":
@@ -384,28 +386,40 @@ static class Program
 				u.coin = a.L("coin");
 				u.heart = a.L("heart");
 				if (a.S("heart_tm") != "") u.heart_last_changed = a.L("heart_tm");
+				Spent(u);
 				d["line_user_attr"] = Attr(u);
 				break;
 			case "line_userAttr_cash":
 				u.cash = a.L("cash");
+				Spent(u);
 				d["line_user_attr"] = Attr(u);
 				break;
 			case "line_userAttr_exchange":
 				Buy(u, Row("item_package", r => (string)r["line_item_id"] == a.S("item_id")), 1, d);
 				break;
 			case "line_payment_package":
-				Buy(u, Row("item_package", r => Str(r["id"]) == S(a.L("package_id"))), Math.Max(1, a.L("count")), d);
+				Buy(u, Row("item_package", r => Str(r["id"]) == S(a.L("package_id"))), Math.Max(1, a.L("count")), d, u.paid_packages.Remove(S(a.L("package_id"))));
 				break;
 			case "line_payment_consume":
-				// The orders the store reported paid are consumed: a cash shop product (payment category 1) adds its cash.
+				// The orders the store reported paid are consumed: a cash shop product (payment category 1) adds its cash, the count
+				// paid for as paid cash, its bonus as free; bought in the BOGO campaign (once a campaign version) the count again, free.
+				// A package product's items are given, as paid, by the line_payment_package that follows.
 				foreach (var pid in u.paid)
 				{
 					var pay = Row("payment", r => Str(r["product_id"]) == pid);
-					if (pay != null && N(pay["category"]) == 1) u.cash += N(pay["count"]) + N(pay["count_bonus"]) + N(pay["dc_count"]);
+					if (pay != null && N(pay["category"]) == 1)
+					{
+						u.cash += N(pay["count"]) + N(pay["count_bonus"]) + N(pay["dc_count"]);
+						u.pay_cash += N(pay["count"]);
+						long version = Sys("payment_bogo_campaign_version", 0);
+						if (a.S("campaign") == "bogo" && u.bogo_cv < version) { u.cash += N(pay["count"]); u.bogo_cv = version; }
+					}
+					else if (pay != null && N(pay["item_package_id"]) > 0) u.paid_packages.Add(S(N(pay["item_package_id"])));
 				}
 				u.paid.Clear();
 				d["success"] = true;
 				d["line_user_attr"] = Attr(u);
+				d["user_data"] = UserData(u);
 				break;
 			case "line_item":
 				d["line_item_set"] = ItemSet(u, u.items.Keys);
@@ -430,6 +444,7 @@ static class Program
 					if (N(Get(u.items, kv.Key), "count") < N(kv.Value)) throw new ApiError("10001", "E_NOT_ENOUGH_ITEM " + kv.Key);
 				foreach (var kv in set)
 					u.items[kv.Key]["count"] = S(N(u.items[kv.Key], "count") - N(kv.Value));
+				Spent(u);
 				d["line_item_set"] = ItemSet(u, set.Select(kv => kv.Key));
 				break;
 			}
@@ -438,6 +453,7 @@ static class Program
 				var rec = Get(u.items, a.S("item_id"));
 				rec["count"] = S(a.L("count"));
 				rec["data"] = a.S("data");
+				Spent(u);
 				d["line_item_set"] = ItemSet(u, new[] { a.S("item_id") });
 				break;
 			}
@@ -693,8 +709,9 @@ static class Program
 		return m;
 	}
 
-	/// <summary>Adds "type:id:count,..." to the user (1 cash, 2 coin, 3 item, 4 emoji, 5 heart); a bare id is one item.</summary>
-	static void Grant(User u, string items, long times, HashSet<string> changedItems)
+	/// <summary>Adds "type:id:count,..." to the user (1 cash, 2 coin, 3 item, 4 emoji, 5 heart); a bare id is one item. Paid: bought
+	/// with money in the store; otherwise (a gift, a reward, bought with the game's cash or coins) free.</summary>
+	static void Grant(User u, string items, long times, HashSet<string> changedItems, bool paid = false)
 	{
 		foreach (var entry in items.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
 		{
@@ -703,20 +720,31 @@ static class Program
 			long count = (p.Length >= 3 ? N(p[2]) : 1) * times;
 			switch (type)
 			{
-				case "1": u.cash += count; break;
-				case "2": u.coin += count; break;
-				case "5": u.heart += count; break;
+				case "1": u.cash += count; if (paid) u.pay_cash += count; break;
+				case "2": u.coin += count; if (paid) u.pay_coin += count; break;
+				case "5": u.heart += count; if (paid) u.pay_heart += count; break;
 				case "3":
 				case "4":
 					var rec = Get(u.items, id);
 					rec["count"] = S(N(rec, "count") + Math.Max(count, 1));
+					if (paid) rec["pay_count"] = S(N(rec, "pay_count") + Math.Max(count, 1));
 					changedItems.Add(id);
 					break;
 			}
 		}
 	}
 
-	static void Buy(User u, JsonObject pkg, long count, JsonObject d)
+	/// <summary>What is spent goes from the free part first: the paid part is at most what is left.</summary>
+	static void Spent(User u)
+	{
+		u.pay_coin = Math.Min(u.pay_coin, u.coin);
+		u.pay_cash = Math.Min(u.pay_cash, u.cash);
+		u.pay_heart = Math.Min(u.pay_heart, u.heart);
+		foreach (var rec in u.items.Values)
+			if (N(rec, "pay_count") > N(rec, "count")) rec["pay_count"] = S(N(rec, "count"));
+	}
+
+	static void Buy(User u, JsonObject pkg, long count, JsonObject d, bool paid = false)
 	{
 		if (pkg == null) throw new ApiError("10005", "E_NOT_FOUND_PACKAGE");
 		long cash = N(pkg["cash"]) * count, coin = N(pkg["coin"]) * count;
@@ -724,9 +752,10 @@ static class Program
 		if (u.coin < coin) throw new ApiError("10007", "E_NOT_ENOUGH_COIN");
 		u.cash -= cash;
 		u.coin -= coin;
+		Spent(u);
 		var changed = new HashSet<string>();
 		string items = Str(pkg["exchange_items"]);
-		Grant(u, items != "" ? items : Str(pkg["item_ids"]), count, changed);
+		Grant(u, items != "" ? items : Str(pkg["item_ids"]), count, changed, paid);
 		d["line_user_attr"] = Attr(u);
 		d["line_item_set"] = ItemSet(u, changed);
 		d["success"] = true;
@@ -779,22 +808,19 @@ static class Program
 	static JsonObject Attr(User u)
 	{
 		var b = new Bag();
-		foreach (var (name, value) in new[] { ("coin", u.coin), ("cash", u.cash), ("heart", u.heart) })
+		foreach (var (name, value, paid) in new[] { ("coin", u.coin, u.pay_coin), ("cash", u.cash, u.pay_cash), ("heart", u.heart, u.pay_heart) })
 		{
 			b["line_total_" + name] = S(value);
-			b["line_bonus_" + name] = S(value);
-			b["line_pay_" + name] = "0";
-			b["line_cp_free_" + name] = "0";
+			b["line_bonus_" + name] = S(value - paid);
+			b["line_pay_" + name] = S(paid);
+			b["line_cp_free_" + name] = "0";   // no campaign gives free coin, cash or hearts here
 		}
 		b["heart_last_changed"] = S(u.heart_last_changed);
-		foreach (var f in new[] { "level", "exp", "win", "lose", "tie", "pay_count", "pay_total" }) b[f] = f == "level" ? "1" : "0";
-		b["last_paid"] = "";
-		b["updated"] = S(Now);
 		return Obj(b);
 	}
 
-	static JsonObject UserData(User u) => Obj(new Bag { ["sess_tm"] = S(u.sess_tm), ["msg_blocked"] = u.msg_blocked ? "1" : "0", ["gift_bogo_cv"] = "0", ["bogo_cv"] = "0",
-		["attend_type"] = "", ["invite_count"] = S(u.invite_count), ["push_disabled"] = "0" });
+	static JsonObject UserData(User u) => Obj(new Bag { ["sess_tm"] = S(u.sess_tm), ["msg_blocked"] = u.msg_blocked ? "1" : "0", ["bogo_cv"] = S(u.bogo_cv),
+		["invite_count"] = S(u.invite_count) });
 
 	static JsonObject StageInfo(User u)
 	{
@@ -821,7 +847,7 @@ static class Program
 		foreach (var k in keys.Distinct().ToList())
 		{
 			var i = Get(u.items, k);
-			set[k] = Obj(new Bag { ["item_id"] = k, ["count"] = i.GetValueOrDefault("count", "0"), ["free_count"] = i.GetValueOrDefault("count", "0"), ["pay_count"] = "0", ["data"] = i.GetValueOrDefault("data", "") });
+			set[k] = Obj(new Bag { ["item_id"] = k, ["count"] = S(N(i, "count")), ["free_count"] = S(N(i, "count") - N(i, "pay_count")), ["pay_count"] = S(N(i, "pay_count")), ["data"] = i.GetValueOrDefault("data", "") });
 		}
 		return set;
 	}

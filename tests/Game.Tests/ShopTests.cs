@@ -108,6 +108,16 @@ public class ShopTests : Game
 			Assert.True(Until(() => GameUserData.it.GetCash() == 32));
 		}
 		finally { Trident.BillingService.TestPurchasesPay = false; }
+
+		// The options' purchase info tells the 30 cash paid for from the 2 of its bonus.
+		Click("PopupCashShop/btnClose");
+		CloseEventPopups();
+		Click("btnPause");
+		Click("PopupOption/btnResource");
+		PurchaseInfoCell cash = null;
+		Assert.True(Until(() => (cash = Object.FindObjectsOfType<PurchaseInfoCell>().FirstOrDefault(c => c.txtItemLabel.text == ELocale.NAME_CASH.ToString().Locale())) != null));
+		Assert.Equal("30", cash.txtPayCount.text);
+		Assert.Equal("2", cash.txtFreeCount.text);
 	}
 
 	[Fact]
