@@ -1,4 +1,4 @@
-// Stand-in for the LINE SDK's native layer: the notice payload types (no notices, banners or app update are published here).
+// Stand-in for the LINE SDK's native layer: the notice payload types (LCNoticeService fills them from notices.json; no banners are published here).
 using System;
 using System.Collections;
 using System.Collections.Generic;

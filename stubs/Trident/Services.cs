@@ -1,7 +1,10 @@
 // Stand-in for the LINE SDK's native layer: the service registry and the notice, cheat-detection, push, analytics and error-report services.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 
 namespace Trident {
 
@@ -37,10 +40,19 @@ public class ServiceManager : NativeProxy {
   }
 }
 
-/// <summary>Notices: none are published, and this user is not on the white list.</summary>
+/// <summary>
+/// Notices: those published in notices.json (copied beside the program from stubs/Trident) that this user has not
+/// marked read, and its white list of devices (SystemInfo.deviceUniqueIdentifier) that may play during a maintenance.
+/// The read marks are kept in the data folder, which is one device and user.
+/// </summary>
 public class LCNoticeService : Service {
   public delegate void GetNoticeCallbackDelegate(bool isSuccess, NotificationPayload payload, Error error);
   public delegate void GetBannersCallbackDelegate(bool isSuccess, NotificationBannerInfoList bannerInfoList, Error error);
+
+  /// <summary>The published notices; a test may point it at a file of its own.</summary>
+  public static string NoticesFile = Path.Combine(AppContext.BaseDirectory, "notices.json");
+
+  private const string READ_FILE = "TridentNoticesRead";
 
   private static string noticeLanguage = "en";
 
@@ -55,8 +67,51 @@ public class LCNoticeService : Service {
     return "0.0.0-standin";
   }
 
+  private static JObject Published() {
+    return File.Exists(NoticesFile) ? JObject.Parse(File.ReadAllText(NoticesFile)) : new JObject();
+  }
+
+  private static string ReadFilePath {
+    get { return Path.Combine(UnityEngine.Application.persistentDataPath, READ_FILE); }
+  }
+
+  private static HashSet<long> ReadMarks() {
+    HashSet<long> marks = new HashSet<long>();
+    if (File.Exists(ReadFilePath)) {
+      foreach (string line in File.ReadAllLines(ReadFilePath)) {
+        long id;
+        if (long.TryParse(line, out id)) marks.Add(id);
+      }
+    }
+    return marks;
+  }
+
   public void getNotice(bool isRequestServer, GetNoticeCallbackDelegate callback) {
-    callback(true, new NotificationPayload(NativeHandles.Of(new NotificationPayload.Native()), true), null);
+    JObject published = Published();
+    NotificationPayload.Native payload = new NotificationPayload.Native();
+    JObject app = published["app"] as JObject;
+    if (app != null) {
+      payload.appInfo.version = (string)app["version"] ?? string.Empty;
+      payload.appInfo.marketAppLink = (string)app["market_app_link"] ?? string.Empty;
+      payload.appInfo.marketBrowserLink = (string)app["market_browser_link"] ?? string.Empty;
+    }
+    HashSet<long> read = ReadMarks();
+    foreach (JToken item in (published["notices"] as JArray) ?? new JArray()) {
+      NotificationInfo.Native notice = new NotificationInfo.Native();
+      notice.noticeId = (long?)item["id"] ?? 0;
+      if (read.Contains(notice.noticeId)) continue;
+      notice.type = (NotificationInfo.Type)Enum.Parse(typeof(NotificationInfo.Type), "Type" + (string)item["type"], true);
+      notice.title = (string)item["title"] ?? string.Empty;
+      notice.content = (string)item["content"] ?? string.Empty;
+      notice.open = (long?)item["open"] ?? 0;
+      notice.close = (long?)item["close"] ?? 0;
+      notice.status = NotificationStatus.NotificationStatusNew;
+      payload.isForceUpdate |= notice.type == NotificationInfo.Type.TypeForceUpdate;
+      payload.isMaintenance |= notice.type == NotificationInfo.Type.TypeMaintenance;
+      payload.notices.Add(notice);
+    }
+    payload.addedNoticesCount = payload.notices.Count;
+    callback(true, new NotificationPayload(NativeHandles.Of(payload), true), null);
   }
 
   public void getNotice(bool isRequestServer, LCNoticeServiceType[] types, GetNoticeCallbackDelegate callback) {
@@ -68,10 +123,12 @@ public class LCNoticeService : Service {
   }
 
   public bool isWhiteListUser() {
-    return false;
+    JArray whiteList = Published()["white_list"] as JArray;
+    return whiteList != null && whiteList.Any(device => (string)device == TridentNative.DeviceId);
   }
 
   public void markNotificationRead(long noticeId) {
+    if (!ReadMarks().Contains(noticeId)) File.AppendAllText(ReadFilePath, noticeId + "\n");
   }
 
   public void setNoticeLanguage(string language) {
