@@ -118,6 +118,16 @@ public class ShopTests : Game
 			Assert.True(Until(() => GameUserData.it.GetCash() == 32));
 		}
 		finally { Trident.BillingService.TestPurchasesPay = false; }
+
+		// The options' purchase info tells the 30 cash paid for from the 2 of its bonus.
+		Click("PopupCashShop/btnClose");
+		CloseEventPopups();
+		Click("btnPause");
+		Click("PopupOption/btnResource");
+		PurchaseInfoCell cash = null;
+		Assert.True(Until(() => (cash = Object.FindObjectsOfType<PurchaseInfoCell>().FirstOrDefault(c => c.txtItemLabel.text == ELocale.NAME_CASH.ToString().Locale())) != null));
+		Assert.Equal("30", cash.txtPayCount.text);
+		Assert.Equal("2", cash.txtFreeCount.text);
 	}
 
 	[Fact]
@@ -243,6 +253,7 @@ public class ShopTests : Game
 		AddItem(5001, 1);
 		AddItem(5002, 1);
 		CloseEventPopups();
+		long coins = GameUserData.it.GetCoin();
 		Click("btnEmoji");
 		Click("PopupEmoji/btnMix");
 		Click("PopupEmojiMix/icon0/button");
@@ -250,7 +261,10 @@ public class ShopTests : Game
 		Click("PopupEmojiMix/btnMix");
 		Click("PopupAlert/btnOk");
 		Assert.True(Until(() => Object.FindObjectOfType<PopupEmojiMixResult>() != null));
+		Assert.Equal("0", ItemCount(5001));
+		Assert.Equal("0", ItemCount(5002));
 		Assert.Equal("1", ItemCount(5003));
+		Assert.Equal(coins - 300, GameUserData.it.GetCoin());
 		Assert.Contains(EmojiManager.it.GetEmoji(5003).name, Object.FindObjectOfType<PopupEmojiMixResult>().GetComponentsInChildren<Text>().Select(t => t.text));
 	}
 
@@ -259,7 +273,7 @@ public class ShopTests : Game
 	{
 		ToMap();
 		CloseEventPopups();
-		Click("btnPartTime");
+		PartTimeManager.it.OnPartTime();	// the map hides its part-time icon: the job is taken as the icon's click would
 		Click("PopupPartTime/btnStart");	// the job: use a heart (start a stage) within its play time
 		Assert.Equal(PartTimeManager.ParttimeState.Play, PartTimeManager.it.state);
 		Click("PopupPartTime/btnExit");
@@ -276,7 +290,7 @@ public class ShopTests : Game
 		Assert.True(Until(() => WorldPause.Instance != null, 60));
 		CloseEventPopups();
 		long coins = GameUserData.it.GetCoin();
-		Click("btnPartTime");
+		PartTimeManager.it.OnPartTime();
 		Click("PopupPartTime/btnComplete");
 		Assert.True(Until(() => GameUserData.it.GetCoin() == coins + 100));
 	}
