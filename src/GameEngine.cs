@@ -918,6 +918,7 @@ public class GameEngine : MonoBehaviour
     {
         if (!refreshRun) return;
         refreshPossibilityFrame++;
+        possibleBlocks.Clear();
         FindPossibleBlocks(possibleBlocks);
         refreshRun = false;
     }

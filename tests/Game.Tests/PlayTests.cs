@@ -260,6 +260,7 @@ public class PlayTests : Play
 		Click("btnYes");	// understood: the stage is played
 		Popup<PopupMission>();
 		Assert.True(Until(() => !controller.isPlayingTutoStage && controller.isPlay && PopupManager.it.displayedPopUpCount == 0));
+		Assert.DoesNotContain("77,78", engine.possibleBlocks);	// the hint offers only pairs on the board
 		Pair(64, 65); Pair(66, 67); Pair(88, 89); Pair(90, 91);
 		Popup<PopupGameResult>();
 		Popup<PopupDailyReward>();	// three stars: the roulette first
