@@ -23,8 +23,14 @@ public class MapTests : Play
 	{
 		Popup<PopupGameResult>();
 		Assert.True(Until(() => ServerModel.Instance.stage_set.ContainsKey((stage + (GameState.isEventStage ? EventTreeMapManager.EVENT_STAGE_START_NUM : 0)).ToString()), 60));
-		Wait(2f);
-		if (Object.FindObjectOfType<PopupDailyReward>() != null) Click("btnExit");	// three stars: the result's roulette, left
+		// The result's own popups come first (three stars: the roulette, left; friends passed), then the one way on that fits.
+		string[] ways = { "btnNextStage", "btnWorld", "btnRetry" };
+		Assert.True(Until(() =>
+		{
+			if (PopupManager.it.frontPopUp is BasePopup front && !(front is PopupGameResult))
+				front.GetComponentsInChildren<Button>().FirstOrDefault(b => (b.name == "btnExit" || b.name == "btnOK") && Program.Opened(b))?.onClick.Invoke();
+			return Object.FindObjectOfType<PopupGameResult>().GetComponentsInChildren<Button>().Select(b => b.name).Where(ways.Contains).SequenceEqual(new[] { next });
+		}, 30), "the result offers not " + next + " alone");
 		Click(next);
 		if (GameState.isEventStage) { Assert.True(Until(() => eventMap != null && GameState.loadComplete, 60)); return; }
 		Assert.True(Until(() => map != null && GameState.loadComplete == false, 60));
