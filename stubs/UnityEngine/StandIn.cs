@@ -661,6 +661,7 @@ namespace UnityEngine.StandIn
 			if (fields.TryGetProperty("$name", out cls)) name = cls.GetString();   // "$name": the child's object name
 			GameObject child = Child(owner, name);
 			if (fields.TryGetProperty("$active", out cls)) child.SetActive(cls.GetBoolean());   // "$active": false, a part the prefab keeps hidden (a table's template cell)
+			if (fields.TryGetProperty("$parent", out cls)) child.transform.SetParent(owner.transform.Find(cls.GetString()), false);   // "$parent": the part written before it that holds it (a button in its group)
 			Component c = child.AddComponent(t);
 			if (c != null) Json.Populate(c, fields, child);   // an engine part's state too ("sprite": {} on an Image)
 			if (c != null && !IsEngine(t)) Fill(c, child, 1, owner.transform.root.gameObject);

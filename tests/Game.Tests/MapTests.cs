@@ -80,21 +80,21 @@ public class MapTests : Play
 		Assert.True(Until(() => map.showHurdleItemList.Count > 0));
 	}
 
-	/// <summary>The character's walk ends in the next stage's start popup (after the friends passed, if any: PopupRankUp).</summary>
-	private void Arrive()
+	/// <summary>The character's walk ends in the next stage's start popup, or what comes in its place (after the friends passed, if any: PopupRankUp).</summary>
+	private void Arrive<T>() where T : Object
 	{
 		Assert.True(Until(() =>
 		{
 			PopupRankUp rankUp = Object.FindObjectOfType<PopupRankUp>();
 			if (rankUp != null && rankUp.btnOK.IsInteractable()) rankUp.btnOK.onClick.Invoke();
-			return !map.pinkyMove && Object.FindObjectOfType<PopupGameStart>() != null;
+			return !map.pinkyMove && Object.FindObjectOfType<T>() != null;
 		}, 30));
 	}
 
 	/// <summary>Arrived, the player closes the start popup.</summary>
 	private void CloseArrivalPopup()
 	{
-		Arrive();
+		Arrive<PopupGameStart>();
 		Click("btnClose");
 		Assert.True(Until(() => PopupManager.it.displayedPopUpCount == 0));
 	}
@@ -125,7 +125,7 @@ public class MapTests : Play
 	public void StartingAStagePaysAHeartAndThePassiveItemThenLoadsTheGame()
 	{
 		StartToMap();
-		Arrive();
+		Arrive<PopupGameStart>();
 		long hearts = GameUserData.it.GetHeart(), coins = GameUserData.it.GetCoin();
 		Click("toggleScoreHunter");
 		Assert.True(GameState.HasPassiveItem(GameState.PASSIVE_SCOREHUNTER));
@@ -141,7 +141,7 @@ public class MapTests : Play
 	public void WithNoHeartsTheStartOpensTheHeartShop()
 	{
 		StartToMap();
-		Arrive();
+		Arrive<PopupGameStart>();
 		Assert.True(Call(() => Server.Instance.lineUserAttr_sync_heart_only(Done, 0, AldeLia.MonoJuggler.it.steadyServerTime.ToString())));
 		Click("btnStart");
 		Click("btnOk");
@@ -202,6 +202,46 @@ public class MapTests : Play
 		Assert.True(Until(() => map.showHurdleItemList.Any(h => h.objectInfo.lastEpisodeHurdle)));
 		Tap(map.showHurdleItemList.First(h => h.objectInfo.lastEpisodeHurdle).name);
 		Popup<PopupEpisodeUnlock>();
+	}
+
+	[Fact]
+	public void TheMapTutorialLeadsThroughGachaEquipMixAndUpgrade()
+	{
+		StartToStage1();
+		PlayToClear();
+		// What the first clear of stage 5 leaves (PlayTests' emoji tutorial stage): a coupon, and the map's tutorial to come.
+		AddItem(EmojiManager.NORMAL_COUPON, 1);
+		PlayerPrefs.SetInt("TutorialKind", (int)PopupTutorial.TutorialKind.Gacha);
+		BackToMap(1, "btnNextStage");
+		Arrive<PopupTutorial>();	// in place of stage 2's start popup
+		Assert.True(Until(() => Object.FindObjectOfType<TutorialObject>().descText.text == "TUTO_GACHA_INDUCE_1".Locale()));
+		Tutorial(1, "btnGacha");	// the map's gacha button, lifted over the tutorial
+		Tutorial(2, "btnBuy");	// the coupon's draw gives the tutorial's character
+		Click("btnGoList");
+		Click("btnExit");
+		Tutorial(2, "btnEmoji");	// equip
+		Tutorial(5, "bgObject/button");
+		Tutorial(4, "btnMix");	// mix: the two characters the tutorial shows
+		Tutorial(6, "bgObject/button");
+		Tutorial(1, "bgObject/button");
+		Tutorial(2, "btnMix");
+		Click("btnGoList");
+		Tutorial(2, "infoObject/button");	// upgrade
+		Tutorial(7, "btnUpGrade");
+		Click("btnGoList");
+		Tutorial(1, null);
+		Assert.Equal((int)PopupTutorial.TutorialKind.Finish, PlayerPrefs.GetInt("TutorialKind"));
+		Click("btnExit");	// the character screen: the map takes taps again
+		Assert.True(Until(() => PopupManager.it.displayedPopUpCount == 0));
+		Tap("stage_2");
+		Popup<PopupGameStart>();
+	}
+
+	/// <summary>Taps the tutorial on so many times, then the button it points at (lifted into the tutorial popup).</summary>
+	private static void Tutorial(int taps, string then)
+	{
+		for (int i = 0; i < taps; i++) Click("PopupTutorial/btnTutorial");
+		if (then != null) Click("PopupTutorial/" + then);
 	}
 
 	private EventTreeMapManager eventMap { get { return Object.FindObjectOfType<EventTreeMapManager>(); } }

@@ -28,11 +28,11 @@ public abstract class Play : Game
 		Click("btnAOSLineLogin");
 	}
 
-	/// <summary>Clicks the live button of that name once it takes clicks.</summary>
+	/// <summary>Clicks the live button of that name (or "outer/name", as the host's click) once it takes clicks.</summary>
 	protected static void Click(string name)
 	{
 		Button button = null;
-		Assert.True(Until(() => (button = Player.AllObjects.Where(g => g.activeInHierarchy && g.name == name)
+		Assert.True(Until(() => (button = Player.AllObjects.Where(g => g.activeInHierarchy && Named(g, name))
 			.SelectMany(g => g.GetComponents<Button>()).Where(b => b.enabled && b.IsInteractable() && Listened(b) && Program.Opened(b))
 			.OrderByDescending(Program.Depth).FirstOrDefault()) != null, 60), "no button " + name);
 		button.onClick.Invoke();

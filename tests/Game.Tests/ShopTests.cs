@@ -168,7 +168,7 @@ public class ShopTests : Game
 		CloseEventPopups();
 		long coins = GameUserData.it.GetCoin();
 		Click("btnGacha");
-		Click("PopupEmojiGacha/item_0/btnBuy");	// the normal draw: 300 coins, bronze 70 silver 25 gold 5
+		Click("PopupEmojiGacha/item_1/btnBuy");	// the normal draw: 300 coins, bronze 70 silver 25 gold 5
 		Click("PopupAlert/btnOk");
 		Assert.True(Until(() => Object.FindObjectOfType<PopupEmojiGachaResult>() != null));
 		Assert.Equal(coins - 300, GameUserData.it.GetCoin());
