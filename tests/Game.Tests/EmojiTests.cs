@@ -28,7 +28,7 @@ public class EmojiTests : Game
 		AddItem(5002, 1);
 		EmojiManager.it.CreateEmojiList();
 		EmojiManager.it.selectEmoji = EmojiManager.it.GetEmoji(5002);	// Hammer once 12 blocks are cleared
-		GameState.selectStage = EmojiManager.CAN_USE_STAGE_MIN + 2;	// the first stage with emoji and no tutorial
+		GameState.selectStage = EmojiManager.CAN_USE_STAGE_MIN + 3;	// a stage with emoji, no tutorial and a full board
 		DataManager.it.SyncStatics();	// what the start does before any stage
 		bool loaded = false;
 		GameEffectManager.it.LoadResouces(delegate { loaded = true; });

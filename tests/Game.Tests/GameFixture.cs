@@ -61,7 +61,7 @@ public abstract class Game
 	protected Game()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", NewDir());
-		Player.Reset();
+		NewProgram();
 		ServerModel.Instance.Dispose();
 		// The mode (an event or tutorial stage), stage and items a test leaves in GameState do not lead the next test's path.
 		GameState.mode = GameModeType.SCENARIO;
@@ -70,6 +70,14 @@ public abstract class Game
 		GameState.Reset(true);
 		typeof(Config).GetField("server_url", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Config.Instance, ServerFixture.Url);
 		Config.Instance.connection_check_url = ServerFixture.Url + "ping";
+	}
+
+	/// <summary>A new program: the stand-in's objects and scenes gone, and the singletons' quit flags (set by a quit, Application.Quit) cleared.</summary>
+	protected static void NewProgram()
+	{
+		Player.Reset();
+		foreach (Type t in new[] { typeof(StageRankingManager), typeof(MainEventController), typeof(AndroidButtonManager) })
+			t.GetField("isShuttingDown", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
 	public static readonly string RunDir = Path.Combine(Path.GetTempPath(), "gametests", Guid.NewGuid().ToString("N"));

@@ -338,7 +338,7 @@ public class ShopTests : Game
 	private bool PushShownAtTheNextStart(string data)
 	{
 		System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
-		Player.Reset();
+		NewProgram();
 		ServerModel.Instance.Dispose();
 		ToMap();
 		CloseEventPopups();

@@ -208,18 +208,9 @@ public class SocialTests : Game
 		Assert.True(Until(() => ServerModel.Instance.line_friend_set.Values.Any(f => !string.IsNullOrEmpty(f.heart_snd_tm))));
 		string cache = (string)typeof(FriendCacheManager).GetField("FRIEND_SET_PATH", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
 		System.IO.File.Delete(cache);
-		try
-		{
-			Application.Quit();   // as the host's quit
-			Assert.True(FriendCacheManager.it.LoadFriendSetFromFile());   // what the next login reads
-		}
-		finally
-		{
-			// A quit ends the program, but the tests go on: the singletons' quit flags are cleared.
-			foreach (System.Type t in new[] { typeof(StageRankingManager), typeof(MainEventController), typeof(AndroidButtonManager) })
-				t.GetField("isShuttingDown", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-			LineMessagesSent();
-		}
+		Application.Quit();   // as the host's quit
+		Assert.True(FriendCacheManager.it.LoadFriendSetFromFile());   // what the next login reads
+		LineMessagesSent();
 	}
 
 	[Fact]

@@ -23,7 +23,7 @@ public class StartTests : Play
 	/// <summary>The program's start (again, with the same data folder).</summary>
 	private static void Launch()
 	{
-		Player.Reset();
+		NewProgram();
 		Sns.SetPlatform(Sns.Platform.StandAlone);	// a fresh SnsDataLine for this player
 		Sns.SetPlatform(Sns.Platform.Line);
 		Scenes.Register();
