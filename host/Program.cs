@@ -181,9 +181,11 @@ public static class Program
 				return true;
 			case "board":
 			{
+				// The blocks of the pair the hint shows are marked "hint".
 				GameEngine engine = UnityEngine.Object.FindObjectOfType<GameEngine>();
+				var hinted = engine == null ? null : (List<Block>)typeof(GameEngine).GetField("autoHintBlocks", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(engine);
 				if (engine != null) foreach (Block b in engine.ExistBlocksData)
-					Console.WriteLine("block " + b.index + " type " + b.type + "/" + b.typeValue + " at " + b.transform.position.x + " " + b.transform.position.y);
+					Console.WriteLine("block " + b.index + " type " + b.type + "/" + b.typeValue + " at " + b.transform.position.x + " " + b.transform.position.y + (hinted.Contains(b) ? " hint" : ""));
 				return true;
 			}
 			case "touch":

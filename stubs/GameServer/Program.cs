@@ -405,8 +405,9 @@ static class Program
 				Buy(u, Row("item_package", r => (string)r["line_item_id"] == a.S("item_id")), 1, d);
 				break;
 			case "line_payment_package":
-				// A boost bought in the start popup (shop type 5, PKGShopCategory.Ready) is spent on that start: paid for, not kept.
-				Buy(u, Row("item_package", r => Str(r["id"]) == S(a.L("package_id"))), Math.Max(1, a.L("count")), d, u.paid_packages.Remove(S(a.L("package_id"))), a.S("shop_type") != "5");
+				// A boost bought in the start popup (shop type 5, PKGShopCategory.Ready) is spent on that start, an item bought in
+				// play (8, InGame: PopupGameSelectItem, PopupPlusTurn) on the spot: paid for, not kept.
+				Buy(u, Row("item_package", r => Str(r["id"]) == S(a.L("package_id"))), Math.Max(1, a.L("count")), d, u.paid_packages.Remove(S(a.L("package_id"))), a.S("shop_type") != "5" && a.S("shop_type") != "8");
 				break;
 			case "line_payment_consume":
 				// The orders the store reported paid are consumed: a cash shop product (payment category 1) adds its cash, the count

@@ -239,6 +239,13 @@ public class MapTests : Play
 		PlayStage6ToItsWalledBlocks();
 		Popup<PopupGameSelectItem>();
 		Assert.Null(Object.FindObjectOfType<PopupBonusHammer>());
+		// Bought for 5 cash, the hammer acts at once and is not kept on the server.
+		Assert.True(Call(() => Server.Instance.lineUserAttr_cash(Done, 5)));
+		Click("btnBuy");
+		Click("btnOk");
+		Assert.True(Until(() => controller.isPlay && GameState.activeItemType == ActiveItemType.PANGHAMMER && PopupManager.it.displayedPopUpCount == 0));
+		Assert.True(Call(() => Server.Instance.lineItem(Done, false)));
+		Assert.False(ServerModel.Instance.line_item_set.ContainsKey("11") && ServerModel.Instance.line_item_set["11"].count != "0");
 	}
 
 	[Fact]
