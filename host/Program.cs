@@ -165,6 +165,7 @@ public static class Program
 				Button button = Buttons().Where(b => Named(b.gameObject, arg) && Listened(b)).OrderByDescending(Depth).FirstOrDefault();
 				if (button != null) { button.onClick.Invoke(); return true; }
 				if (Gui.Press(arg)) return true;   // else a button an OnGUI draws with that label
+				if (Gui.Focus(arg)) return true;   // or the text field drawn after that label: focused, with the on-screen keyboard open
 				if (timedOut) Console.WriteLine("no button " + arg);
 				return timedOut;
 			}

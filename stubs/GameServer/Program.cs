@@ -488,6 +488,7 @@ static class Program
 				d["line_user_flag"] = Flag(a.S("key"), flag);
 				break;
 			}
+			case "userFlag_update":   // the SDK tester's access token
 			case "line_userFlag_update":
 			{
 				var flag = new Bag { ["value"] = a.S("value"), ["updated"] = S(Now / 1000) };   // seconds: SpecialPKGInfo.GetRemainTime adds 3 days in seconds to it

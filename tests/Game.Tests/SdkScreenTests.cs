@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -15,6 +16,9 @@ public class SdkScreenTests : Game
 		Step("3. Login Refresh", "Refresh", "Success : False");	// nobody is signed in yet
 		Step("4. Login", "Login", "Success : True");
 		Step("5. GetUserProfile", "GetUserProfile", "Success : True");
+		InitUser();	// a user the server knows (a game login), whose id is typed into the User ID field
+		Type("User ID :", ServerModel.Instance.line_user_info.id);
+		Step("6. Send Access Token", "Access Token Update", "isSuccess : True");
 	}
 
 	[Fact]
@@ -28,6 +32,8 @@ public class SdkScreenTests : Game
 		Assert.True(Shown("AuthManager LINE Login callback: True"));
 		Press("Back"); Press("Billing"); Press("InApp Purchase"); Press("OK");
 		Assert.True(Shown("DoPurchase callback: isSuccess: False"));
+		Press("Back"); Press("Network"); Type("URL:", ServerFixture.Url + "ping"); Press("Send");
+		Assert.True(Shown("isSuccess: True"));
 	}
 
 	/// <summary>Presses the Tester's step, waits for its dialog (title and text) and closes it.</summary>
@@ -42,6 +48,15 @@ public class SdkScreenTests : Game
 	private static void Press(string label)
 	{
 		Assert.True(Until(() => Gui.Press(label)), "no button " + label);
+		Player.Step();
+	}
+
+	/// <summary>Taps the text field drawn after that label and types the text into the keyboard it opens, as the host's click and type do.</summary>
+	private static void Type(string label, string text)
+	{
+		Assert.True(Until(() => Gui.Focus(label)), "no field after " + label);
+		TouchScreenKeyboard.lastOpened.text = text;
+		TouchScreenKeyboard.lastOpened.done = true;
 		Player.Step();
 	}
 
