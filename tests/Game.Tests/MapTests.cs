@@ -50,6 +50,9 @@ public class MapTests : Play
 		Assert.Equal(ResultType.CLEAR, GameState.result);
 	}
 
+	/// <summary>The texts of the login-time popups that CloseQueue closed.</summary>
+	private readonly System.Collections.Generic.List<string> queueTexts = new System.Collections.Generic.List<string>();
+
 	/// <summary>The login-time popups over the map are closed as the player would, until the map takes input.</summary>
 	private void CloseQueue()
 	{
@@ -59,7 +62,7 @@ public class MapTests : Play
 			if (GameState.loadComplete) return true;
 			Button b = Player.AllObjects.Where(g => g.activeInHierarchy && close.Contains(g.name)).SelectMany(g => g.GetComponents<Button>())
 				.FirstOrDefault(x => x.enabled && x.IsInteractable() && x.GetComponentInParent<BasePopup>() != null);
-			if (b != null) { b.onClick.Invoke(); Wait(1f); }
+			if (b != null) { queueTexts.AddRange(b.GetComponentInParent<BasePopup>().GetComponentsInChildren<Text>().Select(t => t.text)); b.onClick.Invoke(); Wait(1f); }
 			return false;
 		}, 120), "the map's popups did not end");
 	}
@@ -68,6 +71,7 @@ public class MapTests : Play
 	public void MapShowsStagesGatesStarsFriendsAndTheCharacterMovesOn()
 	{
 		StartToMap();
+		Assert.Contains("Starter 1 300", queueTexts);	// the queue's starter popup (current_stage 2) names its reward
 		StageItem stage1 = map.showStageItemList.First(s => s.stageNum == 1);
 		Assert.True(stage1.starNum > 0);
 		Assert.Contains(map.showStageItemList, s => s.stageNum == 15);
