@@ -238,6 +238,10 @@ public class ShopTests : Game
 		Click("btnEmoji");
 		Click("PopupEmoji/icon1/button");
 		Click("PopupEmoji/infoObject/button");	// the chosen character's panel opens its power-up
+		Click("PopupEmojiUpGrade/btnMaterial");	// the materials' list
+		Assert.True(Until(() => Object.FindObjectOfType<PopupMaterialInfo>() != null));
+		Assert.Equal(10, Object.FindObjectOfType<PopupMaterialInfo>().GetComponentsInChildren<EmojiMaterialItem>().Count(m => m.name.StartsWith("item_")));	// a row a material
+		Click("PopupMaterialInfo/btnExit");
 		Click("PopupEmojiUpGrade/btnUpGrade");	// 2 of material 2001 and 100 coins
 		Click("PopupAlert/btnOk");
 		Assert.True(Until(() => Object.FindObjectOfType<PopupEmojiUpGradeResult>() != null));
@@ -256,6 +260,10 @@ public class ShopTests : Game
 		long coins = GameUserData.it.GetCoin();
 		Click("btnEmoji");
 		Click("PopupEmoji/btnMix");
+		Click("PopupEmojiMix/btnMixInfo");	// the mix rates
+		Assert.True(Until(() => Object.FindObjectOfType<PopupCombineInfo>() != null));
+		Assert.Contains("100%", Object.FindObjectOfType<PopupCombineInfo>().GetComponentsInChildren<Text>().Select(t => t.text));
+		Click("PopupCombineInfo/btnExit");
 		Click("PopupEmojiMix/icon0/button");
 		Click("PopupEmojiMix/icon1/button");
 		Click("PopupEmojiMix/btnMix");
