@@ -217,17 +217,8 @@ public class PlayTests : Play
 	public void TutorialOfStage2ThenClearAndRankUp()
 	{
 		StartToStage1();
-		Assert.True(Call(() => Server.Instance.lineStage_info_set(Done, 2, 1, GameUserData.it.eventLastStage, false)));
 		Assert.True(Call(() => Server.Instance.lineStage_friend_score(Done, 2)));	// as a tap on stage 2 of the map does
-		GameState.selectStage = 2;
-		Click("btnPause");
-		Click("btnRetry");
-		Click("btnOk");
-		Click("btnStart");
-		Assert.True(Until(() => controller != null && controller.isPlayingTutoStage && controller.tutorial.gameObject.activeSelf, 60));
-		Assert.True(Until(() => controller.isPlay && PopupManager.it.displayedPopUpCount == 0));
-		Wait(1f);
-		Touch(0);	// a tap on the screen goes on
+		StartTutorialStage(2, () => controller.isPlayingTutoStage);
 		Assert.True(Until(() => engine.GetBlock(77).isTouchable));
 		Assert.False(engine.GetBlock(78).isTouchable);
 		Touch(77);
@@ -259,16 +250,7 @@ public class PlayTests : Play
 	public void EmojiTutorialStageRewardOpensTheMapTutorial()
 	{
 		StartToStage1();
-		Assert.True(Call(() => Server.Instance.lineStage_info_set(Done, 5, 1, GameUserData.it.eventLastStage, false)));
-		GameState.selectStage = 5;
-		Click("btnPause");
-		Click("btnRetry");
-		Click("btnOk");
-		Click("btnStart");
-		Assert.True(Until(() => controller != null && controller.emojiTutorialStage && controller.tutorial.gameObject.activeSelf, 60));
-		Assert.True(Until(() => controller.isPlay && PopupManager.it.displayedPopUpCount == 0));
-		Wait(1f);
-		Touch(0);
+		StartTutorialStage(5, () => controller.emojiTutorialStage);
 		Click("btnYes");
 		Popup<PopupMission>();
 		Assert.True(Until(() => !controller.isPlayingTutoStage && controller.isPlay && PopupManager.it.displayedPopUpCount == 0));
@@ -301,6 +283,21 @@ public class PlayTests : Play
 	}
 
 	/// <summary>Pause, retry, confirm, and the start popup's start: a new game of the selected stage.</summary>
+	/// <summary>From play, the stage is opened and started anew; its tutorial's first panel is tapped on.</summary>
+	private void StartTutorialStage(int stage, System.Func<bool> tutorialStage)
+	{
+		Assert.True(Call(() => Server.Instance.lineStage_info_set(Done, stage, 1, GameUserData.it.eventLastStage, false)));
+		GameState.selectStage = stage;
+		Click("btnPause");
+		Click("btnRetry");
+		Click("btnOk");
+		Click("btnStart");
+		Assert.True(Until(() => controller != null && tutorialStage() && controller.tutorial.gameObject.activeSelf, 60));
+		Assert.True(Until(() => controller.isPlay && PopupManager.it.displayedPopUpCount == 0));
+		Wait(1f);
+		Touch(0);	// a tap on the screen goes on
+	}
+
 	private void Retry()
 	{
 		Click("btnPause");
