@@ -340,9 +340,10 @@ static class Program
 				break;
 			}
 			case "line_stage_infoSet":
-				u.current_stage = a.L("stage");
-				u.current_episode = a.L("episode");
-				u.current_event_stage = a.L("event_stage");
+				// progress only moves forward: a replayed stage sends its own stage + 1; the event's reset is line_stage_resetEvent
+				u.current_stage = Math.Max(u.current_stage, a.L("stage"));
+				u.current_episode = Math.Max(u.current_episode, a.L("episode"));
+				u.current_event_stage = Math.Max(u.current_event_stage, a.L("event_stage"));
 				d["stage_info"] = StageInfo(u);
 				break;
 			case "line_stage_resetEvent":

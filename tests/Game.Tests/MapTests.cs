@@ -211,6 +211,18 @@ public class MapTests : Play
 		Popup<PopupEpisodeUnlock>();
 	}
 
+	[Fact]
+	public void AReplayedStageKeepsThePlayersProgress()
+	{
+		StartToMap();
+		CloseArrivalPopup();
+		Assert.True(Call(() => Server.Instance.lineStage_info_set(Done, 3, 1, GameUserData.it.eventLastStage, false)));
+		// Stage 1 played again: its clear sends stage 2 as the user's stage, which is behind.
+		PlayFromMap(1, "btnWorld");
+		Assert.Equal("3", ServerModel.Instance.stage_info.current_stage);
+		Assert.Equal(3, GameUserData.it.lastStage);
+	}
+
 	/// <summary>From the map, stage 6 started and its two free pairs taken: two blocks are left, each walled in.</summary>
 	private void PlayStage6ToItsWalledBlocks()
 	{
