@@ -282,7 +282,6 @@ public class PlayTests : Play
 		Popup<PopupGameResult>();
 	}
 
-	/// <summary>Pause, retry, confirm, and the start popup's start: a new game of the selected stage.</summary>
 	/// <summary>From play, the stage is opened and started anew; its tutorial's first panel is tapped on.</summary>
 	private void StartTutorialStage(int stage, System.Func<bool> tutorialStage)
 	{
@@ -298,6 +297,7 @@ public class PlayTests : Play
 		Touch(0);	// a tap on the screen goes on
 	}
 
+	/// <summary>Pause, retry, confirm, and the start popup's start: a new game of the selected stage.</summary>
 	private void Retry()
 	{
 		Click("btnPause");
