@@ -83,7 +83,7 @@ namespace AldeLia
 				return;
 			}
 
-			List<SYTARAEventHandler> 	handlers	= _handlers[type];
+			List<SYTARAEventHandler> 	handlers	= new List<SYTARAEventHandler>(_handlers[type]);
 			
 			// Handlers are called in the order they were added; setting stopImmediatePropagation
 			// in the args skips the rest. A null args never stops.
