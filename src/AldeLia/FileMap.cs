@@ -65,11 +65,12 @@ namespace AldeLia
         }
 
         /// <summary>
-        /// This constructor leaves _classFullName null because Parse never sets it, so a map built
-        /// this way writes a null class name when it is nested and saved.
+        /// Parse never sets _classFullName, so this constructor sets it from the runtime type as
+        /// the other constructors do.
         /// </summary>
         public FileMap(string s)
         {
+            _classFullName = this.GetType().FullName;
             Parse(s);
         }
 
@@ -496,12 +497,18 @@ namespace AldeLia
                     _node["file_map"][key] = _fileMapDic[key].AsJson;
 
                 foreach(string key in _intArrDic.Keys)
+                {
+                    _node["intarr"][key] = new JSONArray();
                     for(int i = 0; i < _intArrDic[key].Count; i++)
                         _node["intarr"][key].Add(_intArrDic[key][i].ToString());
+                }
 
                 foreach(string key in _stringArrDic.Keys)
+                {
+                    _node["stringarr"][key] = new JSONArray();
                     for(int i = 0; i < _stringArrDic[key].Count; i++)
                         _node["stringarr"][key].Add(_stringArrDic[key][i]);
+                }
 
                 return _node;
             }
@@ -651,7 +658,7 @@ namespace AldeLia
                 // GetDirectoryName returns an empty string for a bare file name, and
                 // CreateDirectory would then throw an ArgumentException, which the IOException
                 // catch does not handle.
-                if(!Directory.Exists(_gameFolder))
+                if(!string.IsNullOrEmpty(_gameFolder) && !Directory.Exists(_gameFolder))
                 {
                     Directory.CreateDirectory(_gameFolder);
                 }
@@ -691,9 +698,10 @@ namespace AldeLia
 
             catch (IOException _e)
             {
-                // Only IOException is caught and logged; the method still returns true below, so a
-                // failed write is not reported to the caller.
+                // Only IOException is caught and logged; the method then returns false so the
+                // caller knows the write failed.
                 SYTARADebug.Log(_e);
+                return false;
             }
 
             finally
@@ -756,8 +764,8 @@ namespace AldeLia
                 // Json에서 딕셔너리로(디폴트 값으로),
                 byte[] _decriptDataArray = AES.DecryptFromStream(_buffer, SetSecretKey32(inSecretKey));
                 // The decrypted bytes still start with the 4-byte length prefix written by
-                // WriteToFile, and they are decoded as UTF-8 together with the JSON.
-                Parse(Encoding.UTF8.GetString(_decriptDataArray));
+                // WriteToFile, which gives the length of the UTF-8 JSON that follows it.
+                Parse(Encoding.UTF8.GetString(_decriptDataArray, 4, BitConverter.ToInt32(_decriptDataArray, 0)));
             }
 
             catch (Exception _e)

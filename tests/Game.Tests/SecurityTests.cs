@@ -18,6 +18,7 @@ public class SecurityTests
 		map.SetLong("coin", 9876543210L);
 		map.SetString("name", "ME");
 		map.SetStringArray("ids", new List<string> { "a", "b" });
+		map.SetIntArray("none", new List<int>());
 		FileMap inner = new FileMap();
 		inner.SetBool("on", true);
 		map.SetFileMap("inner", inner);
@@ -30,6 +31,7 @@ public class SecurityTests
 		Assert.Equal(9876543210L, read.GetLong("coin"));
 		Assert.Equal("ME", read.GetString("name"));
 		Assert.Equal(new List<string> { "a", "b" }, read.GetStringArray("ids"));
+		Assert.Empty(read.GetIntArray("none"));	// an empty list is kept, not lost
 		Assert.True(read.GetFileMap("inner").GetBool("on"));
 
 		byte[] bytes = File.ReadAllBytes(path);
