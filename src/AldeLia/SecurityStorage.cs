@@ -28,6 +28,8 @@ namespace AldeLia
 			{
 				//save data size
 				_byteSize = inData.Length;
+				if (_seperatedValueList.GetLength(1) < _byteSize)
+					_seperatedValueList = new byte[4, _byteSize];
 
 				//gen random value for masking
 				GenerateUniqueMask();
@@ -49,8 +51,8 @@ namespace AldeLia
 					//Range Fix
 					if (originCursor < 0)
 						originCursor += _byteSize;
-					else if (originCursor > 7)
-						originCursor %= 8;
+					else if (originCursor >= _byteSize)
+						originCursor %= _byteSize;
 
 					//Get Original Value's FlipBit(Data Security)
 					byte originValue = (byte)~inData[inputCursor];
@@ -84,8 +86,8 @@ namespace AldeLia
 					//Range Fix
 					if (originCursor < 0)
 						originCursor += _byteSize;
-					else if (originCursor > 7)
-						originCursor %= 8;
+					else if (originCursor >= _byteSize)
+						originCursor %= _byteSize;
 
 					//OriginValue Buffer ( From four 4bit Buf To 1Byte Normal Buf )
 					byte orgValueTemp = 0x00;
