@@ -63,9 +63,10 @@ namespace AldeLia {
 			WWW www = new WWW(url);
 			yield return www;
 
-			if(www.error == null && www.texture != null) {
-				System.IO.File.WriteAllBytes(path, www.texture.EncodeToPNG());
-				GameObject.Destroy(www.texture);
+			Texture2D tex = (www.error == null) ? www.texture : null;
+			if(tex != null) {
+				System.IO.File.WriteAllBytes(path, tex.EncodeToPNG());
+				GameObject.Destroy(tex);
 			}else{
 				// On failure the callback gets the url with a null path.
 				path= null;
