@@ -236,7 +236,7 @@ public class AppManager : SYTARABehaviour {
                                 "title", ELocale.TTL_NOTICE.ToString().Locale(),
                                 "msg", ELocale.MSG_DEVICE_CHANGED_ON_SESSION.ToString().Locale(),
                                 "okLabel", ELocale.BTN_OK.ToString().Locale(),
-                                "okCallback", "okCallback",
+                                "okCallback",
                                 new BasePopup.Callback((Hashtable) => {Relogin(null);})
                             );
                             PopupManager.it.Show(typeof(PopupPauseAlert), null, data, PopupType.SystemPopup);
@@ -392,6 +392,7 @@ public class AppManager : SYTARABehaviour {
         String excuteUrl = "line://";
 
         float openTime = Time.realtimeSinceStartup;
+        _isLaunchedTargetApp = false;
 		Application.OpenURL (excuteUrl);
 
 		yield return new WaitForSeconds (2.0f);
@@ -403,8 +404,8 @@ public class AppManager : SYTARABehaviour {
     }
 
     /// <summary>
-    /// Any pause marks the target app as launched; the flag is never reset here, so after the first
-    /// pause the store prompt does not appear again.
+    /// Any pause marks the target app as launched; the flag is reset each time the app is opened by
+    /// its URL scheme.
     /// </summary>
     void OnApplicationPause()
     {

@@ -121,6 +121,21 @@ public class StartTests : Play
 	}
 
 	[Fact]
+	public void ResumeOnAnotherDeviceUnderThePauseLogsInAgain()
+	{
+		StartToStage1();
+		Click("btnPause");
+		Popup<PopupPause>();
+		Wait(1);	// opened
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "device_id"), "another");	// the server keeps the first device
+		Player.SendApplicationFocus(false);
+		Player.SendApplicationFocus(true);
+		Popup<PopupPauseAlert>();
+		Click("btnOk");
+		Assert.True(Until(() => AppManager.it.isReLogin));
+	}
+
+	[Fact]
 	public void BackKeyAsksToQuitAndLeavingSetsTheNotifications()
 	{
 		Title();
