@@ -61,8 +61,9 @@ public class AttendDailyReward : UIBehaviour {
 			itemId = inItemIds.Split(',')[0];
 		}
 		// The count is the third colon-separated field. With fewer than three fields, or a count
-		// of 0 or less, the count text is not changed.
+		// of 0 or less, the count text is hidden.
 		items = itemId.Split(':');
+		txtCount.gameObject.SetActive(false);
 		if(items.Length < 3) {
 			return;
 		}
