@@ -205,6 +205,10 @@ public class Board : SYTARABehaviour
                 DrawBelt();
                 break;
 
+            case BoardType.CHICKEN_CHANGE_DIRECTION:
+                DrawChangeDirection();
+                break;
+
             case BoardType.HIDE_WALL:
                 if (spineHideWall == null)
                 {
