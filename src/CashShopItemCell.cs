@@ -43,6 +43,7 @@ public class CashShopItemCell : SYTARATableViewCell
 
     private string _itemLabel;
     private int _quantity;
+    private float? _quantityBaseY;
 
     void Start()
     {
@@ -168,9 +169,10 @@ public class CashShopItemCell : SYTARATableViewCell
 
                 this.detailInfoBG.SetActive(false);
                 this.txtDetailInfo.gameObject.SetActive(false);
-                // Each Heart refresh moves the quantity text down by 20, and a reused cell moves
-                // further each time.
-                this.txtQuantity.gameObject.transform.localPosition = new Vector3(this.txtQuantity.gameObject.transform.localPosition.x, this.txtQuantity.gameObject.transform.localPosition.y - 20);
+                // A Heart refresh places the quantity text 20 below its original position.
+                if (_quantityBaseY == null)
+                    _quantityBaseY = this.txtQuantity.gameObject.transform.localPosition.y;
+                this.txtQuantity.gameObject.transform.localPosition = new Vector3(this.txtQuantity.gameObject.transform.localPosition.x, _quantityBaseY.Value - 20);
                 break;
         }
 
