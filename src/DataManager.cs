@@ -287,9 +287,10 @@ public class DataManager : SYTARABehaviour {
 					eventStageDatas.Add(newData);
 				}
 
-				// Sort only orders stageDatas. eventStageDatas keeps the order in which keys were
-				// enumerated, and the positional indexing below depends on that order.
+				// eventStageDatas is sorted by stage as well, since the positional indexing below
+				// depends on that order.
 				Sort();
+				eventStageDatas.Sort( (a,b) => a.stage.CompareTo(b.stage));
 			}					
 		}
 
@@ -375,7 +376,7 @@ public class DataManager : SYTARABehaviour {
 
 	/// <summary>
 	/// Builds a stage from one JSON object. Dictionary.Add throws on a repeated cell key within any
-	/// pattern list.
+	/// pattern list but the belt's, whose groups of one cell are collected together.
 	/// </summary>
 	private GameStageData Parse(JSONNode data) {
 		GameStageData stageData		= new GameStageData();
@@ -479,16 +480,18 @@ public class DataManager : SYTARABehaviour {
 				JSONArray tempArray2	= tempNode[keyList[j]].AsArray;
 				for (int k=0; k<tempArray2.Count; k++) {
 					JSONArray groupArray	= tempArray2[k].AsArray;
-					// Each group entry creates its own GroupInfo under the same cell key. A cell
-					// listing more than one group throws on the second Add.
+					// Group entries of the same cell key are collected into one GroupInfo.
 					key						= int.Parse(keyList[j]);
 					int groupNumber			= groupArray[0].AsInt;
 					typeValue				= groupArray[1].AsInt;
 
-					GroupInfo info			= GroupInfo.Create();
+					GroupInfo info;
+					if (!stageData.beltBoardsPattern.TryGetValue(key, out info)) {
+						info				= GroupInfo.Create();
+						stageData.beltBoardsPattern.Add(key, info);
+					}
 					info.groupNumbers.Add(groupNumber);
 					info.groupIndexes.Add(groupNumber, typeValue);
-					stageData.beltBoardsPattern.Add(key, info);
 				}	
 			}
 		}
