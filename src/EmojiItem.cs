@@ -60,6 +60,12 @@ public class EmojiItem : UIBehaviour
     {
         state = State.ComingSoon;
 
+        for (int i = 0; i < bgs.Length; i++)
+        {
+            bgs[i].gameObject.SetActive(false);
+        }
+        equip.gameObject.SetActive(false);
+
         this.character.gameObject.SetActive(false);
         this.character.enabled = false;
 

@@ -169,6 +169,7 @@ public class ShopTests : Game
 		Click("btnEmoji");
 		Click("PopupEmoji/icon1/button");	// 5002, the second character by id
 		Assert.Equal(5002, EmojiManager.it.selectEmoji.id);
+		Assert.Single(Object.FindObjectsOfType<EmojiItem>(), e => e.name.StartsWith("icon") && e.equip.activeSelf);	// of the cards, only the chosen one is marked
 		Click("PopupEmoji/btnInfo");
 		Assert.True(Until(() => Object.FindObjectOfType<PopupCharacterInfo>() != null));
 		Click("PopupCharacterInfo/btnExit");
