@@ -110,9 +110,9 @@ public class EventHurdleItem : SYTARABehaviour
             // If finish_at fails to parse, targetDateTime stays DateTime.MinValue.
             System.DateTime.TryParse(finish_at, out System.DateTime targetDateTime);
             ulong targetTime = TimeManager.GetUnixTimeStamp(targetDateTime);
-            // The timestamps are ulong, so a finish time already past wraps around instead of
-            // going negative.
-            double remainTime = (double)(targetTime - TimeManager.GetUnixTimeStamp(nowTime)) / 1000f;
+            // The timestamps are ulong, so they are subtracted as doubles and a finish time
+            // already past counts as zero.
+            double remainTime = System.Math.Max(0.0, ((double)targetTime - (double)TimeManager.GetUnixTimeStamp(nowTime)) / 1000f);
 
             string remain = TimeManager.GetTimeString2((int)remainTime);
             // An empty string from GetTimeString2 marks the end: the finished text is shown and
