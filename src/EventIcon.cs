@@ -80,7 +80,7 @@ public class EventIcon : UIBehaviour {
 			DateTime.TryParse(this.eventData.finish_at, out date2);
 			// The stamps are divided by 1000, so they are milliseconds; for example, a difference
 			// of 90000 ms gives 90 seconds.
-			double num = (TimeManager.GetUnixTimeStamp(date2) - TimeManager.GetUnixTimeStamp(date)) / 1000.0;
+			double num = ((double)TimeManager.GetUnixTimeStamp(date2) - (double)TimeManager.GetUnixTimeStamp(date)) / 1000.0;
 			string timeString = TimeManager.GetTimeString2((int)num, 1);
 			// An empty time string ends the countdown and the icon destroys itself.
 			if (timeString == string.Empty) {
