@@ -339,7 +339,7 @@ public class EventTreeMapManager : SYTARABehaviour
     private void OnEvent()
     {
         // OnEvent is blocked during the cloud transition and after one press, so the server stage
-        // request is sent only once.
+        // request is sent only once; a failed change lets the button work again.
         if (fadeInCloud) return;            //구름이 지나갈 때는 넘김
 
         if (mapChange) return;              //맵 체인지 상태는 넘김
@@ -379,6 +379,11 @@ public class EventTreeMapManager : SYTARABehaviour
         else
         {
             SYTARADebug.Log("map change failed!!![event -> normal]");
+            cloudTop.transform.DOKill();
+            cloudBottom.transform.DOKill();
+            cloudTop.SetActive(false);
+            cloudBottom.SetActive(false);
+            mapChange = false;
         }
     }
     #endregion
