@@ -26,6 +26,7 @@ public class FriendViewCell : SYTARATableViewCell
     public Text remainTime;
 
     string _loadedImgUrl;
+    Coroutine _remainTimeRoutine;
 
     void Start()
     {
@@ -150,9 +151,9 @@ public class FriendViewCell : SYTARATableViewCell
             Server.Instance.lineFriend_attr_update(null, friend.PublishToFriendSet("my_word"), "changed");
             controller.ReorderFriendsWithHeartMessageTime(controller.view.isRequest);
 
-            // Starts the countdown on this cell; the reorder above reloads the table, which may
-            // reuse the cell for another friend.
-            StartCoroutine(SetRemainTime());
+            // Updates the button and countdown for the friend this cell now holds; the reorder above
+            // reloads the table, which may reuse the cell for another friend.
+            ShowButton(friend.CanSendHeartMessage(controller.view.isRequest));
         }
         else
         {
@@ -231,10 +232,16 @@ public class FriendViewCell : SYTARATableViewCell
         deactivatedHeart.gameObject.SetActive(!canSendHeart);
         remainTime.gameObject.SetActive(!canSendHeart);
 
+        if (_remainTimeRoutine != null)
+        {
+            StopCoroutine(_remainTimeRoutine);
+            _remainTimeRoutine = null;
+        }
+
         if (!canSendHeart)
         {
-            // Every Refresh that finds the cooldown active starts another coroutine on this cell.
-            StartCoroutine(SetRemainTime());
+            // Any earlier countdown on this cell is stopped above, so only one runs at a time.
+            _remainTimeRoutine = StartCoroutine(SetRemainTime());
         }
     }
 }
