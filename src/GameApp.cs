@@ -131,15 +131,27 @@ public class GameApp : SYTARABehaviour
 		yield break;
 	}
 
+	private IEnumerator RetryInitLine()
+	{
+		this.CheckNetwork();
+		while (!this._isConnected)
+		{
+			yield return new WaitForEndOfFrame();
+		}
+		this._isConnected = false;
+		Sns.Instance.Init(new Sns.Callback(this.OnCompleteInitLine));
+		yield break;
+	}
+
 	private void OnCompleteInitLine(bool isSuccess)
 	{
 		if (!isSuccess)
 		{
 			TridentSDKManager.Instance.SendNeloLog(Trident.NeloServiceLogType.NeloServiceLogError, ENelo.ENeloPlace.GAME_APP.ToString(), string.Empty, ENelo.ENeloErrorMessage.FAILED_TRIDENT_SDK_INITIALIZE.ToString(), "GameApp_InitLine");
-			// On failure the player can only retry. The retry starts InitLine from the network
-			// check again.
+			// On failure the player can only retry. The retry runs the network check and the SDK
+			// init again, while the running InitLine keeps waiting.
 			PopupManager.it.Alert(string.Format("{0}\n{1}\n(SDK Failed)", ELocale.ERR_ERROR.ToString().Locale(), ELocale.ERR_TRYAGAIN.ToString().Locale()), (Hashtable Hashtable) => {
-				base.StartCoroutine(this.InitLine());
+				base.StartCoroutine(this.RetryInitLine());
 			}, PopupType.SystemPopup);
 		}
 		else
