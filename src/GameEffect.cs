@@ -202,7 +202,7 @@ public class GameEffect : SYTARABehaviour
 		for (i=0; i<imgCloudList1.Count; i++)
 		{
 			img = imgCloudList1[i];
-			DOTween.Kill (img.transform, true);
+			DOTween.Kill (img.transform, false);
 			img.gameObject.SetActive(false);
 			GameEffectManager.it.rendererPoolDic[EffectTypeDetail.IMG_CLOUD1].Push(img);
 		}
@@ -211,7 +211,7 @@ public class GameEffect : SYTARABehaviour
 		for (i=0; i<imgCloudList2.Count; i++)
 		{
 			img = imgCloudList2[i];
-			DOTween.Kill (img.transform, true);
+			DOTween.Kill (img.transform, false);
 			img.gameObject.SetActive(false);
 			GameEffectManager.it.rendererPoolDic[EffectTypeDetail.IMG_CLOUD2].Push(img);
 		}
@@ -595,7 +595,7 @@ public class GameEffect : SYTARABehaviour
 
 		ParticleController particle = null;
 		// Pool keys picked here must match the Push switch below. COMMON pops from the wall pool
-		// but has no Push case, so those particles never go back.
+		// and is pushed back to it.
 		switch (type)
 		{
 		case ExplodeType.BREAK_WALL:
@@ -650,6 +650,7 @@ public class GameEffect : SYTARABehaviour
 		case ExplodeType.SHEEP:
 			GameEffectManager.it.particlePoolDic[EffectTypeDetail.PARTICLE_SHEEPEXPLODE].Push(particle);
 			break;
+		case ExplodeType.COMMON:
 		case ExplodeType.WALL:
 			GameEffectManager.it.particlePoolDic[EffectTypeDetail.PARTICLE_WALLEXPLODE].Push(particle);
 			break;
@@ -885,7 +886,7 @@ public class GameEffect : SYTARABehaviour
 		StopCoroutine("Co_ShowScoreEffect");
 		
 		TextMeshCommon tm;
-		// The list is not cleared here; each entry stays listed after being pushed back.
+		// The list is cleared after every entry is pushed back.
 		for (int i=0; i<textScoreList.Count; i++)
 		{
 			tm = textScoreList[i];
@@ -893,6 +894,7 @@ public class GameEffect : SYTARABehaviour
 			tm.gameObject.SetActive(false);
 			GameEffectManager.it.textPoolDic[EffectTypeDetail.TEXT_SCORE].Push(tm);
 		}
+		textScoreList.Clear();
 	}
 	#endregion
 	#region CoinEffect
@@ -951,6 +953,7 @@ public class GameEffect : SYTARABehaviour
 			tm.gameObject.SetActive(false);
 			GameEffectManager.it.textPoolDic[EffectTypeDetail.TEXT_COIN].Push(tm);
 		}
+		textCoinList.Clear();
 	}
 	#endregion
 	public void ShowLineNumber(int lineNum, Vector2 pos)
@@ -1391,24 +1394,23 @@ public class GameEffect : SYTARABehaviour
 		{
 			ani = aniHammerList[i];
 			
-			// Null entries are skipped. The list is not cleared afterwards; hammers finished later
-			// are also pooled by OnCompleteHammerEffect.
+			// Null entries are skipped. The list is cleared afterwards, so OnCompleteHammerEffect
+			// does not pool these hammers again.
 			if (ani == null) continue;
 			
 			ani.Stop();
 			ani.gameObject.SetActive(false);
 			GameEffectManager.it.animationPoolDic[EffectTypeDetail.ANI_ITEMHAMMER].Push(ani);
 		}
+		aniHammerList.Clear();
 	}
 	void OnCompleteHammerEffect(AnimationController controller, Hashtable data)
 	{
 		if (controller == null) return;
 		
-		// A hammer already pooled by HideHammer stays listed and is pushed again here.
-		if (aniHammerList.Contains(controller))
-		{
-			aniHammerList.Remove(controller);
-		}
+		// A hammer already pooled by HideHammer is no longer listed and is skipped here.
+		if (!aniHammerList.Contains(controller)) return;
+		aniHammerList.Remove(controller);
 		
 		controller.gameObject.SetActive(false);
 		GameEffectManager.it.animationPoolDic[EffectTypeDetail.ANI_ITEMHAMMER].Push(controller);
