@@ -32,6 +32,7 @@ public class HurdleItem : SYTARABehaviour, IPointerDownHandler, IPointerClickHan
 		public HurdleType hurdleType;
 		public AnimationController balloonEffect;
 		private int index;
+		private Vector3 balloonBasePos;
 
 		public int hurdleNum
 		{
@@ -59,6 +60,9 @@ public class HurdleItem : SYTARABehaviour, IPointerDownHandler, IPointerClickHan
 
 		void Awake()
 		{
+			if(balloon != null) {
+				balloonBasePos = balloon.transform.localPosition;
+			}
 		}
 
 
@@ -72,6 +76,7 @@ public class HurdleItem : SYTARABehaviour, IPointerDownHandler, IPointerClickHan
 				// Kills any bob tween left from the object's last use, so loops never stack on one
 				// balloon.
 				balloon.transform.DOKill();
+				balloon.transform.localPosition = balloonBasePos;
 				balloonEffect.gameObject.SetActive(false);
 				balloon.SetActive (true);
 				// Only gates at or beyond the current episode bob; gates already passed, and the
