@@ -45,13 +45,13 @@ public class Intro : UIBehaviour
 
 		// The localized lines are joined with ':' and split again, so a ':' inside a line would
 		// shift the text into the next box.
-		string sbStr = sb.ToString().Replace("user_name", nick);
+		string sbStr = sb.ToString();
 		string[] strs = sbStr.Split(new char[]{':'});
 		// introTexts must hold at least as many entries as there are pieces, five when no line
 		// contains ':'; otherwise the index goes out of range.
 		for(int i=0;i< strs.Length; i++)
 		{
-			introTexts[i].text = strs[i];
+			introTexts[i].text = strs[i].Replace("user_name", nick);
 		}
 
 		this.intro_text_ani.animator.enabled = true;
