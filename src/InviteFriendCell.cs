@@ -235,7 +235,7 @@ public class InviteFriendCell : SYTARATableViewCell
 
                 Server.Instance.lineBatch((isSuccess_batch) =>
                 {
-                    // A failed batch leaves the loading overlay visible; only success hides it.
+                    // A failed batch hides the loading overlay and shows the invite-failed alert.
                     if (isSuccess_batch)
                     {
                         FriendCacheManager.it.SetDirtyFriendSet(true);
@@ -268,6 +268,11 @@ public class InviteFriendCell : SYTARATableViewCell
                         }
                          
                         GameUserData.it.SendGetMoneyLog(tag, MoneyLog.EMrsn.G_SOCIAL_REWARD, String.Empty,true);
+                    }
+                    else
+                    {
+                        PopupManager.it.SetLoadingVisible(false);
+                        PopupManager.it.Alert(ELocale.DESC_INVITE_FAILED.ToString().Locale(ELocale.MSG_SIR.ToString().Locale(friendData.GetUserName(true))),PopupType.SystemPopup);
                     }
                 }, reqArr);
 
