@@ -109,8 +109,9 @@ public class LoginManager : SYTARABehaviour
         else
         {
             // Only a 500 carrying one of the two registration or key errors starts migration; any
-            // other 500 with a message shows nothing and leaves InitializeGame waiting.
-            if (ServerModel.Instance.error.code == "500" && ServerModel.Instance.error.msg != null)
+            // other error goes to the login failure handling below.
+            if (ServerModel.Instance.error.code == "500" && ServerModel.Instance.error.msg != null &&
+                (ServerModel.Instance.error.msg.Contains("E_CANNOT_REGISTER_USER") || ServerModel.Instance.error.msg.Contains("E_MISMATCH_USER_KEY")))
             {
                 if (ServerModel.Instance.error.msg.Contains("E_CANNOT_REGISTER_USER") ||
                 ServerModel.Instance.error.msg.Contains("E_MISMATCH_USER_KEY"))
