@@ -379,8 +379,7 @@ public class MainEventController : SYTARABehaviour {
 		}
 
 		// Sends one message per non-empty comma-separated item in the condition value, all in one
-		// batch. When every item is empty no batch is sent and the flag is never set, so the wait
-		// never ends.
+		// batch. When every item is empty no batch is sent and the step ends at once.
 		string[] subString = eventData.condition_value.Split(',');
 		if(subString.Length > 0)
 		{
@@ -412,6 +411,10 @@ public class MainEventController : SYTARABehaviour {
 						_isShowTimeEvent = true;
 					}
 				}, batchCalls);
+			}
+			else
+			{
+				_isShowTimeEvent = true;
 			}
 		}
 
@@ -487,6 +490,10 @@ public class MainEventController : SYTARABehaviour {
 						_isShowRegisterEvent = true;
 					}
 				}, batchCalls);
+			}
+			else
+			{
+				_isShowRegisterEvent = true;
 			}
 		}
 		
@@ -613,8 +620,11 @@ public class MainEventController : SYTARABehaviour {
                     int currentAttendDay;
                     int.TryParse(ServerModel.Instance.line_attend_info.today_aType, out currentAttendDay);
                     // Only attendance types 1 and 2 are handled. Any other value, including one
-                    // that does not parse (giving 0), never sets the flag, so the queue waits
-                    // forever.
+                    // that does not parse (giving 0), ends the step at once.
+                    if (currentAttendDay <= 0 || currentAttendDay >= 3)
+                    {
+                        OnCompleteCheckAttend();
+                    }
                     if (currentAttendDay > 0 && currentAttendDay < 3)
                     {
 						List<string> keys = new List<string> (ServerModel.Instance.line_attend_set.Keys);
