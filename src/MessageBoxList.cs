@@ -32,6 +32,10 @@ public class MessageBoxList : SYTARATableViewController
 			{
 				msgBox.SetGetAllButtonState(true);
 			}
+			else
+			{
+				msgBox.SetGetAllButtonState(false);
+			}
 			// 리스트 정렬
             _messages = ReorderByExpireTime(_messages);
 			// 정해진 메세지 갯수 넘어가면 그 이후 메세지 지우기
@@ -139,6 +143,12 @@ public class MessageBoxList : SYTARATableViewController
 
 		// Filter Targets
 		List<ServerData.Message> targetMsgs = ExcludeNonRewardMessage(_messages);
+
+		if(targetMsgs.Count == 0)
+		{
+			PopupManager.it.SetLoadingVisible(false);
+			yield break;
+		}
 
 		if(_msgBoxType == MessageManager.MessageBoxType.Gift)
 		{
