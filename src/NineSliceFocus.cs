@@ -12,6 +12,7 @@ public class NineSliceFocus : SYTARABehaviour
 
     public Transform m_Transfrom;
     public MeshFilter m_MeshFilter;
+    private Mesh m_LastMesh;
 
     void Update()
     {
@@ -23,7 +24,9 @@ public class NineSliceFocus : SYTARABehaviour
     /// </summary>
     void MakeRoundBox()
     {
+        if (m_LastMesh != null) Object.Destroy(m_LastMesh);
         Mesh mesh = new Mesh();
+        m_LastMesh = mesh;
 
         Vector3[] verts = new Vector3[16];
         Vector2[] uvs = new Vector2[16];
