@@ -13,6 +13,8 @@ public class NineSliceGuide : SYTARABehaviour
     public NineSliceFocus m_Focus;
     public MeshFilter m_MeshFilter;
 
+    private Mesh m_Mesh;
+
     void Start()
     {
         this.transform.localScale = Vector3.one;
@@ -29,7 +31,11 @@ public class NineSliceGuide : SYTARABehaviour
         this.width = 640 * Camera.main.orthographicSize / 568;
         this.height = 1136 * Camera.main.orthographicSize / 568;
 
-        Mesh mesh = new Mesh();
+        if (this.m_Mesh == null)
+        {
+            this.m_Mesh = new Mesh();
+        }
+        Mesh mesh = this.m_Mesh;
         Vector3[] verts = new Vector3[16];
         Vector2[] uvs = new Vector2[16];
         Vector3[] normals = new Vector3[16];
