@@ -944,7 +944,7 @@ public class PinkyManager : SYTARABehaviour, IPointerDownHandler, IPointerClickH
     /// <summary>
     /// Shows friends ranked on the selected stage before the start popup, if there are any. The
     /// ranking lookup takes selectStage - 1, while the popup is given selectStage. On failure no
-    /// popup opens, and only the loading indicator is cleared.
+    /// popup opens; the loading indicator and pinkyMove are cleared.
     /// </summary>
     private void OnGetFriendScore(bool isSuccess)
     {
@@ -961,6 +961,17 @@ public class PinkyManager : SYTARABehaviour, IPointerDownHandler, IPointerClickH
             else
             {
                 OpenPopupGameStart();
+            }
+        }
+        else
+        {
+            if (!GameState.isEventStage)
+            {
+                this.manager.pinkyMove = false;
+            }
+            else
+            {
+                this.eventManager.pinkyMove = false;
             }
         }
     }
