@@ -38,6 +38,11 @@ public class PopupCharacterInfo : BasePopup
 	{
 		base.PrevOpen ();
 
+        for(int i = 0; i < characters.Length; i++)
+        {
+            characters[i].SetActive(false);
+        }
+
         selectIndex = 0;
 
         string imgName = string.Empty;
