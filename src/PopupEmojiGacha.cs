@@ -16,6 +16,7 @@ public class PopupEmojiGacha : BasePopup
     private PopupEmoji rootPopup;
 
     private List<ServerStatic.GachaReward> gachaRewards = new List<ServerStatic.GachaReward>();
+    private Dictionary<ServerStatic.GachaReward, ServerStatic.GachaReward> originalRates = new Dictionary<ServerStatic.GachaReward, ServerStatic.GachaReward>();
 
     private EmojiManager.RatePosition position;
     public List<EmojiGachaItem> gachaItemList = new List<EmojiGachaItem>();
@@ -154,6 +155,7 @@ public class PopupEmojiGacha : BasePopup
     public void CreateGachaItems()
     {
         // The height and item list are reset because the items container is rebuilt on each call.
+        RestoreRates();
         containerHeight = 0;
         gachaItemList.Clear();
 
@@ -230,7 +232,15 @@ public class PopupEmojiGacha : BasePopup
                             if(gachaReward.product_id == item.product_id)
                             {
                                 // The boosted rates are written into the GachaReward held in
-                                // gachaRewards, so they stay on that object after this call.
+                                // gachaRewards; the original rates are put back on rebuild or close.
+                                if (!originalRates.ContainsKey(gachaReward))
+                                {
+                                    ServerStatic.GachaReward orig = new ServerStatic.GachaReward();
+                                    orig.bronze_rate = gachaReward.bronze_rate;
+                                    orig.sliver_rate = gachaReward.sliver_rate;
+                                    orig.gold_rate = gachaReward.gold_rate;
+                                    originalRates.Add(gachaReward, orig);
+                                }
                                 gachaReward.bronze_rate = item.bronze_rate;
                                 gachaReward.sliver_rate = item.sliver_rate;
                                 gachaReward.gold_rate = item.gold_rate;
@@ -328,6 +338,17 @@ public class PopupEmojiGacha : BasePopup
         page.transform.localPosition = Vector2.zero;
     }
 
+    private void RestoreRates()
+    {
+        foreach (KeyValuePair<ServerStatic.GachaReward, ServerStatic.GachaReward> pair in originalRates)
+        {
+            pair.Key.bronze_rate = pair.Value.bronze_rate;
+            pair.Key.sliver_rate = pair.Value.sliver_rate;
+            pair.Key.gold_rate = pair.Value.gold_rate;
+        }
+        originalRates.Clear();
+    }
+
     /// <summary>
     /// 이름으로 상품 정보 가져오기.
     /// </summary>
@@ -421,6 +442,7 @@ public class PopupEmojiGacha : BasePopup
     // 닫기 시작할 때 호출.
     protected override void PostClose()
     {
+        RestoreRates();
         // The Equip tutorial continues only when the screen was opened with a manager, since the
         // tutorial popup needs its worldPause.
         if (manager != null)
