@@ -137,6 +137,7 @@ public class PopupEventReward : BasePopup
 				if (lenRewards == 1)
 				{
 					// 메인 보상 정보
+					_itemIds = ev.condition_value;
 					eventRewardInfo.init(ev.condition_value, lenRewards);
 				}
 				else
@@ -165,6 +166,7 @@ public class PopupEventReward : BasePopup
 						container.transform.SetParent(page.transform);
 						container.transform.localPosition = Vector2.zero;
 						container.transform.localScale = Vector3.one;
+						containerWidth = 0;
 						for (int i = 1; i < lenRewards; i++)
 						{
 							var go = Instantiate(itemObject);
