@@ -228,12 +228,11 @@ public class PopupGameStart : BasePopup {
                     List<ShopItemInfo.ItemSubType> saleItemList = new List<ShopItemInfo.ItemSubType>();
 
                     for (int idx = 0; idx < itemSubIds.Length; ++idx) {
-                        // The sale id is added even when no package matches it. In that case its
-                        // subtype is also filled by a default id, so itemIds can hold more than
-                        // four entries.
-                        itemIds.Add(itemSubIds[idx]);
-                        ServerStatic.ItemPackage packageInfo = ShopItemInfo.GetItemPackageWithLineItemId(itemIds[idx]);
+                        // The sale id is added only when a package matches it. Otherwise its
+                        // subtype is filled by a default id below.
+                        ServerStatic.ItemPackage packageInfo = ShopItemInfo.GetItemPackageWithLineItemId(itemSubIds[idx]);
                         if (packageInfo != null) {
+                            itemIds.Add(itemSubIds[idx]);
                             // Marks the shared package object as on sale. That flag is kept on the
                             // object ShopItemInfo returns, not on a copy made here.
                             packageInfo.sale = true;
