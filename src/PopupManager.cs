@@ -208,11 +208,17 @@ public class BasePopupManager : SYTARABehaviour
             _popUpList.Remove(popUp);
         }
 
-        // Orders are renumbered from 10 in list order. This also resets system and always-front
-        // popups to the basic spacing.
+        // Orders are renumbered from 10 in list order. System popups keep their 1000 offset and
+        // always-front popups keep their fixed order.
         for (int i = 0; i < _popUpList.Count; i++)
         {
-            _popUpList[i].sortingOrder = ((i + 1) * 10);
+            if (_popUpList[i].alwaysFront)
+            {
+                _popUpList[i].sortingOrder = 10000;
+                continue;
+            }
+            int offset = (_popUpList[i].sortingOrder > 1000) ? 1000 : 0;
+            _popUpList[i].sortingOrder = ((i + 1) * 10) + offset;
         }
 
         if (ResourceTopUI.Instance != null)
