@@ -433,7 +433,7 @@ public class PopupPackage : BasePopup
 		// Unlike SetPackage, this reads only item_ids, so exchange_items are never logged here.
 		// Each entry must have three colon-separated fields, or the indexing throws.
 		sb.AppendFormat ("{0}", _itemPackage.item_ids);
-		string[] itemsStr = sb.ToString().Split(',');
+		string[] itemsStr = sb.ToString().Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 		int length = itemsStr.Length;
 		if (length > 0) 
 		{
