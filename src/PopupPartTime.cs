@@ -425,6 +425,7 @@ public class PopupPartTime : BasePopup
         switch (partimeData.reward_type)
         {
             case 1: //하트 - 즉시 수급        
+                PopupManager.it.SetLoadingVisible(false);
                 break;
             case 2: //골드 - 즉시 수급
                 Server.Instance.lineUserAttr_sync_coin_only(OnGetCoinHeart, user_data.GetCoin() + reward_count, "f_parttime_coin", false);
@@ -441,6 +442,7 @@ public class PopupPartTime : BasePopup
             case 4:
                 {
                     //코인 - 표현하지 x
+                    PopupManager.it.SetLoadingVisible(false);
                 }
                 break;
             case 5:
@@ -453,6 +455,7 @@ public class PopupPartTime : BasePopup
             case 6:
                 {
                     //파워링크(하트,3일타임) - 표현 x
+                    PopupManager.it.SetLoadingVisible(false);
                 }
                 break;
         }
