@@ -122,11 +122,11 @@ public class PopupTutorial : BasePopup
                 worldPause.btnGacha.onClick.AddListener(worldPause.OnGacha);
 
                 // The tutorial closes before worldPause.OnGacha opens the draw screen. The stored
-                // kind then moves to GachaIng, which is the stage the next tutorial popup resumes
+                // kind moves to GachaIng first, which is the stage the next tutorial popup resumes
                 // from.
                 this.Exit(true);
-                worldPause.OnGacha();
                 PlayerPrefs.SetInt("TutorialKind", (int)TutorialKind.GachaIng);
+                worldPause.OnGacha();
                 break;
         }
     }
@@ -185,6 +185,7 @@ public class PopupTutorial : BasePopup
         // The kind is saved as GachaResult before the purchase runs, so progress already counts as
         // past the draw by the time OnBuy opens its results.
         PlayerPrefs.SetInt("TutorialKind", (int)TutorialKind.GachaResult);
+        popupEmojiGacha.tutorialItem.GetComponent<EmojiGachaItem>().btnBuy.onClick.RemoveAllListeners();
         popupEmojiGacha.tutorialItem.GetComponent<EmojiGachaItem>().btnBuy.onClick.AddListener(popupEmojiGacha.tutorialItem.GetComponent<EmojiGachaItem>().OnBuy);
         popupEmojiGacha.tutorialItem.GetComponent<EmojiGachaItem>().OnBuy();
         // The item goes back under itemContainer after the buy, which returns it to the draw
