@@ -114,6 +114,7 @@ public class ProfileItemCell : SYTARABehaviour
         if (!_loadedIMGName.IsNullOrEmpty())
         {
             UrlImageLoader.it.ReturnToPool(_loadedIMGName);
+            _loadedIMGName = null;
         }
         
         LineFriend _friend = null;
