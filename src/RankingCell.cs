@@ -133,8 +133,8 @@ public class RankingCell : SYTARATableViewCell
 				thumbnail.gameObject.SetActive(false);
 				thumbnail.SetImage(GameUserData.it.GetProfileUrl(), delegate (bool isSuccess)
 				{
-					// The callback can run after the cell has been destroyed.
-					if (thumbnail == null)
+					// The callback can run after the cell has been destroyed or refreshed with another row.
+					if (thumbnail == null || _data != inData)
 						return;
 					thumbnail.gameObject.SetActive(isSuccess);
 					if (isSuccess)
@@ -163,7 +163,7 @@ public class RankingCell : SYTARATableViewCell
 				thumbnail.gameObject.SetActive(false);
 				thumbnail.SetImage(friendData.GetProfileUrl(), delegate (bool isSuccess)
 				{
-					if (thumbnail == null)
+					if (thumbnail == null || _data != inData)
 						return;
 					thumbnail.gameObject.SetActive(isSuccess);
 					if (isSuccess)
