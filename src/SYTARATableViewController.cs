@@ -139,8 +139,8 @@ public class SYTARATableViewController : SYTARABehaviour {
   }
 
   /// <summary>
-  /// axisPosition is a distance from the start, positive. Clamped to [-(content - viewport), 0];
-  /// e.g. content 1000, viewport 400 gives -600..0.
+  /// axisPosition is a distance from the start, positive. Clamped to [-(content - viewport), 0]
+  /// horizontally and [0, content - viewport] vertically; e.g. content 1000, viewport 400 gives -600..0 horizontally.
   /// </summary>
   public void SetScrollPostion(float axisPosition, float time = 0.0f, bool bounce = false) {
     // Completes any running scroll tween first so two tweens never fight over the position.
@@ -161,7 +161,7 @@ public class SYTARATableViewController : SYTARABehaviour {
         _contentRectTransform.localPosition = _t;
       }
     } else if( _scrollRect.vertical ) {
-      float y = Mathf.Clamp(axisPosition, -_contentRectTransform.sizeDelta.y + _rectTransform.sizeDelta.y, 0f);
+      float y = Mathf.Clamp(axisPosition, 0f, _contentRectTransform.sizeDelta.y - _rectTransform.sizeDelta.y);
 
       if( time > 0f ) {
         var tweeen = _contentRectTransform.transform.DOLocalMoveY(y, time, true);
