@@ -208,7 +208,9 @@ public class LineFriend
         // whatever the elapsed time.
         int iv = !string.IsNullOrEmpty(inv_cv) ? int.Parse(inv_cv) : 0;
 
-        if (iv != Statics.Instance.systems["invite_campaign_version"].intValue)
+        int cv = Statics.Instance.systems.ContainsKey("invite_campaign_version") ? Statics.Instance.systems["invite_campaign_version"].intValue : 0;
+
+        if (iv != cv)
         {
             return true;
         }
