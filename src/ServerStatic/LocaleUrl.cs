@@ -196,6 +196,8 @@ namespace ServerStatic
                 case SystemLanguage.Japanese:
                     return ja;
                 case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified:
+                case SystemLanguage.ChineseTraditional:
                     return zh_trad;
                 case SystemLanguage.Thai:
                     return th;
