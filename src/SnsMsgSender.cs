@@ -72,6 +72,7 @@ public class SnsMsgSender
     private static Queue<MsgSendData> s_sendQueue = new Queue<MsgSendData>();
     private static bool isWaiting = false;
     private static float _prvTryTime = 0;
+    private static int s_sendId = 0;
 
     private static List<string> sendWhiteList = null;
 
@@ -149,6 +150,7 @@ public class SnsMsgSender
         if (isWaiting && Time.realtimeSinceStartup - _prvTryTime > 3)
         {
             isWaiting = false;
+            s_sendId++;
             if (s_sendQueue.Count > 0)
             {
                 // OnSnsCallback recursively starts the next send, so the check below sees
@@ -169,7 +171,8 @@ public class SnsMsgSender
         isWaiting = true;
         _prvTryTime = Time.realtimeSinceStartup;
         // For example, with user language "ja" the INVITE template becomes "M_Invite_ja".
-        Sns.Instance.SendLinkMessage(OnSnsCallback, msg_template[data.msgType].Replace(TEMPLATE_Language, GetSendMessageLanguage()), data.providerKeys, string.Empty, string.Empty, data.metaInfo);
+        int sendId = ++s_sendId;
+        Sns.Instance.SendLinkMessage(isSuccess => { if (sendId == s_sendId) OnSnsCallback(isSuccess); }, msg_template[data.msgType].Replace(TEMPLATE_Language, GetSendMessageLanguage()), data.providerKeys, string.Empty, string.Empty, data.metaInfo);
     }
 
     private static string GetSendMessageLanguage()
