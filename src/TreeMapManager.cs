@@ -452,7 +452,7 @@ public class TreeMapManager : SYTARABehaviour
 
     /// <summary>
     /// Blocked during cloud fades and after one press, so only one map change can start. mapChange
-    /// is reset in initEventButton.
+    /// is reset in initEventButton and when the change fails.
     /// </summary>
     private void OnEvent()
     {
@@ -508,6 +508,9 @@ public class TreeMapManager : SYTARABehaviour
         else
         {
             SYTARADebug.Log("map change failed!!![normal -> event]");
+            mapChange = false;
+            StopCoroutine("Co_MentTimer");
+            MoveCloudToSide();
         }
     }
 
