@@ -101,20 +101,26 @@ public class GameFriendsGraphInterface : IDisposable {
     // Reverses the new IntPtr(context) made at registration.
     int contextId = context.ToInt32();
     // An unknown id, or one already answered, is ignored.
-    if (_pendingCallbacks.ContainsKey(contextId))
+    GetUserProfilesCallbackDelegate callback = null;
+    lock (_callbacksLock) {
+      if (_pendingCallbacks.ContainsKey(contextId))
+      {
+        callback = (GetUserProfilesCallbackDelegate)_pendingCallbacks[contextId];
+        _pendingCallbacks.Remove(contextId);
+      }
+    }
+    if (callback != null)
     {
       // A throwing callback has only its message logged. The entry is removed either way, so each
       // id is answered once.
       try
       {
-            GetUserProfilesCallbackDelegate callback = (GetUserProfilesCallbackDelegate)_pendingCallbacks[contextId];
       	    callback(isSuccess, isCache, userProfileList, error);
       }
       catch (Exception e)
       {
         Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(contextId);
     }
   }
 
@@ -173,18 +179,24 @@ public class GameFriendsGraphInterface : IDisposable {
     GraphProfileResponse graphProfileResponse = (graphProfileResponsePtr != System.IntPtr.Zero) ? new GraphProfileResponse(graphProfileResponsePtr, false) : null;
     Error error = (errorPtr != System.IntPtr.Zero) ? new Error(new Error(errorPtr, false)) : null;
     int contextId = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(contextId))
+    GetPagingUserProfilesCallbackDelegate callback = null;
+    lock (_callbacksLock) {
+      if (_pendingCallbacks.ContainsKey(contextId))
+      {
+        callback = (GetPagingUserProfilesCallbackDelegate)_pendingCallbacks[contextId];
+        _pendingCallbacks.Remove(contextId);
+      }
+    }
+    if (callback != null)
     {
       try
       {
-            GetPagingUserProfilesCallbackDelegate callback = (GetPagingUserProfilesCallbackDelegate)_pendingCallbacks[contextId];
       	    callback(isSuccess, isCache, graphProfileResponse, error);
       }
       catch (Exception e)
       {
         Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(contextId);
     }
   }
 
@@ -232,18 +244,24 @@ public class GameFriendsGraphInterface : IDisposable {
     GraphKeyResponse graphKeyResponse = (graphKeyResponsePtr != System.IntPtr.Zero) ? new GraphKeyResponse(graphKeyResponsePtr, false) : null;
     Error error = (errorPtr != System.IntPtr.Zero) ? new Error(new Error(errorPtr, false)) : null;
     int contextId = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(contextId))
+    GetPagingUserKeysCallbackDelegate callback = null;
+    lock (_callbacksLock) {
+      if (_pendingCallbacks.ContainsKey(contextId))
+      {
+        callback = (GetPagingUserKeysCallbackDelegate)_pendingCallbacks[contextId];
+        _pendingCallbacks.Remove(contextId);
+      }
+    }
+    if (callback != null)
     {
       try
       {
-            GetPagingUserKeysCallbackDelegate callback = (GetPagingUserKeysCallbackDelegate)_pendingCallbacks[contextId];
       	    callback(isSuccess, isCache, graphKeyResponse, error);
       }
       catch (Exception e)
       {
         Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(contextId);
     }
   }
 
