@@ -82,15 +82,21 @@ public class InGameNoticeService : Service {
     var errorCreated = errorPtr == IntPtr.Zero ? null : new Error(new Error(errorPtr, false));
     int callbackContext = context.ToInt32();
     // A context id with no pending entry is ignored without any message.
-    if (_pendingCallbacks.ContainsKey(callbackContext))
+    global::System.Delegate pending;
+    bool found;
+    lock (_callbacksLock)
+    {
+      found = _pendingCallbacks.TryGetValue(callbackContext, out pending);
+      _pendingCallbacks.Remove(callbackContext);
+    }
+    if (found)
     {
       try {
-        FetchInfoCallbackDelegate callback = (FetchInfoCallbackDelegate) _pendingCallbacks[callbackContext];
+        FetchInfoCallbackDelegate callback = (FetchInfoCallbackDelegate) pending;
         callback(isSuccess, fetchedInfoCreated, errorCreated);
       } catch (Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(callbackContext);
     }
   }
 
@@ -114,15 +120,21 @@ public class InGameNoticeService : Service {
     var ignBannerInfoList = ignBannerListPtr == IntPtr.Zero ? null : new IGNBannerInfoList(new IGNBannerInfoList(ignBannerListPtr, false));
     var errorCreated = errorPtr == IntPtr.Zero ? null : new Error(new Error(errorPtr, false));
     int callbackContext = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(callbackContext))
+    global::System.Delegate pending;
+    bool found;
+    lock (_callbacksLock)
+    {
+      found = _pendingCallbacks.TryGetValue(callbackContext, out pending);
+      _pendingCallbacks.Remove(callbackContext);
+    }
+    if (found)
     {
       try {
-        GetBannersCallbackDelegate callback = (GetBannersCallbackDelegate) _pendingCallbacks[callbackContext];
+        GetBannersCallbackDelegate callback = (GetBannersCallbackDelegate) pending;
         callback(isSuccess, ignBannerInfoList, errorCreated);
       } catch (Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(callbackContext);
     }
   }
 
@@ -163,15 +175,21 @@ public class InGameNoticeService : Service {
     var documentListCreated = documentListPtr == IntPtr.Zero ? null : new IGNDocumentList(new IGNDocumentList(documentListPtr, false));
     var errorCreated = errorPtr == IntPtr.Zero ? null : new Error(new Error(errorPtr, false));
     int callbackContext = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(callbackContext))
+    global::System.Delegate pending;
+    bool found;
+    lock (_callbacksLock)
+    {
+      found = _pendingCallbacks.TryGetValue(callbackContext, out pending);
+      _pendingCallbacks.Remove(callbackContext);
+    }
+    if (found)
     {
       try {
-        GetDocumentListCallbackDelegate callback = (GetDocumentListCallbackDelegate) _pendingCallbacks[callbackContext];
+        GetDocumentListCallbackDelegate callback = (GetDocumentListCallbackDelegate) pending;
         callback(isSuccess, documentListCreated, errorCreated);
       } catch (Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(callbackContext);
     }
   }
 
@@ -210,15 +228,21 @@ public class InGameNoticeService : Service {
     var documentNewCountListCreated = documentNewCountListPtr == IntPtr.Zero ? null : new NewDocumentCountWithCategoryList(new NewDocumentCountWithCategoryList(documentNewCountListPtr, false));
     var errorCreated = errorPtr == IntPtr.Zero ? null : new Error(new Error(errorPtr, false));
     int callbackContext = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(callbackContext))
+    global::System.Delegate pending;
+    bool found;
+    lock (_callbacksLock)
+    {
+      found = _pendingCallbacks.TryGetValue(callbackContext, out pending);
+      _pendingCallbacks.Remove(callbackContext);
+    }
+    if (found)
     {
       try {
-        GetDocumentNewCountListCallbackDelegate callback = (GetDocumentNewCountListCallbackDelegate) _pendingCallbacks[callbackContext];
+        GetDocumentNewCountListCallbackDelegate callback = (GetDocumentNewCountListCallbackDelegate) pending;
         callback(isSuccess, documentNewCountListCreated, errorCreated);
       } catch (Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(callbackContext);
     }
   }
 
