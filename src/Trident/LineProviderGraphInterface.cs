@@ -308,14 +308,19 @@ public class LineProviderGraphInterface : GraphProvider {
     int id = context.ToInt32();
     // An id not in the table is ignored, so a second or stray invocation for the same id does
     // nothing.
-    if(_pendingCallbacks.ContainsKey(id)) {
+    System.Delegate pending;
+    bool found;
+    lock(_callbacksLock) {
+      found = _pendingCallbacks.TryGetValue(id, out pending);
+      // Removal happens before the delegate runs, so the entry is dropped whether the caller's
+      // delegate returns or throws.
+      if(found) _pendingCallbacks.Remove(id);
+    }
+    if(found) {
       try {
-        SendMessageCallbackDelegate callback = (SendMessageCallbackDelegate)_pendingCallbacks[id];
+        SendMessageCallbackDelegate callback = (SendMessageCallbackDelegate)pending;
         callback(isSuccess, error);
       } catch (Exception e) { UnityEngine.Debug.Log(e.Message); }
-      // Removal follows the try block, so the entry is dropped whether the caller's delegate
-      // returned or threw.
-      _pendingCallbacks.Remove(id);
     }
   }
 
