@@ -96,15 +96,20 @@ namespace Trident {
 			int _context_uid = context.ToInt32();
 			// Unknown ids are ignored. The entry is removed even if the delegate throws, and the
 			// exception message is only logged.
-			if (_pendingCallbacks.ContainsKey(_context_uid )) {
+			Delegate _pending = null;
+			lock(_callbacksLock){
+				if (_pendingCallbacks.TryGetValue(_context_uid, out _pending)) {
+					_pendingCallbacks.Remove(_context_uid);
+				}
+			}
+			if (_pending != null) {
 				try{
-					GetUserProfileCallbackDelegate del = (GetUserProfileCallbackDelegate)_pendingCallbacks[_context_uid];
+					GetUserProfileCallbackDelegate del = (GetUserProfileCallbackDelegate)_pending;
 					del(isSuccess, isCache, userProfile, error);
 					}
 				catch(Exception e){
 						Debug.Log(e.Message);
 						}
-				_pendingCallbacks.Remove(_context_uid);
 			}
 		}
 		private void _getProfile(WrapperGetUserProfileCallbackDelegate callback, IntPtr context, bool isWithProviderInfo, CacheLoadControl cachePolicy) {
