@@ -618,33 +618,38 @@ public class TridentSDKSample : MonoBehaviour
                 
                 GUILayout.BeginHorizontal();
                 GUI.Label(new Rect(x, y+padding, 100, 40), "LCNotice Timeout(sec): ");
-                int noticeTimeout = int.Parse(GUI.TextField(new Rect(x + 110 , y+padding, 100, 40), this.config.getLCNoticeTimeoutSeconds().ToString()));
-                this.config.setLCNoticeTimeoutSeconds(noticeTimeout);
+                int noticeTimeout;
+                if (int.TryParse(GUI.TextField(new Rect(x + 110 , y+padding, 100, 40), this.config.getLCNoticeTimeoutSeconds().ToString()), out noticeTimeout))
+                    this.config.setLCNoticeTimeoutSeconds(noticeTimeout);
                 GUILayout.EndHorizontal();
 
                 y += height;
 
                 GUILayout.BeginHorizontal();
                 GUI.Label(new Rect(x, y+padding, 100, 40), "LineAdapter Timeout(sec): ");
-                int lineAdapterTimeout = int.Parse(GUI.TextField(new Rect(x + 110, y+padding, 100, 40), this.config.getLineAdapterTimeoutSeconds().ToString()));
-                this.config.setLineAdapterTimeoutSeconds(lineAdapterTimeout);
+                int lineAdapterTimeout;
+                if (int.TryParse(GUI.TextField(new Rect(x + 110, y+padding, 100, 40), this.config.getLineAdapterTimeoutSeconds().ToString()), out lineAdapterTimeout))
+                    this.config.setLineAdapterTimeoutSeconds(lineAdapterTimeout);
                 GUILayout.EndHorizontal();
 
                 y += height;
 
                 GUILayout.BeginHorizontal();
                 GUI.Label(new Rect(x, y+padding, 100, 40), "Connection Timeout(sec): ");
-                int networkTimeout = int.Parse(GUI.TextField(new Rect(x + 110, y+padding, 100, 40), this.config.getNetworkConfiguration().getTimeOut().ToString()));
-                this.config.getNetworkConfiguration().setTimeout(networkTimeout);
+                int networkTimeout;
+                if (int.TryParse(GUI.TextField(new Rect(x + 110, y+padding, 100, 40), this.config.getNetworkConfiguration().getTimeOut().ToString()), out networkTimeout))
+                    this.config.getNetworkConfiguration().setTimeout(networkTimeout);
                 GUILayout.EndHorizontal();
 
                 y += height;
 
                 GUILayout.BeginHorizontal();
                 GUI.Label(new Rect(x, y+padding, 100, 40), "Max Operations: ");
-                int maximumOperations = int.Parse(GUI.TextField(new Rect(x + 110, y+padding, 100, 40), this.config.getNetworkConfiguration().getMaximumOperationNumber().ToString()));
+                int maximumOperations;
+                bool maximumOperationsParsed = int.TryParse(GUI.TextField(new Rect(x + 110, y+padding, 100, 40), this.config.getNetworkConfiguration().getMaximumOperationNumber().ToString()), out maximumOperations);
                 // The text is parsed as an int, then narrowed to ushort for the setter.
-                this.config.getNetworkConfiguration().setMaximumOperationNumber((ushort)maximumOperations);
+                if (maximumOperationsParsed)
+                    this.config.getNetworkConfiguration().setMaximumOperationNumber((ushort)maximumOperations);
                 GUILayout.EndHorizontal();
 
                 y += height;
@@ -654,8 +659,9 @@ public class TridentSDKSample : MonoBehaviour
                 // The cache size is shown in whole megabytes, with the fraction dropped. The
                 // stored 5 * 1024 * 1024 = 5242880 bytes shows as 5, and entering 5 writes 5242880
                 // back.
-                int maximumCacheSize = int.Parse(GUI.TextField(new Rect(x + 110, y+padding, 100, 40), ((int)(this.config.getNetworkConfiguration().getMaximumCacheSize() / (1024.0 * 1024.0))).ToString()));
-                this.config.getNetworkConfiguration().setMaximumCacheSize(maximumCacheSize * 1024 * 1024);
+                int maximumCacheSize;
+                if (int.TryParse(GUI.TextField(new Rect(x + 110, y+padding, 100, 40), ((int)(this.config.getNetworkConfiguration().getMaximumCacheSize() / (1024.0 * 1024.0))).ToString()), out maximumCacheSize))
+                    this.config.getNetworkConfiguration().setMaximumCacheSize(maximumCacheSize * 1024 * 1024);
                 GUILayout.EndHorizontal();
 
                 y += height;
@@ -974,7 +980,9 @@ public class TridentSDKSample : MonoBehaviour
                     GUI.Label(new Rect(x, y + padding, 55, 40), "Notice ID: ");
                     // The field is parsed back into noticeId on every frame, so the ID shown
                     // always matches what Mark Notification Read will send.
-                    noticeId = long.Parse(GUI.TextField(new Rect(x + 60, y + padding, 200, 40), noticeId.ToString()));
+                    long parsedNoticeId;
+                    if (long.TryParse(GUI.TextField(new Rect(x + 60, y + padding, 200, 40), noticeId.ToString()), out parsedNoticeId))
+                        noticeId = parsedNoticeId;
                     GUILayout.EndHorizontal();
 
                     y += height;
