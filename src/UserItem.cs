@@ -230,12 +230,12 @@ public class UserItem
 	}
 
 	/// <summary>
-	/// Rebuilds the key list only when it is empty or its size differs from the server set; a set
-	/// that changes keys but keeps its size keeps the old list.
+	/// Rebuilds the key list when it is empty, its size differs from the server set, or any of its
+	/// keys is no longer in the server set.
 	/// </summary>
 	void SetItemKeys()
 	{
-		if ( keys == null || keys.Count <= 0 || ServerModel.Instance.line_item_set.Count != keys.Count )
+		if ( keys == null || keys.Count <= 0 || ServerModel.Instance.line_item_set.Count != keys.Count || !keys.TrueForAll(ServerModel.Instance.line_item_set.ContainsKey) )
 		{
 			keys = new List<string>(ServerModel.Instance.line_item_set.Keys);
 		}
