@@ -54,6 +54,7 @@ public class WorldBottomUI : SYTARABehaviour
     {
         SYTARADebug.Log("OnToggle Button Touch!!!");
 
+        buttons.transform.DOKill(true);
         Vector3 buttonsPos = buttons.transform.position;
         // The shift is relative to the current position, so each press must alternate direction or
         // the strip drifts off screen.
