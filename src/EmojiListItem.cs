@@ -318,7 +318,7 @@ public class EmojiListItem : UIBehaviour
 
 			// The stamps are divided by 1000, which means GetUnixTimeStamp works in milliseconds
 			// here. The result is seconds left.
-			double remainTime = (TimeManager.GetUnixTimeStamp(targetDT) - TimeManager.GetUnixTimeStamp(nowDT)) / 1000d;
+			double remainTime = ((double)TimeManager.GetUnixTimeStamp(targetDT) - (double)TimeManager.GetUnixTimeStamp(nowDT)) / 1000d;
 
 			string time = TimeManager.GetTimeString2((int)remainTime, 2);
 			// An empty string from GetTimeString2 is treated as expiry: the title falls back to

@@ -151,7 +151,7 @@ public class PopupPackage : BasePopup
 			// If finish_at fails to parse, targetDateTime stays at DateTime.MinValue, so the
 			// remaining time comes out negative.
 			System.DateTime.TryParse( eventData.finish_at, out targetDateTime );
-			double remainTime = ((TimeManager.GetUnixTimeStamp(targetDateTime) - TimeManager.GetUnixTimeStamp(nowTime)) / 1000d);
+			double remainTime = (((double)TimeManager.GetUnixTimeStamp(targetDateTime) - (double)TimeManager.GetUnixTimeStamp(nowTime)) / 1000d);
 			string timeStr = TimeManager.GetTimeString2((int)remainTime, 2);
 			// An empty time string ends the countdown. StopCoroutine by name only works because
 			// the coroutine was started by the same string name.

@@ -419,7 +419,7 @@ public class TreeMapManager : SYTARABehaviour
             DateTime.TryParse(eventData.finish_at, out targetDateTime);
             // The Unix stamps are divided by 1000, so they are in milliseconds and remainTime is
             // in seconds.
-            double remainTime = (TimeManager.GetUnixTimeStamp(targetDateTime) - TimeManager.GetUnixTimeStamp(nowTime)) / 1000d;
+            double remainTime = ((double)TimeManager.GetUnixTimeStamp(targetDateTime) - (double)TimeManager.GetUnixTimeStamp(nowTime)) / 1000d;
             string remainTimeStr = TimeManager.GetTimeString2((int)remainTime);
 
             // An empty time string is taken as the event having ended. The button is hidden and
