@@ -91,8 +91,9 @@ namespace AldeLia {
 				WWW www = new WWW(inUrl);
 				yield return www;
 
-				if(www.error == null && www.texture != null) {
-					tex = www.texture;
+				Texture2D loaded = (www.error == null) ? www.texture : null;
+				if(loaded != null) {
+					tex = loaded;
 					if(inUseFileCache) {
 						try {
 							Directory.CreateDirectory(_cachePath);
