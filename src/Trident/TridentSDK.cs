@@ -122,16 +122,21 @@ public class TridentSDK : IDisposable {
     Error error = (errorPtr == System.IntPtr.Zero) ? null : new Error(new Error(errorPtr, false));
     int callbackContext = context.ToInt32();
     // A context id that is not in the map, such as one arriving a second time, is ignored.
-    if (_pendingCallbacks.ContainsKey(callbackContext)) {
+    InitializationCallbackDelegate callback = null;
+    lock(_callbacksLock) {
+      if (_pendingCallbacks.ContainsKey(callbackContext)) {
+        callback = (InitializationCallbackDelegate)_pendingCallbacks[callbackContext];
+        // Removal before the call makes each registered callback fire at most once.
+        _pendingCallbacks.Remove(callbackContext);
+      }
+    }
+    if (callback != null) {
       try {
-        InitializationCallbackDelegate callback = (InitializationCallbackDelegate)_pendingCallbacks[callbackContext];
         callback(isSuccess, payload, error);
       } catch (Exception e) {
-        // A throwing user callback is only logged, so the entry below is still removed.
+        // A throwing user callback is only logged; its entry is already removed.
         UnityEngine.Debug.Log(e.Message);
       }
-      // Removal after the call makes each registered callback fire at most once.
-      _pendingCallbacks.Remove(callbackContext);
     }
   }
 
@@ -150,14 +155,19 @@ public class TridentSDK : IDisposable {
     Trident.NotificationPayload payload = (payloadPtr == System.IntPtr.Zero) ? null : new Trident.NotificationPayload(new Trident.NotificationPayload(payloadPtr, false));
     Error error = (errorPtr == System.IntPtr.Zero) ? null : new Error(new Error(errorPtr, false));
     int callbackContext = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(callbackContext)) {
+    SetOnlineModeCallbackDelegate callback = null;
+    lock(_callbacksLock) {
+      if (_pendingCallbacks.ContainsKey(callbackContext)) {
+        callback = (SetOnlineModeCallbackDelegate)_pendingCallbacks[callbackContext];
+        _pendingCallbacks.Remove(callbackContext);
+      }
+    }
+    if (callback != null) {
       try {
-        SetOnlineModeCallbackDelegate callback = (SetOnlineModeCallbackDelegate)_pendingCallbacks[callbackContext];
         callback(isSuccess, payload, error);
       } catch (Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(callbackContext);
     }
   }
 
