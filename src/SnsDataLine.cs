@@ -618,7 +618,7 @@ public class SnsDataLine : ISnsData, ILineSnsData
 
         LineSDK.TridentSDKManager.Instance.SendLineMessage((bool result) =>
         {   
-            _sendLinkMessageCallback(result);
+            callback(result);
         }, templateId, GetGraphEventType(templateId), receiverIds, metaInfo);
     }
 

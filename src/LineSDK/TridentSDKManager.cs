@@ -1323,13 +1323,12 @@ namespace LineSDK
         {
             SYTARADebug.Log(string.Format("[ LINE ] SendLineMessage templateId({0}), receiverId({1}), metaInfo(count {2})", templateId, receiverIds, metaInfo == null ? 0: metaInfo.Count));
 
-            OnSendLineMessage = callback;
-            StartCoroutine(Co_SendLineMessage(templateId, eventType, receiverIds, metaInfo));
+            StartCoroutine(Co_SendLineMessage(callback, templateId, eventType, receiverIds, metaInfo));
         }
         /// <summary>
         /// Builds the message template JSON and sends it to the comma-separated receiver ids.
         /// </summary>
-        IEnumerator Co_SendLineMessage(string templateId,
+        IEnumerator Co_SendLineMessage(TridnetCallback callback, string templateId,
             GraphEventType eventType, string receiverIds, Dictionary<string, string> metaInfo = null)
         {
             bool result = false;
@@ -1340,7 +1339,7 @@ namespace LineSDK
 
             if (graphService == null)
             {
-                OnSendLineMessage(false);
+                callback(false);
                 yield break;
             }
 
@@ -1348,7 +1347,7 @@ namespace LineSDK
 
             if (lineProvider == null)
             {
-                OnSendLineMessage(false);
+                callback(false);
                 yield break;
             }
 
@@ -1425,10 +1424,8 @@ namespace LineSDK
             yield return null;
 
             SYTARADebug.Log("[ LINE ] SendLineMessage callback: " + result);
-            OnSendLineMessage(result);
+            callback(result);
         }
-
-        TridnetCallback OnSendLineMessage;
 
         public SimpleJSON.JSONClass Timeline_GetContent_StageAllClear (int numFeed, string postText) {
             return Timeline_GetTimelineContent(Sns.Instance.userInfo.providerKey,
