@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6: the board rules of GameEngine, in the Game scene reached from the start.</summary>
+/// <summary>The board rules of GameEngine, in the Game scene reached from the start.</summary>
 public class BoardTests : Play
 {
 	/// <summary>Lays out a small stage on the running board: index → fruit kind.</summary>

@@ -1,7 +1,7 @@
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Issue 7: the emoji characters, from the bundled statics (src/Resources/Statics) and the user's items.</summary>
+/// <summary>The emoji characters, from the bundled statics (src/Resources/Statics) and the user's items.</summary>
 public class EmojiTests : Game
 {
 	public EmojiTests()

@@ -4,7 +4,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 5: LINE login through Sns and the SDK stand-in; GameApp's retry when the SDK fails to start.</summary>
+/// <summary>LINE login through Sns and the SDK stand-in; GameApp's retry when the SDK fails to start.</summary>
 public class LoginTests : Play
 {
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 10, jobs 4, 6, 7, 13, 32, 33: the world map, opening and starting a stage, hearts, the event map, gates; job 9's bonus hammer on stage 6.</summary>
+/// <summary>Jobs 4, 6, 7, 13, 32, 33: the world map, opening and starting a stage, hearts, the event map, gates; job 9's bonus hammer on stage 6.</summary>
 public class MapTests : Play
 {
 	private TreeMapManager map { get { return Object.FindObjectOfType<TreeMapManager>(); } }

@@ -72,7 +72,7 @@ public abstract class Play : Game
 	}
 }
 
-/// <summary>Issue 10, jobs 8-12, 28, 30, 35: playing a stage, items, pause, result, roulette, tutorial, starter reward.</summary>
+/// <summary>Jobs 8-12, 28, 30, 35: playing a stage, items, pause, result, roulette, tutorial, starter reward.</summary>
 public class PlayTests : Play
 {
 	[Fact]

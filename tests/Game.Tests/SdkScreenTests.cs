@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Issue 18: the LINE SDK's test screens, each started in its scene and pressed by the labels of their IMGUI buttons.</summary>
+/// <summary>The LINE SDK's test screens, each started in its scene and pressed by the labels of their IMGUI buttons.</summary>
 public class SdkScreenTests : Game
 {
 	[Fact]

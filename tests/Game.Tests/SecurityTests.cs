@@ -3,7 +3,7 @@ using System.IO;
 using AldeLia;
 using Xunit;
 
-/// <summary>Issue 8: the encrypted FileMap file (its strings through AES).</summary>
+/// <summary>The encrypted FileMap file (its strings through AES).</summary>
 [Collection("Game")]
 public class SecurityTests
 {

@@ -2,7 +2,7 @@ using System;
 using SimpleJSON;
 using Xunit;
 
-/// <summary>Issue 4: calls through Server.Instance reach the stand-in server and fill ServerModel.</summary>
+/// <summary>Calls through Server.Instance reach the stand-in server and fill ServerModel.</summary>
 public class ServerTests : Game
 {
 	private static JSONClass Items(string id, string count)

@@ -6,7 +6,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 12: the shops, emoji, part-time jobs and options, from the start to the map and through their buttons.</summary>
+/// <summary>The shops, emoji, part-time jobs and options, from the start to the map and through their buttons.</summary>
 public class ShopTests : Game
 {
 	/// <summary>From the start to the map: a user whose stages 1 and 2 are cleared starts again and GameApp opens TreeMap.</summary>

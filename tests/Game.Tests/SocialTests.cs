@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 11: the jobs with friends and messages, from the start to the map and through their buttons.</summary>
+/// <summary>The jobs with friends and messages, from the start to the map and through their buttons.</summary>
 public class SocialTests : Game
 {
 	private static readonly System.Reflection.FieldInfo Calls = typeof(UnityEngine.Events.UnityEventBase).GetField("m_Calls", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);

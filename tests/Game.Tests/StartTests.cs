@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 9, jobs 2, 3 (with issue 17's notices) and 37 from the start (job 1, the LINE login into stage 1, is PlayTests' Begin).</summary>
+/// <summary>Jobs 2, 3 (with the notices) and 37 from the start (job 1, the LINE login into stage 1, is PlayTests' Begin).</summary>
 public class StartTests : Play
 {
 	/// <summary>The title with its login buttons shown.</summary>
