@@ -270,20 +270,20 @@ public class WorldPause : UIBehaviour {
 	}
 
 	private void CheckNew() {
-		string text = string.Empty;
-		string text2 = Config.CLIENT_VERSION.ToString();
+		string marketVersion = string.Empty;
+		string clientVersion = Config.CLIENT_VERSION.ToString();
 		// Only the aos_market_version entry is used; any other system keys are ignored.
-		foreach (string current in Statics.Instance.systems.Keys) {
-			switch (current) {
+		foreach (string key in Statics.Instance.systems.Keys) {
+			switch (key) {
 			case "aos_market_version":
-				text = Statics.Instance.systems[current].value.ToString();
+				marketVersion = Statics.Instance.systems[key].value.ToString();
 				break;
 			}
 		}
 		// If either version string is empty, the badge is left as it was; Awake hides it
 		// beforehand.
-		if (text != string.Empty && text2 != string.Empty) {
-			if (SYTARACommon.CompareVersionLessThan(text2, text)) {
+		if (marketVersion != string.Empty && clientVersion != string.Empty) {
+			if (SYTARACommon.CompareVersionLessThan(clientVersion, marketVersion)) {
 				this.imgPauseNew.gameObject.SetActive(true);
 			} else {
 				this.imgPauseNew.gameObject.SetActive(false);
