@@ -277,8 +277,7 @@ public class GameApp : SYTARABehaviour
 			AlertManager.Instance.pushEnabled = enable;
 		});
 		// Messages are enabled only when msg_blocked is 0.
-		bool flag = ServerModel.Instance.user_data.msg_blocked.IntValue() == 0;
-		AlertManager.Instance.messageEnabled = flag;
+		AlertManager.Instance.messageEnabled = ServerModel.Instance.user_data.msg_blocked.IntValue() == 0;
 		AppManager.it.SetUserPushNoticicationStatus();
 		return;
 	}
@@ -290,11 +289,11 @@ public class GameApp : SYTARABehaviour
 		// resolve.
 		if (!PopupManager.it.ContainsCachePopup(Type.GetType(PreloadPopup.PopupMission.ToString())) && GameState.nextSceneName.Contains("Game"))
 		{
-			Array array = Enum.GetValues(typeof(PreloadPopup));
+			Array popupTypes = Enum.GetValues(typeof(PreloadPopup));
 			int i = 0;
-			while (i < array.Length)
+			while (i < popupTypes.Length)
 			{
-				BasePopup popup = PopupManager.it.CreatePopUp(Type.GetType(array.GetValue(i).ToString()), PopupType.SystemPopup);
+				BasePopup popup = PopupManager.it.CreatePopUp(Type.GetType(popupTypes.GetValue(i).ToString()), PopupType.SystemPopup);
 				popup.gameObject.SetActive(false);
 				i++;
 			}
@@ -443,15 +442,15 @@ public class GameApp : SYTARABehaviour
 
 	private bool CheckGuestLoginWarning()
 	{
-		string text = PlayerPrefs.GetString("guest_warning");
-		if (text.IsNullOrEmpty())
+		string warnedDate = PlayerPrefs.GetString("guest_warning");
+		if (warnedDate.IsNullOrEmpty())
 		{
 			return true;
 		}
 		// The comparison uses day, month and year, so the warning shows again on the next calendar
 		// day.
-		DateTime now = DateTime.Parse(text);
-		if (now.Day == DateTime.Now.Day && now.Month == DateTime.Now.Month && now.Year == DateTime.Now.Year)
+		DateTime warned = DateTime.Parse(warnedDate);
+		if (warned.Day == DateTime.Now.Day && warned.Month == DateTime.Now.Month && warned.Year == DateTime.Now.Year)
 		{
 			return false;
 		}
@@ -619,7 +618,7 @@ public class GameApp : SYTARABehaviour
 
 	private void ReplaceWorldMap()
 	{
-		bool flag = false;
+		bool playIntro = false;
 		List<string> keys = new List<string>(ServerModel.Instance.stage_set.Keys);
 		int i = 0;
 		while (i < keys.Count)
@@ -629,7 +628,7 @@ public class GameApp : SYTARABehaviour
 			// the intro plays.
 			if (keys[i] == "1" && int.Parse(stage.score) <= 0)
 			{
-				flag = true;
+				playIntro = true;
 				break;
 			}
 			else
@@ -641,9 +640,9 @@ public class GameApp : SYTARABehaviour
 		// this check.
 		if (ServerModel.Instance.stage_info.current_stage != null && float.Parse(ServerModel.Instance.stage_info.current_stage) <= 1f)
 		{
-			flag = true;
+			playIntro = true;
 		}
-		if (flag)
+		if (playIntro)
 		{
 			GameState.selectStage = 1;
 			// After the intro, play continues into stage 1 through the GameLoading scene.
@@ -700,12 +699,12 @@ public class GameApp : SYTARABehaviour
 	public static string CheckDeployURL(string url)
 	{
 		string path = url;
-		int num = url.IndexOf(DEV_URL_PREFIX);
-		if (num < 0)
+		int pathStart = url.IndexOf(DEV_URL_PREFIX);
+		if (pathStart < 0)
 		{
 			return url;
 		}
-		num += DEV_URL_PREFIX.Length;
+		pathStart += DEV_URL_PREFIX.Length;
 		switch (Config.Deploy)
 		{
 			case Config.DEPLOY.DEV:
@@ -715,12 +714,12 @@ public class GameApp : SYTARABehaviour
 			}
 			case Config.DEPLOY.STAGE:
 			{
-				path = STAGE_URL_PREFIX + url.Substring(num, url.Length - num);
+				path = STAGE_URL_PREFIX + url.Substring(pathStart, url.Length - pathStart);
 				break;
 			}
 			case Config.DEPLOY.SERVICE:
 			{
-				path = SERVICE_URL_PREFIX + url.Substring(num, url.Length - num);
+				path = SERVICE_URL_PREFIX + url.Substring(pathStart, url.Length - pathStart);
 				break;
 			}
 		}
