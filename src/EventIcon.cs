@@ -74,14 +74,14 @@ public class EventIcon : UIBehaviour {
 		{
 			// Current server time is shifted by the KO_JP time zone offset so it is on the same
 			// clock as finish_at.
-			double dtStp = TimeManager.GetUnixTimeStampServerNow() + (double)SyncTimeUtil.GetTimeZoneOffSet(SyncTimeUtil.TimeZoneFactor.KO_JP);
-			DateTime date = GameService.Misc.GetTimeFromUnixTimeStamp(dtStp);
-			DateTime date2;
-			DateTime.TryParse(this.eventData.finish_at, out date2);
+			double dtStp = TimeManager.GetUnixTimeStampServerNow() + SyncTimeUtil.GetTimeZoneOffSet(SyncTimeUtil.TimeZoneFactor.KO_JP);
+			DateTime now = GameService.Misc.GetTimeFromUnixTimeStamp(dtStp);
+			DateTime finishAt;
+			DateTime.TryParse(this.eventData.finish_at, out finishAt);
 			// The stamps are divided by 1000, so they are milliseconds; for example, a difference
 			// of 90000 ms gives 90 seconds.
-			double num = ((double)TimeManager.GetUnixTimeStamp(date2) - (double)TimeManager.GetUnixTimeStamp(date)) / 1000.0;
-			string timeString = TimeManager.GetTimeString2((int)num, 1);
+			double remainSeconds = ((double)TimeManager.GetUnixTimeStamp(finishAt) - (double)TimeManager.GetUnixTimeStamp(now)) / 1000.0;
+			string timeString = TimeManager.GetTimeString2((int)remainSeconds, 1);
 			// An empty time string ends the countdown and the icon destroys itself.
 			if (timeString == string.Empty) {
 				base.StopCoroutine("Co_RemainEventTimer");
