@@ -57,7 +57,7 @@ public class AttendInfo
         // is shown.
         double.TryParse(inAttendEndDay, out unixTimeMilliSecs);
 
-        double remainSec = ((double)TimeManager.GetUnixTimeStampServerNow())/ 1000d;
+        double remainSec = TimeManager.GetUnixTimeStampServerNow() / 1000d;
         double endTime = (SyncTimeUtil.GetFullTimeStamp(unixTimeMilliSecs) / 1000f);
         double leftSec = endTime - remainSec;
         // The Line time zone offset, given in milliseconds, is divided by 1000 so it can be

@@ -44,7 +44,7 @@ public class Indicator : SYTARABehaviour {
 		this.txtMessage.text = text;
 		// The background width grows with text length. For example, 10 characters give 240 + 10 ×
 		// 14 = 380 wide, 63 tall.
-		this.imgBg.GetComponent<RectTransform>().sizeDelta = new Vector2((float)(240 + this.txtMessage.text.Length * 14), 63f);
+		this.imgBg.GetComponent<RectTransform>().sizeDelta = new Vector2(240 + this.txtMessage.text.Length * 14, 63f);
 		// Slides in to y 520, holds for TIME_HANG, then leaves to y 620 in the Back coroutine.
 		TweenSettingsExtensions.OnComplete<Tweener>(this.transform.DOLocalMoveY(520f, TIME_IN, true), new TweenCallback(this.OnCompleteTween));
 	}
@@ -75,7 +75,7 @@ public class Indicator : SYTARABehaviour {
 		this.txtMessage.text = text;
 		// Narrower sizing than ShowIndicator. For example, 10 characters give 200 + 10 × 13 = 330
 		// wide.
-		this.imgBg.GetComponent<RectTransform>().sizeDelta = new Vector2((float)(200 + this.txtMessage.text.Length * 13), 63f);
+		this.imgBg.GetComponent<RectTransform>().sizeDelta = new Vector2(200 + this.txtMessage.text.Length * 13, 63f);
 		TweenSettingsExtensions.OnComplete<Tweener>(this.transform.DOLocalMoveY(520f, TIME_IN, true), new TweenCallback(this.OnCompleteItemUseTween));
 	}
 

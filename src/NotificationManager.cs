@@ -61,11 +61,11 @@ public class NotificationManager : SYTARABehaviour
 			// next day.
 			if (limitTime1.Hour < 10)
 			{
-				limitTime1 = limitTime1.AddHours((double)(10 - limitTime1.Hour));
+				limitTime1 = limitTime1.AddHours(10 - limitTime1.Hour);
 			}
 			else if (limitTime1.Hour > 19)
 			{
-				limitTime1 = limitTime1.AddHours((double)(34 - limitTime1.Hour));
+				limitTime1 = limitTime1.AddHours(34 - limitTime1.Hour);
 			}
 			// Delay is given in seconds from now; the native side receives an int, so the
 			// difference is converted with Convert.ToInt32.
@@ -77,11 +77,11 @@ public class NotificationManager : SYTARABehaviour
             DateTime limitTime2 = now.AddHours(72);
 			if (limitTime2.Hour < 10)
 			{
-				limitTime2 = limitTime2.AddHours((double)(10 - limitTime2.Hour));
+				limitTime2 = limitTime2.AddHours(10 - limitTime2.Hour);
 			}
 			else if (limitTime2.Hour > 19)
 			{
-				limitTime2 = limitTime2.AddHours((double)(34 - limitTime2.Hour));
+				limitTime2 = limitTime2.AddHours(34 - limitTime2.Hour);
 			}
 			WeltabexNativeExtension.Instance.AddLocalNotification((int)NOTI_ID.LOCAL_DAILY_72, Convert.ToInt32((limitTime2 - now).TotalSeconds), "LOCAL_PUSH6_TITLE".Locale(), "LOCAL_PUSH6_DESC".Locale(), NOTI_ICON, 0, FLAG_UPDATE_CURRENT);
         });

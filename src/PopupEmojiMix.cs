@@ -176,7 +176,7 @@ public class PopupEmojiMix : BasePopup
 			}
 		}
 
-		int lineCount = Mathf.CeilToInt((float)list.Count / (float)LINE_EMOJI_COUNT);
+		int lineCount = Mathf.CeilToInt((float)list.Count / LINE_EMOJI_COUNT);
 		container.GetComponent<RectTransform>().sizeDelta = new Vector2(LINE_EMOJI_COUNT * ICON_GAPX, lineCount * ICON_GAPY);
 	}
 
