@@ -12,7 +12,7 @@ public class ItemInfoHandler
 		int itemType = ExtensionMethod.IntValue(splitDatas[0]);
 		int itemId = ExtensionMethod.IntValue(splitDatas[1]);
 
-		if (itemType == (int)ItemType.CHARACTER && 
+		if (itemType == ItemType.CHARACTER && 
 		    (itemId >= EmojiManager.EMOJI_ITEM_ID && itemId <= EmojiManager.EMOJI_EVENT_ITEM_ID_MAX))
 			return true;
 
@@ -28,11 +28,11 @@ public class ItemInfoHandler
 	{
 		var splitDatas = inIds.Split(':');
 		switch(ExtensionMethod.IntValue(splitDatas[0])) {
-			case (int)ItemType.UTILITY :
-			case (int)ItemType.MATERIAL :
-			case (int)ItemType.MONEY :
+			case ItemType.UTILITY :
+			case ItemType.MATERIAL :
+			case ItemType.MONEY :
 				return ExtensionMethod.IntValue(splitDatas[0]);
-			case (int)ItemType.CHARACTER :
+			case ItemType.CHARACTER :
 			default:
 				return ExtensionMethod.IntValue(splitDatas[1]);
 		}
@@ -46,14 +46,14 @@ public class ItemInfoHandler
 		ServerStatic.Item returnItem = null;
 		var splitDatas = inIds.Split(':');
 		switch(ExtensionMethod.IntValue(splitDatas[0])) {
-			case (int)ItemType.UTILITY :
-			case (int)ItemType.MATERIAL :
-			case (int)ItemType.MONEY :
+			case ItemType.UTILITY :
+			case ItemType.MATERIAL :
+			case ItemType.MONEY :
 				if (Statics.Instance.item.ContainsKey(ExtensionMethod.IntValue(splitDatas[0]))) {
 					returnItem = Statics.Instance.item[ExtensionMethod.IntValue(splitDatas[0])];
 				}
 				break;
-			case (int)ItemType.CHARACTER :
+			case ItemType.CHARACTER :
 			default:
 				if (Statics.Instance.item.ContainsKey(ExtensionMethod.IntValue(splitDatas[1]))) {
 					returnItem = Statics.Instance.item[ExtensionMethod.IntValue(splitDatas[1])];
@@ -91,7 +91,7 @@ public class ItemInfoHandler
 		int levelNum = 0;
 		switch(itemType)
 		{
-		case (int) ItemType.UTILITY : 
+		case ItemType.UTILITY : 
 			if(amount >= 200){
 				levelNum = 4;
 			}
@@ -108,7 +108,7 @@ public class ItemInfoHandler
 				levelNum = 0;
 			}
 			break;
-		case (int) ItemType.MONEY : 
+		case ItemType.MONEY : 
 			if(amount >= 10000){
 				levelNum = 4;
 			}
@@ -125,7 +125,7 @@ public class ItemInfoHandler
 				levelNum = 0;
 			}
 			break;
-		case (int) ItemType.MATERIAL : 
+		case ItemType.MATERIAL : 
 			if(amount >= 100){
 				levelNum = 4;
 			}
