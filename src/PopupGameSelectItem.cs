@@ -130,24 +130,24 @@ public class PopupGameSelectItem : BasePopup
 		controller.findPossibleBlock = false;
 		controller.RefreshItemCount();
 		controller.SyncItemCount();
-		switch (currentItem.GetItemSubType())
+		switch ((ShopItemInfo.ItemSubType)currentItem.GetItemSubType())
 		{
-		case 12:
+		case ShopItemInfo.ItemSubType.Change:
 			controller.OnUseChangeItem();
 			GameState.SetActiveItem(ActiveItemType.CHANGE);
 			Indicator.Instance.ShowItemUseIndicator(ELocale.MSG_USE_ITEM_CHANGE.ToString().Locale());
 			break;
-		case 13:
+		case ShopItemInfo.ItemSubType.Wave:
 			controller.OnUseWaveItem();
 			GameState.SetActiveItem(ActiveItemType.WAVE);
 			Indicator.Instance.ShowItemUseIndicator(ELocale.MSG_USE_ITEM_MISSILE.ToString().Locale());
 			break;
-		case 11:
+		case ShopItemInfo.ItemSubType.PangHammer:
 			controller.OnUseHammerItem(ActiveItemType.PANGHAMMER);
 			GameState.SetActiveItem(ActiveItemType.PANGHAMMER);
 			Indicator.Instance.ShowItemUseIndicator(ELocale.MSG_USE_ITEM_HAMMER.ToString().Locale());
 			break;
-		case 14:
+		case ShopItemInfo.ItemSubType.GoldHammer:
 			controller.OnUseHammerItem(ActiveItemType.GOLDHAMMER);
 			GameState.SetActiveItem(ActiveItemType.GOLDHAMMER);
 			Indicator.Instance.ShowItemUseIndicator(ELocale.MSG_USE_ITEM_GOLD_HAMMER.ToString().Locale());
@@ -211,18 +211,18 @@ public class PopupGameSelectItem : BasePopup
 
 	private void DecreaseItemCount()
 	{
-		switch (currentItem.GetItemSubType())
+		switch ((ShopItemInfo.ItemSubType)currentItem.GetItemSubType())
 		{
-		case 12:
+		case ShopItemInfo.ItemSubType.Change:
 			GameState.changeItemCount--;
 			break;
-		case 13:
+		case ShopItemInfo.ItemSubType.Wave:
 			GameState.waveItemCount--;
 			break;
-		case 11:
+		case ShopItemInfo.ItemSubType.PangHammer:
 			GameState.pangHammerItemCount--;
 			break;
-		case 14:
+		case ShopItemInfo.ItemSubType.GoldHammer:
 			GameState.goldPangHammerItemCount--;
 			break;
 		}
@@ -235,18 +235,18 @@ public class PopupGameSelectItem : BasePopup
 			return 0L;
 		}
 		long result = 0L;
-		switch (currentItem.GetItemSubType())
+		switch ((ShopItemInfo.ItemSubType)currentItem.GetItemSubType())
 		{
-		case 12:
+		case ShopItemInfo.ItemSubType.Change:
 			result = GameState.changeItemCount;
 			break;
-		case 13:
+		case ShopItemInfo.ItemSubType.Wave:
 			result = GameState.waveItemCount;
 			break;
-		case 11:
+		case ShopItemInfo.ItemSubType.PangHammer:
 			result = GameState.pangHammerItemCount;
 			break;
-		case 14:
+		case ShopItemInfo.ItemSubType.GoldHammer:
 			result = GameState.goldPangHammerItemCount;
 			break;
 		}
@@ -264,21 +264,21 @@ public class PopupGameSelectItem : BasePopup
 		txtGem.text = ELocale.DESC_MY_GEM.ToString().Locale();
 		txtUse.text = ELocale.BTN_USE_PASSIVE.ToString().Locale();
 		txtPrice.text = currentItem.cash.ToString();
-		switch (currentItem.GetItemSubType())
+		switch ((ShopItemInfo.ItemSubType)currentItem.GetItemSubType())
 		{
-		case 12:
+		case ShopItemInfo.ItemSubType.Change:
 			txtItemName.text = ELocale.NAME_CHANGE.ToString().Locale();
 			txtItemDescription.text = ELocale.DESC_ITEM_CHANGE.ToString().Locale();
 			break;
-		case 13:
+		case ShopItemInfo.ItemSubType.Wave:
 			txtItemName.text = ELocale.NAME_MISSILE.ToString().Locale();
 			txtItemDescription.text = ELocale.DESC_ITEM_MISSILE.ToString().Locale();
 			break;
-		case 11:
+		case ShopItemInfo.ItemSubType.PangHammer:
 			txtItemName.text = ELocale.NAME_PANG_HAMMER.ToString().Locale();
 			txtItemDescription.text = ELocale.DESC_ITEM_PANG_HAMMER.ToString().Locale();
 			break;
-		case 14:
+		case ShopItemInfo.ItemSubType.GoldHammer:
 			txtItemName.text = ELocale.NAME_GOLD_PANG_HAMMER.ToString().Locale();
 			txtItemDescription.text = ELocale.DESC_ITEM_GOLD_PANG_HAMMER.ToString().Locale();
 			break;
@@ -327,21 +327,21 @@ public class PopupGameSelectItem : BasePopup
 		HideAllItem();
 		imgSale.gameObject.SetActive(currentItem.sale);
 		long num = 0L;
-		switch (currentItem.GetItemSubType())
+		switch ((ShopItemInfo.ItemSubType)currentItem.GetItemSubType())
 		{
-		case 12:
+		case ShopItemInfo.ItemSubType.Change:
 			num = GameState.changeItemCount;
 			itemChange.gameObject.SetActive(true);
 			break;
-		case 13:
+		case ShopItemInfo.ItemSubType.Wave:
 			num = GameState.waveItemCount;
 			itemShuffle.gameObject.SetActive(true);
 			break;
-		case 11:
+		case ShopItemInfo.ItemSubType.PangHammer:
 			num = GameState.pangHammerItemCount;
 			itemPangHammer.gameObject.SetActive(true);
 			break;
-		case 14:
+		case ShopItemInfo.ItemSubType.GoldHammer:
 			num = GameState.goldPangHammerItemCount;
 			itemGoldHammer.gameObject.SetActive(true);
 			break;
