@@ -301,10 +301,10 @@ public class Block : SYTARABehaviour
 		}
 		switch (type)
 		{
-		case 1:
+		case BlockType.NORMAL:
 			DrawNormal();
 			break;
-		case 2:
+		case BlockType.SHEEP:
 			// Setting the flag defers the idle start to Update, once GetSpine can return the new
 			// object.
 			readyToAnimate = true;
@@ -315,7 +315,7 @@ public class Block : SYTARABehaviour
 				spineRendererList.Add(spineSheep.GetComponent<Renderer>());
 			}
 			break;
-		case 8:
+		case BlockType.CHICKEN:
 			readyToAnimate = true;
 			if (spineChicken == null)
 			{
@@ -324,7 +324,7 @@ public class Block : SYTARABehaviour
 				spineRendererList.Add(spineChicken.GetComponent<Renderer>());
 			}
 			break;
-		case 12:
+		case BlockType.CATTLE:
 			readyToAnimate = true;
 			if (spineBull == null)
 			{
@@ -339,7 +339,7 @@ public class Block : SYTARABehaviour
 				spineRendererList.Add(spineCow.GetComponent<Renderer>());
 			}
 			break;
-		case 13:
+		case BlockType.RABBIT:
 			readyToAnimate = true;
 			if (spineRabbit == null)
 			{
@@ -348,7 +348,7 @@ public class Block : SYTARABehaviour
 				spineRendererList.Add(spineRabbit.GetComponent<Renderer>());
 			}
 			break;
-		case 17:
+		case BlockType.NINJA_SHEEP:
 			readyToAnimate = true;
 			// Ninja sheep also needs the plain sheep spine, because the move-down sequence
 			// switches type to 2 and redraws.
@@ -365,14 +365,14 @@ public class Block : SYTARABehaviour
 				spineRendererList.Add(spineNinjaSheep.GetComponent<Renderer>());
 			}
 			break;
-		case 3:
-		case 6:
+		case BlockType.BREAK_WALL:
+		case BlockType.WALL:
 			DrawWall();
 			break;
-		case 9:
+		case BlockType.ADD_TURN:
 			DrawAddTurn();
 			break;
-		case 11:
+		case BlockType.BONUS:
 		{
 			DrawNormal();
 			if (GameState.HasPassiveItem(GameState.PASSIVE_SCOREHUNTER))
@@ -385,7 +385,7 @@ public class Block : SYTARABehaviour
 			}
 			break;
 		}
-		case 7:
+		case BlockType.CREATE:
 		{
 			if (componentCreateBlock == null)
 			{
@@ -407,10 +407,10 @@ public class Block : SYTARABehaviour
 			DrawCreate();
 			break;
 		}
-		case 14:
+		case BlockType.BREAK_WALL2:
 			DrawWall2();
 			break;
-		case 16:
+		case BlockType.BIND:
 			if (spineBind == null)
 			{
 				spineBind = CreateBundleComponent<SkeletonAnimation>("Block_SpineBind");
@@ -826,7 +826,7 @@ public class Block : SYTARABehaviour
 		yield return new WaitForSeconds(duration * 0.95f);
 		// Type changes before DrawItem so the redraw takes the sheep branch and creates or shows
 		// spineSheep.
-		type = 2;
+		type = BlockType.SHEEP;
 		DrawItem();
 		yield return new WaitForSeconds(duration * 0.05f);
 		spineNinjaSheep.gameObject.SetActive(value: false);
@@ -892,13 +892,13 @@ public class Block : SYTARABehaviour
 		SkeletonAnimation target = null;
 		switch (type)
 		{
-		case 2:
+		case BlockType.SHEEP:
 			target = spineSheep;
 			break;
-		case 17:
+		case BlockType.NINJA_SHEEP:
 			target = spineNinjaSheep;
 			break;
-		case 12:
+		case BlockType.CATTLE:
 			target = spineCurrentCattle;
 			break;
 		default:
@@ -928,13 +928,13 @@ public class Block : SYTARABehaviour
 		SkeletonAnimation target = null;
 		switch (type)
 		{
-		case 2:
+		case BlockType.SHEEP:
 			target = spineSheep;
 			break;
-		case 17:
+		case BlockType.NINJA_SHEEP:
 			target = spineNinjaSheep;
 			break;
-		case 12:
+		case BlockType.CATTLE:
 			target = spineCurrentCattle;
 			break;
 		default:
@@ -1010,7 +1010,7 @@ public class Block : SYTARABehaviour
 		bool result = false;
 		switch (type)
 		{
-		case 1:
+		case BlockType.NORMAL:
 			if (ignoreFixed)
 			{
 				result = true;
@@ -1117,28 +1117,28 @@ public class Block : SYTARABehaviour
 		SkeletonAnimation result = null;
 		switch (type)
 		{
-		case 2:
+		case BlockType.SHEEP:
 			result = spineSheep;
 			break;
-		case 8:
+		case BlockType.CHICKEN:
 			result = spineChicken;
 			break;
-		case 12:
+		case BlockType.CATTLE:
 			// Odd typeValue selects the bull and even selects the cow. spineCurrentCattle is
 			// refreshed only here, so the coil routines read whatever the last call left.
 			spineCurrentCattle = ((typeValue % 2 != 0) ? spineBull : spineCow);
 			result = spineCurrentCattle;
 			break;
-		case 13:
+		case BlockType.RABBIT:
 			result = spineRabbit;
 			break;
-		case 17:
+		case BlockType.NINJA_SHEEP:
 			result = spineNinjaSheep;
 			break;
-		case 7:
+		case BlockType.CREATE:
 			result = spineCreateTop;
 			break;
-		case 16:
+		case BlockType.BIND:
 			result = spineBind;
 			break;
 		}
@@ -1178,82 +1178,82 @@ public class Block : SYTARABehaviour
 
 	public bool IsNormal()
 	{
-		return type == 1;
+		return type == BlockType.NORMAL;
 	}
 
 	public bool IsBonus()
 	{
-		return type == 11;
+		return type == BlockType.BONUS;
 	}
 
 	public bool IsWall()
 	{
-		return type == 6;
+		return type == BlockType.WALL;
 	}
 
 	public bool IsBreakWall()
 	{
-		return type == 3;
+		return type == BlockType.BREAK_WALL;
 	}
 
 	public bool IsBreakWall2()
 	{
-		return type == 14;
+		return type == BlockType.BREAK_WALL2;
 	}
 
 	public bool IsSheep()
 	{
-		return type == 2;
+		return type == BlockType.SHEEP;
 	}
 
 	public bool IsNinjaSheep()
 	{
-		return type == 17;
+		return type == BlockType.NINJA_SHEEP;
 	}
 
 	public bool IsSheepType()
 	{
-		return type == 2 || type == 17;
+		return type == BlockType.SHEEP || type == BlockType.NINJA_SHEEP;
 	}
 
 	public bool IsChicken()
 	{
-		return type == 8;
+		return type == BlockType.CHICKEN;
 	}
 
 	public bool IsAddTurn()
 	{
-		return type == 9;
+		return type == BlockType.ADD_TURN;
 	}
 
 	public bool IsCattle()
 	{
-		return type == 12;
+		return type == BlockType.CATTLE;
 	}
 
 	public bool IsRabbit()
 	{
-		return type == 13;
+		return type == BlockType.RABBIT;
 	}
 
 	public bool IsCreate()
 	{
-		return type == 7;
+		return type == BlockType.CREATE;
 	}
 
 	public bool IsHideWall()
 	{
-		return type == 15;
+		return type == BlockType.HIDE_WALL;
 	}
 
 	public bool IsBind()
 	{
-		return type == 16;
+		return type == BlockType.BIND;
 	}
 
 	public bool IsTouchableSpineType()
 	{
-		return type == 2 || type == 17 || type == 12;
+		return type == BlockType.SHEEP || type == BlockType.NINJA_SHEEP || type == BlockType.CATTLE;
 	}
 
 	public bool IsBreakableGoldHammer()
@@ -1268,23 +1268,23 @@ public class Block : SYTARABehaviour
 
 	public bool IsBinable()
 	{
-		return type == 1 || type == 2 || type == 17 || type == 12;
+		return type == BlockType.NORMAL || type == BlockType.SHEEP || type == BlockType.NINJA_SHEEP || type == BlockType.CATTLE;
 	}
 
 	public bool IsPassable()
 	{
 		// Only chickens without ice count as passable.
-		return type == 8 && !IsIceOption();
+		return type == BlockType.CHICKEN && !IsIceOption();
 	}
 
 	public bool IsBreakable()
 	{
-		return type == 1 || type == 2 || type == 17 || type == 9 || type == 12;
+		return type == BlockType.NORMAL || type == BlockType.SHEEP || type == BlockType.NINJA_SHEEP || type == BlockType.ADD_TURN || type == BlockType.CATTLE;
 	}
 
 	public bool IsMissionObject()
 	{
-		return type == 2 || type == 17 || type == 13 || type == 8 || type == 12;
+		return type == BlockType.SHEEP || type == BlockType.NINJA_SHEEP || type == BlockType.RABBIT || type == BlockType.CHICKEN || type == BlockType.CATTLE;
 	}
 
 	public bool IsSpineObject()
