@@ -204,7 +204,7 @@ public class Block : SYTARABehaviour
 
 	public void ResetBlockAllOptions()
 	{
-		option = -1;
+		option = BlockOption.IDLE;
 		optionValue = -1;
 		rendererOption.gameObject.SetActive(value: false);
 	}
@@ -423,7 +423,7 @@ public class Block : SYTARABehaviour
 		// Only option 2, ice, has a visual. Every other option hides the overlay.
 		switch (option)
 		{
-		case 2:
+		case BlockOption.ICE:
 			DrawIce();
 			break;
 		default:
@@ -1029,7 +1029,7 @@ public class Block : SYTARABehaviour
 	{
 		switch (option)
 		{
-		case 2:
+		case BlockOption.ICE:
 			DrawIce();
 			break;
 		}
@@ -1294,12 +1294,12 @@ public class Block : SYTARABehaviour
 
 	public bool IsIceOption()
 	{
-		return option == 2;
+		return option == BlockOption.ICE;
 	}
 
 	public bool IsEmptyOption()
 	{
-		return option == -1;
+		return option == BlockOption.IDLE;
 	}
 
 	public static bool IsSameType(Block block1, Block block2, bool checkOption = false)
