@@ -1148,20 +1148,20 @@ public class Block : SYTARABehaviour
 	public string GetDirectionToString(int value, string frontPrefix = "", string rearPrefix = "")
 	{
 		string text = string.Empty;
-		switch (value)
+		switch ((Direction)value)
 		{
-		case 1:
+		case Direction.LEFT:
 			text = "Left";
 			// Directions are numbered 1 Left, 2 Right, 3 Up, 4 Down. Any other value gives only
 			// the prefixes.
 			break;
-		case 2:
+		case Direction.RIGHT:
 			text = "Right";
 			break;
-		case 3:
+		case Direction.UP:
 			text = "Up";
 			break;
-		case 4:
+		case Direction.DOWN:
 			text = "Down";
 			break;
 		}
