@@ -736,10 +736,10 @@ public class DataManager : SYTARABehaviour {
 		for (int i = 0; i < keys.Count; i++) {	
 			int key							= keys[i];
 			ComponentInfo com				= data.blockPattern[key];
-			if ((((com.type == 2) || (com.type == 17)) && (type == MissionType.REMOVE_SHEEP)) ||
-				((com.type == 8) && (type == MissionType.GOAL_REST)) ||
-				((com.type == 12) && (type == MissionType.REMOVE_CATTLE)) ||
-				((com.type == 13) && (type == MissionType.REMOVE_RABBIT))) {
+			if ((((com.type == BlockType.SHEEP) || (com.type == BlockType.NINJA_SHEEP)) && (type == MissionType.REMOVE_SHEEP)) ||
+				((com.type == BlockType.CHICKEN) && (type == MissionType.GOAL_REST)) ||
+				((com.type == BlockType.CATTLE) && (type == MissionType.REMOVE_CATTLE)) ||
+				((com.type == BlockType.RABBIT) && (type == MissionType.REMOVE_RABBIT))) {
 				count++;
 			}
 		}
