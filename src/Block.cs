@@ -1511,42 +1511,42 @@ public class Block : SYTARABehaviour
 		}
 		for (int j = 0; j < sortingGroup3.Count; j++)
 		{
-			GameObject gameObject2 = sortingGroup3[j];
-			if (!(gameObject2 == null))
+			GameObject gameObject = sortingGroup3[j];
+			if (!(gameObject == null))
 			{
-				Vector3 localPosition2 = gameObject2.transform.localPosition;
-				localPosition2.z = 24 + x;
-				gameObject2.transform.localPosition = localPosition2;
+				Vector3 localPosition = gameObject.transform.localPosition;
+				localPosition.z = 24 + x;
+				gameObject.transform.localPosition = localPosition;
 			}
 		}
 		for (int k = 0; k < sortingGroup4.Count; k++)
 		{
-			GameObject gameObject3 = sortingGroup4[k];
-			if (!(gameObject3 == null))
+			GameObject gameObject = sortingGroup4[k];
+			if (!(gameObject == null))
 			{
-				Vector3 localPosition3 = gameObject3.transform.localPosition;
-				localPosition3.z = 36 + x;
-				gameObject3.transform.localPosition = localPosition3;
+				Vector3 localPosition = gameObject.transform.localPosition;
+				localPosition.z = 36 + x;
+				gameObject.transform.localPosition = localPosition;
 			}
 		}
 		for (int l = 0; l < sortingGroup5.Count; l++)
 		{
-			GameObject gameObject4 = sortingGroup5[l];
-			if (!(gameObject4 == null))
+			GameObject gameObject = sortingGroup5[l];
+			if (!(gameObject == null))
 			{
-				Vector3 localPosition4 = gameObject4.transform.localPosition;
-				localPosition4.z = 48 + x;
-				gameObject4.transform.localPosition = localPosition4;
+				Vector3 localPosition = gameObject.transform.localPosition;
+				localPosition.z = 48 + x;
+				gameObject.transform.localPosition = localPosition;
 			}
 		}
 		for (int m = 0; m < sortingGroup6.Count; m++)
 		{
-			GameObject gameObject5 = sortingGroup6[m];
-			if (!(gameObject5 == null))
+			GameObject gameObject = sortingGroup6[m];
+			if (!(gameObject == null))
 			{
-				Vector3 localPosition5 = gameObject5.transform.localPosition;
-				localPosition5.z = 60 + x;
-				gameObject5.transform.localPosition = localPosition5;
+				Vector3 localPosition = gameObject.transform.localPosition;
+				localPosition.z = 60 + x;
+				gameObject.transform.localPosition = localPosition;
 			}
 		}
 	}
