@@ -289,15 +289,15 @@ public class Block : SYTARABehaviour
 		{
 			spineBlockSelect = CreateComponent<SkeletonAnimation>("Block_Select");
 		}
-		Vector3 localPosition2 = rendererBase.transform.localPosition;
-		localPosition2.x = (localPosition2.y = 0f);
-		rendererBase.transform.localPosition = localPosition2;
+		Vector3 basePosition = rendererBase.transform.localPosition;
+		basePosition.x = (basePosition.y = 0f);
+		rendererBase.transform.localPosition = basePosition;
 		// Clears offsets left by belt, add-turn or ice drawing before the type redraws.
 		for (int i = 0; i < aniFruitList.Count; i++)
 		{
-			Vector3 localPosition3 = aniFruitList[i].transform.localPosition;
-			localPosition3.x = (localPosition3.y = 0f);
-			aniFruitList[i].transform.localPosition = localPosition3;
+			Vector3 fruitPosition = aniFruitList[i].transform.localPosition;
+			fruitPosition.x = (fruitPosition.y = 0f);
+			aniFruitList[i].transform.localPosition = fruitPosition;
 		}
 		switch (type)
 		{
