@@ -527,7 +527,7 @@ public class Block : SYTARABehaviour
 
 	public void DrawPassive(PassiveItemType type)
 	{
-		string text = string.Empty;
+		string badgeName = string.Empty;
 		// The first badge slot is used first and the second once the first is showing. A third
 		// call overwrites the second.
 		bool activeSelf = rendererPassiveBadge1.gameObject.activeSelf;
@@ -539,15 +539,15 @@ public class Block : SYTARABehaviour
 		switch (type)
 		{
 		case PassiveItemType.GOLDRUSH:
-			text = "gold_rush";
+			badgeName = "gold_rush";
 			break;
 		case PassiveItemType.SCOREHUNTER:
-			text = "score_hunter";
+			badgeName = "score_hunter";
 			break;
 		}
-		if (!text.IsNullOrEmpty() && (IsNormal() || IsBonus()))
+		if (!badgeName.IsNullOrEmpty() && (IsNormal() || IsBonus()))
 		{
-			badge.sprite = GetSprite(text);
+			badge.sprite = GetSprite(badgeName);
 			badge.gameObject.SetActive(value: true);
 		}
 	}
@@ -1147,33 +1147,33 @@ public class Block : SYTARABehaviour
 
 	public string GetDirectionToString(int value, string frontPrefix = "", string rearPrefix = "")
 	{
-		string text = string.Empty;
+		string directionName = string.Empty;
 		switch ((Direction)value)
 		{
 		case Direction.LEFT:
-			text = "Left";
+			directionName = "Left";
 			// Directions are numbered 1 Left, 2 Right, 3 Up, 4 Down. Any other value gives only
 			// the prefixes.
 			break;
 		case Direction.RIGHT:
-			text = "Right";
+			directionName = "Right";
 			break;
 		case Direction.UP:
-			text = "Up";
+			directionName = "Up";
 			break;
 		case Direction.DOWN:
-			text = "Down";
+			directionName = "Down";
 			break;
 		}
 		if (frontPrefix != string.Empty)
 		{
-			text = frontPrefix + text;
+			directionName = frontPrefix + directionName;
 		}
 		if (rearPrefix != string.Empty)
 		{
-			text = text + rearPrefix;
+			directionName = directionName + rearPrefix;
 		}
-		return text;
+		return directionName;
 	}
 
 	public bool IsNormal()
