@@ -778,12 +778,12 @@ namespace LineSDK
                     error_ = error;
                     gameFriendIsWaiting = false;
 
-                    // The counter is increased before OnRefreshedFriends is called, so
-                    // "gameFriendcounter == 0" is always false here. The counter is also the
-                    // offset for the next request.
+                    // The counter is increased before OnRefreshedFriends is called, so the first
+                    // page is the one where it equals the limit. The counter is also the offset
+                    // for the next request.
                     gameFriendcounter += GraphService.GRAPH_LIMIT_MAX;
 
-                    (Sns.Instance as SnsDataLine).OnRefreshedFriends(graphProfileResponse.userProfiles, true, gameFriendcounter == 0);
+                    (Sns.Instance as SnsDataLine).OnRefreshedFriends(graphProfileResponse.userProfiles, true, gameFriendcounter == GraphService.GRAPH_LIMIT_MAX);
 
                     // If graphProfileResponse is null on failure, the lines above throw inside the
                     // callback.
@@ -846,7 +846,7 @@ namespace LineSDK
 
                     noGameFriendCounter += GraphService.GRAPH_LIMIT_MAX;
 
-                    (Sns.Instance as SnsDataLine).OnRefreshedFriends(noGraphProfileResponse.userProfiles, false, noGameFriendCounter == 0);
+                    (Sns.Instance as SnsDataLine).OnRefreshedFriends(noGraphProfileResponse.userProfiles, false, noGameFriendCounter == GraphService.GRAPH_LIMIT_MAX);
 
                     // A page shorter than the limit marks the last page of non-game friends.
                     if (noGraphProfileResponse.count != GraphService.GRAPH_LIMIT_MAX)

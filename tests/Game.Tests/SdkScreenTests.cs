@@ -16,6 +16,17 @@ public class SdkScreenTests : Game
 		Step("3. Login Refresh", "Refresh", "Success : False");	// nobody is signed in yet
 		Step("4. Login", "Login", "Success : True");
 		Step("5. GetUserProfile", "GetUserProfile", "Success : True");
+		Step("5. GetFriend", "GetFriend", "Success : True");
+		// A friend who has left the game is gone after the next fetch, whose first page clears the list.
+		System.Collections.IList friends = (System.Collections.IList)typeof(Trident.TridentNative).GetField("_gameFriends", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		object left = friends[0];
+		friends.RemoveAt(0);
+		try
+		{
+			Step("5. GetFriend", "GetFriend", "Success : True");
+			Assert.Equal(friends.Count, Sns.Instance.appFriends.Count);
+		}
+		finally { friends.Insert(0, left); }
 		InitUser();	// a user the server knows (a game login), whose id is typed into the User ID field
 		Type("User ID :", ServerModel.Instance.line_user_info.id);
 		Step("6. Send Access Token", "Access Token Update", "isSuccess : True");
