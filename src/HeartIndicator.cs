@@ -20,14 +20,14 @@ public class HeartIndicator : SYTARABehaviour {
 	}
 
 	/// <summary>
-	/// The end callback is reset on every play, but a null trigger callback leaves the previous one
-	/// in place.
+	/// Both callbacks are reset on every play, so a null one leaves none from an earlier play.
 	/// </summary>
 	public void Play(HeartIndicator.Callback endCallback, HeartIndicator.Callback triggerCallback) {
 		this._endCallback = null;
 		if (endCallback != null) {
 			this._endCallback = endCallback;
 		}
+		this._triggerCallback = null;
 		if (triggerCallback != null) {
 			this._triggerCallback = triggerCallback;
 		}
