@@ -121,6 +121,10 @@ namespace GameService
 							
 							var type0 = type00[0];
 							
+							// A missing or non-array key leaves the list unchanged.
+							if (jArray == null)
+								break;
+							
 							// Elements are appended to the existing list, which must already
 							// exist; a null list makes Add throw.
 							if (type0.Name == "String")
@@ -194,9 +198,8 @@ namespace GameService
 					}
 					else
 					{
-						// The is-check fails on a null field, so a null nested entity is never
-						// created.
-						if (field.GetValue(this) is BaseEntity) {
+						// A nested entity is parsed in place, or created when the field is null.
+						if (typeof(BaseEntity).IsAssignableFrom(field.FieldType)) {
 							
 							var self = (BaseEntity)field.GetValue (this);
 							
