@@ -159,12 +159,12 @@ public static class ExtensionMethod
                     }
                     break;
             }
+        }
 
-            var entity = o as GameService.BaseEntity;
-            if (entity != null)
-            {
-                entity.Parse(jsonNode);
-            }
+        var entity = o as GameService.BaseEntity;
+        if (entity != null)
+        {
+            entity.Parse(jsonNode);
         }
         return true;
     }
